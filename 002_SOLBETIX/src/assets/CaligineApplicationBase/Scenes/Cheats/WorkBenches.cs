@@ -1,0 +1,7 @@
+namespace SOLBETIX.Game.Cheats
+{
+   public static class WorkBenches
+   {
+      public const string WORK_BENCH_ID = "WORKBENCH_GalleryWindow";
+   }
+}

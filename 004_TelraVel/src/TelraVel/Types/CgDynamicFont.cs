@@ -1,0 +1,37 @@
+using MonoGame.Extended.BitmapFonts;
+using SpriteFontPlus;
+
+namespace Engine3DMono.Types
+{
+    internal class CgDynamicFont : ICgFont
+    {
+        public int LineHeight
+        {
+            get { return DynamicFont.Size; }
+        }
+
+        public GuiCommons.EFontType FontType { get; set; }
+
+        public bool MustSimulateOutline { get; set; }
+
+        public BitmapFont BitmapFont
+        {
+            get => throw new System.NotImplementedException();
+            set => throw new System.NotImplementedException();
+        }
+
+        public Microsoft.Xna.Framework.Graphics.SpriteFont SpriteFont
+        {
+            get => throw new System.NotImplementedException();
+            set => throw new System.NotImplementedException();
+        }
+        public DynamicSpriteFont DynamicFont { get; set; }
+
+
+        public string Name { get; set; }
+        public Microsoft.Xna.Framework.Vector2 MeasureString(string word)
+        {
+            return DynamicFont.MeasureString(word);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using GuiCommons.Types;
+
+namespace Engine3DProxy.Helpers
+{
+    public class DrawingHelper
+    {
+    }
+}

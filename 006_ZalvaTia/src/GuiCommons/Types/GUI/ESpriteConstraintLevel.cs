@@ -1,0 +1,8 @@
+namespace GuiCommons.Types.GUI {
+    public enum ESpriteConstraintLevel {
+        Unconstrained,
+        Control,
+        Parent,
+        GrandParent,
+    }
+}

@@ -1,0 +1,8 @@
+namespace GuiCommons.Types.GUI.Enums {
+    public enum EPaddingSide {
+        Left,
+        Top,
+        Right,
+        Bottom,
+    }
+}

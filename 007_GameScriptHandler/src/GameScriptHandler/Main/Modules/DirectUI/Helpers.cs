@@ -1,0 +1,41 @@
+using CaligineCore.Assets.Models;
+using Caligine3DProxy;
+using RalveTra.BrileDexDomains.BasicTypes;
+using GameScriptHandler.BrileDexHandlers.Helpers;
+using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
+using GuiCommons;
+using GuiCommons.EScreen;
+using GuiCommons.Types;
+using GuiCommons.Types.GUI;
+using GuiCommons.Types.GUI.Enums;
+using GuiCommons.Types.LayerTypes;
+using GuiCommons.Types.Validators;
+using GuiControls;
+using GuiControls.Controls;
+using GuiControls.Forms;
+using GuiControls.LivingListBox;
+using GuiControls.Page;
+using GuiControls.Page.Controls;
+using GuiControls.Window;
+
+namespace GameScriptHandler.Modules.DirectUI
+{
+    public static class Helpers
+    {
+        /// <summary>
+        /// Removes a control from a layer.
+        /// </summary>
+        /// <param name="controlId">Id of the control to remove</param>
+        /// <param name="layerName">Name of the layer holding the control</param>
+        public static void Remove(
+            string controlId,
+            string layerName)
+        {
+            IScreenLayer layer = ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName);
+            if (layer.HasComponent(controlId))
+            {
+                layer.RemoveComponent(controlId);
+            }
+        }
+    }
+}

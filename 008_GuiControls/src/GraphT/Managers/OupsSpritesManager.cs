@@ -1,0 +1,327 @@
+using System.Collections.Concurrent;
+using System.Linq;
+using System;
+using GuiCommons.Types.LayerTypes;
+using GuiControls.ScreenData;
+using GameFacade.Facades.SpriteCommons;
+using GuiControls.SpriteStructures;
+using GuiCommons.Types;
+using GuiCommons.Texture;
+using Engine3DProxy.Singleton;
+
+namespace GameFacade.Facades.Managers
+{
+    public static class OupsSpritesManager
+    {
+        private static readonly object syncRoot = new object();
+        #region Layers
+        public static void CreateView(IOupsDialogLayer layer, string linkedAction, int width, int height)
+        {
+            layer.CreateOupsView(linkedAction, width, height);
+        }
+        #endregion Layers
+        #region Effects
+        /// <summary>
+        /// Overrides the pre set tweening to ellicit the needed effect
+        /// </summary>
+        public static void QueueTween
+                (string spriteId, string queueName, int units, float xShift, float yShift, float xScale, float yScale, float rotation, float transparency, string linkedAction, int red, int green, int blue, float hue, float saturation, float value)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                var tween = new SpriteContinuousTransformation { Steps = units };
+                tween.TargetTransformation.Rotation = rotation;
+                tween.TargetTransformation.ScaleW = xScale;
+                tween.TargetTransformation.ScaleH = yScale;
+                tween.TargetTransformation.OffsetX = xShift;
+                tween.TargetTransformation.OffsetY = yShift;
+                tween.TargetTransformation.Transparency = transparency;
+                tween.TargetTransformation.TintRed = red;
+                tween.TargetTransformation.TintGreen = green;
+                tween.TargetTransformation.TintBlue = blue;
+                tween.TargetTransformation.TintHue = hue;
+                tween.TargetTransformation.TintSaturation = saturation;
+                tween.TargetTransformation.TintValue = value;
+                tween.LinkedAction = linkedAction;
+                sprite.TweeningQueue.Add(queueName, tween);
+            }
+        }
+
+        public static void ClearAllQueueTweens(string spriteId)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                sprite.TweeningQueue.EmptyAllQueues();
+            }
+        }
+
+        public static void ClearAllQueueTweenEffects(string spriteId)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                sprite.TweeningQueue.ClearAllEffects();
+            }
+        }
+
+        public static void EmptyQueue(string spriteId, string queueKey)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                sprite.TweeningQueue.EmptyQueue(queueKey);
+            }
+        }
+
+        public static void ClearQueueEffects(string spriteId, string queueKey)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                sprite.TweeningQueue.ClearQueueEffects(queueKey);
+            }
+        }
+        #endregion Effects
+
+        #region Dynamic Operations
+        public static void FromStretched(string id, string cmName, string textureId, int width, int height, bool visible)
+        {
+            FromStretched(id, cmName, textureId, Rectangle.Empty, width, height, visible);
+        }
+        public static void FromStretched(string id, string cmName, string textureId, Rectangle rectangle, int width, int height, bool visible)
+        {
+            EnsureTextureLoaded(cmName, textureId);
+
+            lock (syncRoot)
+            {
+                var sprite = SpriteHelper.SingleImageFromStretchedTexture(id, cmName, textureId, rectangle,
+                    0, 0, width, height, 0);
+                sprite.Visible = visible;
+                ScreenData.Instance.AllOupsSprites.Sprites.TryAdd(sprite.Id, sprite);
+            }
+        }
+        public static void FromScaled(string id, string cmName, string textureId, Rectangle rectangle, float scale)
+        {
+            EnsureTextureLoaded(cmName, textureId);
+
+            lock (syncRoot)
+            {
+                var sprite = SpriteHelper.FromScaledTexture(id, cmName, textureId, rectangle,
+                                      0, 0, scale, 0);
+                ScreenData.Instance.AllOupsSprites.Sprites.TryAdd(sprite.Id, sprite);
+            }
+        }
+        public static void CreateSlideShowSprite(string id, int top, int left, float scale, int zindex)
+        {
+            lock (syncRoot)
+            {
+                var sprite = SpriteHelper.CreateSlideShowSprite(id, top, left, scale, zindex);
+                ScreenData.Instance.AllOupsSprites.Sprites.TryAdd(sprite.Id, sprite);
+            }
+        }
+
+        public static void AddSpriteSheet(string spriteId, string spriteSheetId, string cmName, string textureId, int textureRows, int textureColumns)
+        {
+            EnsureTextureLoaded(cmName, textureId);
+
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                SpriteHelper.AddSpriteSheet(sprite, spriteSheetId, cmName, textureId, textureRows, textureColumns);
+            }
+        }
+
+        static void EnsureTextureLoaded(string cmName, string textureId)
+        {
+            Singleton.Instance.LoadTexture(cmName, textureId);
+        }
+
+        public static int DefineFrame(string spriteId, string spriteSheetId, int spriteNo, int duration)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return 0;
+
+                return SpriteHelper.DefineFrame(sprite, spriteSheetId, spriteNo, duration);
+            }
+        }
+
+        public static void AddSlide(string spriteId, string slideShowId, int frameId)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                SpriteHelper.AddSlide(sprite, slideShowId, frameId);
+            }
+        }
+
+        public static void AddSlide(string spriteId, string slideShowId, string frameIds)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                foreach (var savedId in frameIds.Split(','))
+                {
+                    int frameId;
+                    if (int.TryParse(savedId.Trim(), out frameId))
+                        SpriteHelper.AddSlide(sprite, slideShowId, frameId);
+                }
+            }
+        }
+
+        public static void PlaySlideShow(string spriteId, string slideShowId, string linkedAction, int fullLoops, int extraFrames, int speed, bool hideWhenDone)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(spriteId, out sprite))
+                    return;
+
+                SpriteHelper.PlaySlideShow(sprite, slideShowId, linkedAction, fullLoops, extraFrames, speed, hideWhenDone);
+            }
+        }
+
+        public static void RemoveAll()
+        {
+            lock (syncRoot)
+            {
+                ScreenData.Instance.AllOupsSprites.Sprites.Clear();
+            }
+        }
+        public static void Remove(string id)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure item;
+                ScreenData.Instance.AllOupsSprites.Sprites.TryRemove(id, out item);
+            }
+        }
+        public static void SetVisible(string id, bool visible)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(id, out sprite))
+                    return;
+
+                sprite.Visible = visible;
+            }
+        }
+        public static void SetLayer(string id, string layer)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(id, out sprite))
+                    return;
+
+                sprite.Layer = layer;
+            }
+        }
+        public static void SetZIndex(string id, int zIndex)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(id, out sprite))
+                    return;
+
+                sprite.ZIndex = zIndex;
+            }
+        }
+        public static void SetRotationOrigin(string id, int originX, int originY)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(id, out sprite))
+                    return;
+
+                sprite.RotationOriginX = originX;
+                sprite.RotationOriginY = originY;
+            }
+        }
+        public static void SetOffset(string id, int x, int y)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(id, out sprite))
+                    return;
+
+                sprite.Transformation.OffsetX = x;
+                sprite.Transformation.OffsetY = y;
+            }
+        }
+        public static void SetTransparency(string id, float transparency)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(id, out sprite))
+                    return;
+
+                sprite.Transformation.Transparency = transparency;
+            }
+        }
+        public static void SetTint(string id, Color tint)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(id, out sprite))
+                    return;
+
+                sprite.Transformation.TintColor = tint;
+            }
+        }
+        public static void SetScale(string id, float scaleW, float scaleH)
+        {
+            lock (syncRoot)
+            {
+                SpriteStructure sprite;
+                if (!ScreenData.Instance.AllOupsSprites.Sprites.TryGetValue(id, out sprite))
+                    return;
+
+                sprite.Transformation.ScaleW = scaleW;
+                sprite.Transformation.ScaleH = scaleH;
+            }
+        }
+        public static void RebuildZIndexed()
+        {
+            lock (syncRoot)
+            {
+                ScreenData.Instance.AllOupsSprites.ZIndexedSprites = ScreenData.Instance.AllOupsSprites.Sprites.Values.OrderBy(x => x.ZIndex).ToList();
+            }
+        }
+        #endregion Dynamic Operations
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameData {
+    internal class CodeShotcuts {
+        public static AllGameData BaseGameData {
+            get { return Singleton.Instance.GameData; }
+        }
+    }
+}

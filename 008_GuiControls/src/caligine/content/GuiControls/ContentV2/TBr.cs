@@ -1,0 +1,61 @@
+using System;
+using GuiCommons.Types;
+
+namespace GuiControls.ContentV2
+{
+    public class TBr : DoubleBaseAbs
+    {
+        #region Public methods
+
+        /// <summary>
+        /// Draw both parts in the element.
+        /// </summary>
+        /// <param name="rectangle">Rectangle which represents element on the screen.</param>
+        /// <param name="baseTranparency">Transparency of the element.</param>
+        public override void Draw(Rectangle rectangle, float baseTranparency)
+        {
+            PrepareDraw();
+
+            if (A != null)
+            {
+                A.ContainerViewport = ContainerViewport;
+                A.ParentContainerViewport = ParentContainerViewport;
+
+                A.Draw(new Rectangle(rectangle.X, rectangle.Y,
+                    rectangle.Width, rectangle.Height - AbsoluteSet), baseTranparency);
+            }
+
+
+            if (B != null)
+            {
+                B.ContainerViewport = ContainerViewport;
+                B.ParentContainerViewport = ParentContainerViewport;
+
+
+                B.Draw(new Rectangle(rectangle.X, rectangle.Y + rectangle.Height - AbsoluteSet,
+                    rectangle.Width, AbsoluteSet), baseTranparency);
+            }
+        }
+
+        /// <summary>
+        /// Measure elements size according to given constraints.
+        /// </summary>
+        /// <param name="maxSize">Maximal size of the element.</param>
+        /// <returns>Needed size.</returns>
+        public override Size Measure(Size maxSize)
+        {
+            Size bSize = B != null ? B.Measure(new Size(maxSize.Width, AbsoluteSet)) : new Size(0, AbsoluteSet);
+            Size availableSize = new Size(maxSize.Width, maxSize.Height - AbsoluteSet);
+
+            Size aSize = A != null ? A.Measure(availableSize) : new Size(0, 0);
+
+            Size resultSize = new Size(Math.Max(aSize.Width, bSize.Width), bSize.Height + aSize.Height);
+
+            _aSize = bSize;
+
+            return resultSize;
+        }
+
+        #endregion
+    }
+}

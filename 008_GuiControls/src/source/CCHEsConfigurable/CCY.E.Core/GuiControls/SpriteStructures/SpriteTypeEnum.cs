@@ -1,0 +1,7 @@
+namespace GuiControls.SpriteStructures {
+	public enum ESpriteType {
+		Unknown,
+		SingleImage,
+		SlideShow
+	}
+}

@@ -1,0 +1,13 @@
+using CaliginePlayerBase.Core.MonoGameExtension.ViewportAdapters;
+
+namespace CaliginePlayerBase.Core
+{
+    public class GBGameDX : GBGameBase7B
+    {
+		protected override void CreateBoxingViewportAdapter()
+		{
+            _viewportAdapter = new BoxingViewportAdapter(Window, _graphicsDeviceManager.GraphicsDevice, 1920, 1080);
+		}
+
+	}
+}

@@ -1,0 +1,18 @@
+namespace RalveTra
+{
+  public enum EParameterDirection
+  {
+    /// <summary>
+    /// By value
+    /// </summary>
+    In,
+    /// <summary>
+    /// Out
+    /// </summary>
+    Out,
+    /// <summary>
+    /// Ref
+    /// </summary>
+    InOut
+  }
+}

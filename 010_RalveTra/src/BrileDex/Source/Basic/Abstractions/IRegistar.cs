@@ -1,0 +1,8 @@
+namespace RalveTra
+{
+  public interface IRegistar
+  {
+    void RegisterNamespaces(IBindingSolver solver);
+    void RegisterModules(IBindingSolver solver);
+  }
+}

@@ -1,0 +1,23 @@
+namespace RalveTra
+{
+  /// <summary>
+  /// This enum contains the base types that can be used in a script.
+  /// </summary>
+  public enum EEngineDataType
+  {
+    /// <summary>
+    /// Very arbitrary, I know.
+    /// </summary>
+    @void,
+    @string,
+    @int,
+    @long,
+    @float,
+    @bool,
+    @double,
+    datetime,
+    timespan,
+    Serialized,
+    Reference
+  }
+}

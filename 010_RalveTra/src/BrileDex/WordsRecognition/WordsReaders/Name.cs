@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+
+namespace BrileDex.WordsRecognition.WordsReaders
+{
+    internal class Name
+    {
+        internal static bool Read(ref List<WordData> wrodsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
+        {
+            var output = "";
+            linesAdvanced = 0;
+            colsAdvanced = 0;
+            var length = 0;
+            if (!char.IsLetter(c) && c != '_' && c != '@') return false;
+
+            for (int i = startPos + 1; i < contentLength; i++)
+            {
+                length++;
+                c = content[i];
+                if (char.IsLetterOrDigit(c) || c == '_' || c == '@')
+                {
+                    length++;
+                    continue;
+                }
+                else
+                {
+                    output = content.Substring(startPos, i - startPos);
+                    wrodsList.Add(WordData.Define(output, EWordType.Word, startPos, lineNo, colNo));
+                    colsAdvanced = length + 1;
+                    startPos = i - 1;
+                    return true;
+                }
+            }
+
+            output = content.Substring(startPos);
+            wrodsList.Add(WordData.Define(output, EWordType.Word, startPos, lineNo, colNo));
+
+            return true;
+        }
+    }
+}

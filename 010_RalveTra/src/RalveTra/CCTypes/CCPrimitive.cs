@@ -1,0 +1,10 @@
+namespace RalveTra.CCTypes
+{
+    public abstract class CCPrimitive : CCBase
+    {
+        protected CCPrimitive(ValueTypeDef valueType) : base(valueType)
+        {
+            
+        }
+    }
+}

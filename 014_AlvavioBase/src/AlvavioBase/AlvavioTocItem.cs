@@ -1,0 +1,13 @@
+namespace AlvavioBase
+{
+    public class AlvavioTocItem
+    {
+        public string FileName;
+        public long StartPos;
+        public long Length;
+
+    }
+
+
+
+}
