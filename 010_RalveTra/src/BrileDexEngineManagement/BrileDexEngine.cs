@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Collections.Immutable;
+using Language = RalveTra;
 
 namespace BrileDex
 {

@@ -1,7 +1,6 @@
 using BrileDex.Diagnostics;
 using BrileDex.Exceptions;
 using RalveTra;
-using BrileDex.Transpiling;
 using System.Threading;
 
 namespace BrileDex.TextParsers

@@ -251,7 +251,7 @@ namespace BrileDex.Extensions
             return normalizedChild.Substring(0, normalizedChild.LastIndexOf('\\'));
         }
 
-        public static string TrimSemicolons(string wSemicolon)
+        public static string TrimSemicolons(this string wSemicolon)
         {
             string ret = wSemicolon;
             if (ret.StartsWith(":"))

@@ -545,7 +545,7 @@ namespace BrileDex.Evaluable
                 }
             }
 
-            if (mf.ReturnType.InnerDataType == EDataType.Void)
+            if (mf.ReturnType.InnerDataType == EEngineDataType.@void)
             {
                 return VariableValue.Void;
             }

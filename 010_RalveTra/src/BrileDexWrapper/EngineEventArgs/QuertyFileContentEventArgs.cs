@@ -2,9 +2,6 @@ using System;
 using System.Threading;
 using BrileDex.Exceptions;
 using RalveTra;
-using RalveTra.PostAnalysis;
-using RalveTra.Deffinitions;
-using System.Data.Common;
 
 namespace BrileDex
 {

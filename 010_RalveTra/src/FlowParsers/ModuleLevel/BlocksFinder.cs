@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Language = RalveTra;
 
 namespace BrileDex.FlowParsers.ModuleLevel
 {

@@ -2,6 +2,7 @@ using BrileDex.FlowParsers.FlowParserHelpers;
 using RalveTra;
 using System;
 using System.Collections.Generic;
+using Language = RalveTra;
 
 namespace BrileDex.FlowParsers.ModuleLevel
 {

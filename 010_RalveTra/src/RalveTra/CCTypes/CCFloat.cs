@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using BrileDex.Evaluable;
 using BrileDex.Exceptions;
-using RalveTra.CCTypes.CommonTypes;
-using RalveTra.Collections;
 using Newtonsoft.Json;
 
 namespace RalveTra.CCTypes

@@ -1,4 +1,5 @@
 using System;
+using BrileDex;
 using BrileDex.Evaluable;
 
 namespace RalveTra

@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
+using BrileDex;
 using BrileDex.FlowParsers;
 using BrileDex.Evaluable;
 using BrileDex.Exceptions;
+using FlowParserHelpers = BrileDex.FlowParsers.FlowParserHelpers;
 
 namespace RalveTra
 {

@@ -1,6 +1,7 @@
 using RalveTra;
 using System.Collections.Generic;
 using System.Threading;
+using Language = RalveTra;
 
 namespace BrileDex.TextParsers.SyntaxSugar
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using Language = RalveTra;
 
 namespace BrileDex.CodeStructure.SelfParsers
 {

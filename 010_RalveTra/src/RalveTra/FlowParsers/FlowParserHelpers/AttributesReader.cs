@@ -1,6 +1,5 @@
 using BrileDex.Evaluable;
 using RalveTra;
-using RalveTra.Deffinitions;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,6 +1,5 @@
 using BrileDex.CodeStructure;
 using RalveTra;
-using RalveTra.Deffinitions;
 using System;
 
 namespace BrileDex.FlowParsers.FunctionLevel

@@ -1,6 +1,6 @@
 using BrileDex.CodeStructure;
 using RalveTra;
-using RalveTra.Deffinitions;
+using static RalveTra.Deffinitions;
 using System;
 
 namespace BrileDex.FlowParsers.FunctionLevel

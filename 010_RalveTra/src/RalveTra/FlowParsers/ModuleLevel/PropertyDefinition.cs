@@ -3,7 +3,7 @@ using BrileDex.CodeStructure.SelfParsers;
 using BrileDex.Evaluable;
 using BrileDex.FlowParsers.FlowParserHelpers;
 using RalveTra;
-using RalveTra.Deffinitions;
+using static RalveTra.Deffinitions;
 using System;
 using System.Collections.Generic;
 using System.Threading;

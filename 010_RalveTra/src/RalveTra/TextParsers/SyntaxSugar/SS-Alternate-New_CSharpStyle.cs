@@ -4,10 +4,13 @@ using System.Threading;
 using BrileDex.Exceptions;
 using BrileDex.FlowParsers;
 using RalveTra;
-using RalveTra.Deffinitions;
+using static RalveTra.Deffinitions;
 
 namespace BrileDex.TextParsers.SyntaxSugar
 {
+    using CodeBlock = BrileDex.FlowParsers.CodeBlock;
+    using FlowParserHelpers = BrileDex.FlowParsers.FlowParserHelpers;
+
     static class SSAlternateNew_CSharpStyle
     {
         public static void Process(List<CodePart> lineParts, CancellationToken ct, string threadId)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using BrileDex.Exceptions;
 using RalveTra;
-using RalveTra.Deffinitions;
+using static RalveTra.Deffinitions;
 
 namespace BrileDex.TextParsers.SyntaxSugar
 {

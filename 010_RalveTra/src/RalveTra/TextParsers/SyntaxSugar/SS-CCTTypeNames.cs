@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Threading;
 using RalveTra;
-using RalveTra.Deffinitions;
+using static RalveTra.Deffinitions;
 
 namespace BrileDex.TextParsers.SyntaxSugar
 {

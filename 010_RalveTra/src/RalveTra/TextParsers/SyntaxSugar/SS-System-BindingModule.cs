@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using RalveTra;
-using RalveTra.Deffinitions;
 
 namespace BrileDex.TextParsers.SyntaxSugar
 {

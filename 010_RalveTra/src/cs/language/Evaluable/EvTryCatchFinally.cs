@@ -3,6 +3,7 @@ using RalveTra;
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using Language = RalveTra;
 
 namespace BrileDex.Evaluable
 {

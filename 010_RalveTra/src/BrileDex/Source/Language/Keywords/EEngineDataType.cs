@@ -18,6 +18,7 @@ namespace RalveTra
     datetime,
     timespan,
     Serialized,
-    Reference
+    Reference,
+    Builtin
   }
 }

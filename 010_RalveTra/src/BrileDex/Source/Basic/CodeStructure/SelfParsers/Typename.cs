@@ -5,6 +5,7 @@ using BrileDex.Evaluable;
 using RalveTra;
 
 using System.Threading;
+using BrileDex.FlowParsers;
 using BrileDex.FlowParsers.FlowParserHelpers;
 
 namespace BrileDex.CodeStructure.SelfParsers

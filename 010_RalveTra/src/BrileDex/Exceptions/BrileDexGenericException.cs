@@ -1,0 +1,11 @@
+using System;
+
+namespace BrileDex.Exceptions
+{
+    public class BrileDexGenericException : Exception
+    {
+        public BrileDexGenericException(string message) : base(message)
+        {
+        }
+    }
+}

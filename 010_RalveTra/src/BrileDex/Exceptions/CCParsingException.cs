@@ -1,0 +1,11 @@
+using System;
+
+namespace BrileDex.Exceptions
+{
+    public class CCParsingException : Exception
+    {
+        public CCParsingException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using BrileDex;
+using BrileDex.Exceptions;
+using BrileDexManager;
+using RalveTra;
+using Xunit;
+
+namespace SOLBETIX.Tests
+{
+    public class BrileDexTests
+    {
+        private static readonly Dictionary<string, string> Scripts = new Dictionary<string, string>
+        {
+            ["bdx_add"] = "[public] [static] int Add(int a, int b) { return a + b; }",
+            ["bdx_lib"] = "[public] [static] int Twice(int x) { return x * 2; }",
+            ["bdx_prog"] = @"#include ""bdx_lib"";
+[public] [static] int counter = 0;
+[public] [static] void Constructor() { counter = 10; }
+[public] [static] property int Value { get { return counter; } set { counter = value; } }
+[public] [static] int Run() {
+  List<int> items = new List<int>();
+  for (int i = 0; i < 5; i++) { items.Add(i); }
+  int sum = 0;
+  int j = 0;
+  while (j < items.Count()) { if (items[j] % 2 == 0) { sum = sum + items[j]; } j++; }
+  try { throw new Exception(""boom""); } catch (Exception ex) { if (ex.Message == ""boom"") { sum = sum + 100; } }
+  Value = Value + sum;
+  return Value + Twice(1);
+}",
+            ["bdx_store"] = "[public] [static] int stored = 0; [public] [static] void Store(int v) { stored = v; } [public] [static] int Get() { return stored; }",
+            ["bdx_bad"] = "[public] [static] int Add(int a, int b) { return (a + b; }",
+        };
+
+        static BrileDexTests()
+        {
+            ScriptCaller.Instance.QueryFileContent += (s, e) =>
+            {
+                if (Scripts.TryGetValue(e.ScriptId, out var content))
+                    e.ScriptContent = content;
+            };
+        }
+
+        private static VariableValue Run(string call)
+        {
+            return ScriptCaller.Instance.Execute(call, "int", CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD);
+        }
+
+        private static void RegisterAdd(string path)
+        {
+            Solver.Instance.RegisterNamespace(new Documented { ElementName = path });
+            Solver.Instance.RegisterSolver(path, new Documented { ElementName = "add" },
+                new[] { new DocumentedParameter { ElementName = "a", ElementType = "int" }, new DocumentedParameter { ElementName = "b", ElementType = "int" } },
+                (signature, parameters, ct, threadId) => VariableValue.FromInt(parameters[0].CastToInt() + parameters[1].CastToInt()));
+        }
+
+        [Fact]
+        public void HostSuppliesScriptAndCallsItsFunction()
+        {
+            Assert.Equal(5, Run("return :bdx_add:Add(2,3);").CastToInt());
+        }
+
+        [Fact]
+        public void ScriptCallsRegisteredCSharpFunction()
+        {
+            RegisterAdd("modules.bdxhost");
+            Assert.Equal(42, Run("return modules.bdxhost.add(40, 2);").CastToInt());
+        }
+
+        [Fact]
+        public void IncludeConstructorPropertyLoopsListAndExceptions()
+        {
+            // counter 10 (constructor) + 0+2+4 (even items) + 100 (caught exception) + Twice(1) from the included script
+            Assert.Equal(118, Run("return :bdx_prog:Run();").CastToInt());
+        }
+
+        [Fact]
+        public void BackgroundCallEndsWithTaskCompleted()
+        {
+            var done = new ManualResetEventSlim();
+            string completedId = null;
+            EventHandler<TaskCompletedEventArgs> handler = (s, e) => { completedId = e.TaskId; done.Set(); };
+            ScriptCaller.Instance.TaskCompleted += handler;
+            try
+            {
+                var taskId = ScriptCaller.Instance.ExecuteAsynchronuos(":bdx_store:Store(7);", CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD).CastToString();
+                Assert.True(done.Wait(10000));
+                Assert.Equal(taskId, completedId);
+                Assert.Equal(7, Run("return :bdx_store:Get();").CastToInt());
+            }
+            finally
+            {
+                ScriptCaller.Instance.TaskCompleted -= handler;
+            }
+        }
+
+        [Fact]
+        public void SyntaxErrorsAndUnmatchedCallsFail()
+        {
+            Assert.Throws<CCParsingException>(() => Run("return :bdx_bad:Add(2,3);"));
+
+            RegisterAdd("modules.bdxmatch");
+            // no signature takes a string first
+            var ex = Assert.Throws<NotImplementedException>(() => Run("return modules.bdxmatch.add(\"a\", 3);"));
+            Assert.Contains("Unknown method", ex.Message);
+            // two identical signatures: too many matches
+            RegisterAdd("modules.bdxmatch");
+            Assert.Throws<NotImplementedException>(() => Run("return modules.bdxmatch.add(1, 3);"));
+        }
+    }
+}
