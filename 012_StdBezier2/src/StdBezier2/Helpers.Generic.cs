@@ -13,7 +13,7 @@ namespace StdBezier2.Helpers
 {
     public static class Generic
     {
-        public static JsPuzzleCut LoadFromData(Import.Root import, int nRows, int nColumns, float fFlatness, int nImageWidth, int nImageHeight, string sBaseName, string sWorkingFolder, bool saveShared)
+        public static JsPuzzleCut LoadFromData(Import.Root import, int nRows, int nColumns, float fFlatness, int nImageWidth, int nImageHeight, string sBaseName, string sWorkingFolder, bool saveShared = false)
         {
             JsPuzzleCut jsPuzzleCut = new()
             {
