@@ -4,5 +4,9 @@ namespace GuiCommons.Types.GUI {
         Control,
         Parent,
         GrandParent,
+
+        All = Control,
+        HV = Control,
+        KEPT = Parent,
     }
 }

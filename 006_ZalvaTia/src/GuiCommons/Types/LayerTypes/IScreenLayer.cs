@@ -1,6 +1,5 @@
 using GuiCommons;
 using GuiCommons.Types;
-using GuiCommons.Types.Inputs;
 
 namespace GuiCommons.Types.LayerTypes {
     /// <summary>

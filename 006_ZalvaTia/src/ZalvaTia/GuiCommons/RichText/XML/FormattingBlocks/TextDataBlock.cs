@@ -124,13 +124,13 @@ namespace GuiCommons.RichText.XML.FormattingBlocks
             List<IDataBlock> dBlocksList = new List<IDataBlock>();
 
             string txtValue = this.TextValue;
-            string[] lines = txtValue.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] lines = txtValue.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
             foreach (string ln in lines)
             {
                 string txtv;
                 if (string.IsNullOrEmpty(ln) && !string.IsNullOrEmpty(txtValue))
                 {
-                    txtv = "\r\n";
+                    txtv = Environment.NewLine;
                 }
                 else
                 {

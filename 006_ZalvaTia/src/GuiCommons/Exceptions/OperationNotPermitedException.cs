@@ -1,0 +1,11 @@
+using System;
+
+namespace GuiCommons.Exceptions
+{
+    public class OperationNotPermitedException : Exception
+    {
+        public OperationNotPermitedException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace GuiCommons.Input
+{
+    public enum EButtonState
+    {
+        Released,
+        Pressed,
+    }
+}

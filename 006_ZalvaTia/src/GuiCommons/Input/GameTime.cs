@@ -1,0 +1,11 @@
+using System;
+
+namespace GuiCommons.Input
+{
+    public class GameTime
+    {
+        public TimeSpan ElapsedGameTime { get; set; }
+        public TimeSpan TotalGameTime { get; set; }
+        public bool IsRunningSlowly { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace GuiCommons.RichText.Drawables
+{
+    public enum EDrawableType
+    {
+        Text,
+        Image,
+        SlideShow,
+        SpacerH,
+        SpacerV,
+        Caret,
+        SpriteSheetAni,
+        LineStart,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GuiCommons.RichText.XML.FormattingBlocks
+{
+    public interface IDataBlock
+    {
+        EBlockType BlockType { get; }
+    }
+}

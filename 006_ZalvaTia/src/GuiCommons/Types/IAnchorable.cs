@@ -1,0 +1,7 @@
+namespace GuiCommons.Types
+{
+    public interface IAnchorable
+    {
+        void Offset(int x, int y);
+    }
+}

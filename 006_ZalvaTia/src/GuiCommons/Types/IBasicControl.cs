@@ -1,0 +1,10 @@
+namespace GuiCommons.Types
+{
+    public interface IBasicControl
+    {
+        int Top { get; }
+        int Left { get; }
+        int Width { get; }
+        int Height { get; }
+    }
+}

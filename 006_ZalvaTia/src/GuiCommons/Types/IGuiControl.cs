@@ -1,0 +1,16 @@
+using System;
+
+namespace GuiCommons.Types
+{
+    public interface IGuiControl : IGuiItem, IDisposable
+    {
+        string Id { get; }
+        int ZIndex { get; set; }
+        Rectangle Rectangle { get; }
+        int Top { get; }
+        IPanel Container { get; set; }
+        ContainerViewport ParentViewport { get; set; }
+        bool IsDisposed { get; }
+        void Offset(int x, int y);
+    }
+}

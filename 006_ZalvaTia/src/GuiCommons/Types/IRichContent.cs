@@ -1,0 +1,7 @@
+namespace GuiCommons.Types
+{
+    public interface IRichContent
+    {
+        Color TooltipTextColor { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace GuiCommons.Types
+{
+    public interface IScreeenFlowManager
+    {
+        IGameScreen ActiveScreen { get; }
+        void SetScreen();
+    }
+}

@@ -1,0 +1,76 @@
+namespace GuiCommons.Types
+{
+    /// <summary>
+    /// A rectangle in whole pixels: left-top corner, width and height.
+    /// </summary>
+    public struct Rectangle
+    {
+        public int X;
+        public int Y;
+        public int Width;
+        public int Height;
+
+        public Rectangle(int x, int y, int width, int height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+
+        public static Rectangle Empty => new Rectangle();
+
+        public int Left => X;
+        public int Top => Y;
+        public int Right => X + Width;
+        public int Bottom => Y + Height;
+
+        public bool IsEmpty => X == 0 && Y == 0 && Width == 0 && Height == 0;
+
+        public bool Contains(Point point)
+        {
+            return point.X >= X && point.X < Right && point.Y >= Y && point.Y < Bottom;
+        }
+
+        public bool Contains(int x, int y)
+        {
+            return x >= X && x < Right && y >= Y && y < Bottom;
+        }
+
+        public bool Intersects(Rectangle other)
+        {
+            return other.X < Right && X < other.Right && other.Y < Bottom && Y < other.Bottom;
+        }
+
+        public void Offset(int dx, int dy)
+        {
+            X += dx;
+            Y += dy;
+        }
+
+        public static bool operator ==(Rectangle a, Rectangle b)
+        {
+            return a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height;
+        }
+
+        public static bool operator !=(Rectangle a, Rectangle b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Rectangle other && this == other;
+        }
+
+        public override int GetHashCode()
+        {
+            return System.HashCode.Combine(X, Y, Width, Height);
+        }
+
+        public override string ToString()
+        {
+            return $"{X}, {Y}, {Width}, {Height}";
+        }
+    }
+}
