@@ -9,6 +9,7 @@ namespace GuiCommons
         bool OSHasWindows();
         string GetOSName();
         void DoExit();
+        void Exit();
         void ToggleFullScreen();
         bool IsFullScreen { get; }
         void SyncSettings();

@@ -1,13 +1,11 @@
 using System.Collections.Concurrent;
 using System.IO;
-using SourceCommons;
 using GuiCommons;
 using GuiCommons.Exceptions;
 using Engine3DMono.StreamReaders;
 using Engine3DMono.Types;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using MonoGame.Extended.Content;
 using MonoGame.Extended.BitmapFonts;
 using SpriteFontPlus;
 
@@ -45,6 +43,7 @@ namespace Engine3DMono.Content
                   bitmapFont = contentManager.Load<BitmapFont>(file);
                    addedFont = new CgBitmapFont
                       {
+                         Name = fontName,
                          FontType = fontType,
                          MustSimulateOutline = mustSimulateOutline,
                          BitmapFont = bitmapFont
@@ -85,6 +84,7 @@ namespace Engine3DMono.Content
                bFont = contentManager.Load<BitmapFont>(file);
                addedFont = new CgBitmapFont
                {
+                  Name = fontName,
                   FontType = fontType,
                   MustSimulateOutline = mustSimulateOutline,
                   BitmapFont = bFont

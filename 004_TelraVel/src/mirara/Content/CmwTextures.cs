@@ -4,12 +4,10 @@ using System.IO;
 using System.Linq;
 using GuiCommons.Exceptions;
 using GuiCommons.Types;
-using SourceCommons;
 using Engine3DMono.Types;
 using Engine3DMono.StreamReaders;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using MonoGame.Extended.Content;
 
 namespace Engine3DMono.Content
 {

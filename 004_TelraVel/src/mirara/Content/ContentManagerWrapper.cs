@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
-using SourceCommons;
-using EngineCommons;
 using GuiCommons;
 using GuiCommons.Exceptions;
 using GuiCommons.Types;
@@ -12,10 +10,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Media;
-using MonoGame.Extended.Content;
 using MonoGame.Extended.BitmapFonts;
-using MonoGame.Extended;
-using Convert = SourceCommons.Convert;
 using SpriteFontPlus;
 
 namespace Engine3DMono.Content

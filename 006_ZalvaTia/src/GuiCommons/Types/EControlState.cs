@@ -17,6 +17,7 @@ namespace GuiCommons.Types
         Default = Normal,
         Enabled = Normal,
         Hoovered = Hovered,
+        HoveredUnpressed = Hovered,
         Pressed = Selected,
         DisabledHoovered = DisabledHovered,
     }

@@ -39,6 +39,7 @@ namespace GuiCommons.Types
         AlphaChannelMinimum = None,
         SameAsFrame = Image,
         ColorSet = Color,
+        ButtonFace = Color,
         COLORSET = Color,
         UseColor = Color,
         TintedColor = Color,

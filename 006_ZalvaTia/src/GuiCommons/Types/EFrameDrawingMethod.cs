@@ -21,6 +21,7 @@ namespace GuiCommons.Types
         Disabled = None,
         Flat = None,
         ColorSetFrame = Color,
+        ButtonFrame = Color,
         Texture = Color,
         UseColor = Color,
         DrawFrame = Color,

@@ -8,7 +8,7 @@ namespace GuiCommons.Types
         int ZIndex { get; set; }
         Rectangle Rectangle { get; }
         int Top { get; }
-        IPanel Container { get; set; }
+        IFrameControl Container { get; set; }
         ContainerViewport ParentViewport { get; set; }
         bool IsDisposed { get; }
         void Offset(int x, int y);

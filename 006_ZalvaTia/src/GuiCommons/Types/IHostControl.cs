@@ -4,7 +4,7 @@ namespace GuiCommons.Types
     {
         void LockWidth(int width);
         void LockHeight(int height);
-        void UnlockWidth(int minWidth, int maxWidth);
-        void UnlockHeight(int minHeight, int maxHeight);
+        void UnlockWidth(int minWidth = 0, int maxWidth = int.MaxValue);
+        void UnlockHeight(int minHeight = 0, int maxHeight = int.MaxValue);
     }
 }

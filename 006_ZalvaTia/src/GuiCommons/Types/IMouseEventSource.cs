@@ -10,5 +10,6 @@ namespace GuiCommons.Types
         string ScriptOnMouseOverChild { get; set; }
         string ScriptOnMouseGetsOverControl { get; set; }
         string ScriptOnMouseGetsOut { get; set; }
+        string ScriptOnMouseGetsOverChild { get; set; }
     }
 }

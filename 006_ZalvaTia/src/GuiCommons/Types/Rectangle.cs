@@ -27,6 +27,8 @@ namespace GuiCommons.Types
 
         public bool IsEmpty => X == 0 && Y == 0 && Width == 0 && Height == 0;
 
+        public Point Center => new Point(X + Width / 2, Y + Height / 2);
+
         public bool Contains(Point point)
         {
             return point.X >= X && point.X < Right && point.Y >= Y && point.Y < Bottom;
@@ -35,6 +37,14 @@ namespace GuiCommons.Types
         public bool Contains(int x, int y)
         {
             return x >= X && x < Right && y >= Y && y < Bottom;
+        }
+
+        /// <summary>
+        /// True when the other rectangle lies wholly inside this one.
+        /// </summary>
+        public bool Contains(Rectangle other)
+        {
+            return X <= other.X && other.Right <= Right && Y <= other.Y && other.Bottom <= Bottom;
         }
 
         public bool Intersects(Rectangle other)

@@ -9,7 +9,6 @@ namespace GameControls.Controls.CommonGui
     using GuiCommons.Types;
     using GuiControls.Content;
     using GuiControls.Controls;
-    using GuiControls.Layouting;
 
     public class CountdownClock : HighlightableDiscrete
     {
@@ -111,7 +110,7 @@ namespace GameControls.Controls.CommonGui
             {
                 IsExpired = true;
                 Pipeline.Instance.FireLinkedAction(this, EventArgs.Empty);
-                LinkedAction.Evaluate(LinkedActionAlt);
+                GuiCommons.LinkableAction.LinkedAction.Evaluate(LinkedActionAlt);
             }
         }
 

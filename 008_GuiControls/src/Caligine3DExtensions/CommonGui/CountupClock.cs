@@ -105,7 +105,7 @@ namespace GameControls.Controls.CommonGui
             {
                 IsExpired = true;
                 Pipeline.Instance.FireLinkedAction(this, EventArgs.Empty);
-                LinkedAction.Evaluate(LinkedActionAlt);
+                GuiCommons.LinkableAction.LinkedAction.Evaluate(LinkedActionAlt);
             }
         }
 

@@ -4,14 +4,13 @@ namespace GameControls.Controls.CommonGui
     using GuiCommons;
     using GuiCommons.LinkableAction;
     using GuiCommons.Types;
-    using GuiCommons.Types.Contexts;
 
     using GuiControls;
     using GuiControls.Controls;
-    using GuiControls.Screen;
 
     using GameControls.UFactory.Content;
     using Microsoft.Xna.Framework;
+    using Singleton = GuiCommons.Singleton;
 
     public class Flyer : Button
     {
@@ -130,7 +129,7 @@ namespace GameControls.Controls.CommonGui
                 {
                     Engine3DProxy.Singleton.Instance.PlaySound(SoundCM, SoundRes, SoundVolume);
                 }
-                LinkedAction.Evaluate(PlaySoundAlt);
+                GuiCommons.LinkableAction.LinkedAction.Evaluate(PlaySoundAlt);
                 if (!string.IsNullOrEmpty(PlaySound))
                 {
                     ScreenData.Instance.ScreenFlowManager.ActiveScreen.CallScript(PlaySound);

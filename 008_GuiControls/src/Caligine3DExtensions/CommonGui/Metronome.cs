@@ -6,11 +6,9 @@ namespace GameControls.Controls.CommonGui
     using GuiCommons.Serialization;
     using GuiCommons.Serialization.Extensions;
     using GuiCommons.Types;
-    using GuiCommons.Types.Contexts;
     using GuiCommons.Types.LayerTypes;
     using GuiControls;
     using GuiControls.Controls;
-    using GuiControls.Screen;
     using Microsoft.Xna.Framework;
     using System;
 
@@ -75,7 +73,7 @@ namespace GameControls.Controls.CommonGui
             {
                 _ticksSoFar = 0;
                 Pipeline.Instance.FireLinkedAction(this, EventArgs.Empty);
-                LinkedAction.Evaluate(LinkedActionAlt);
+                GuiCommons.LinkableAction.LinkedAction.Evaluate(LinkedActionAlt);
             }
             base.UpdateBeforeInput();
         }

@@ -5,7 +5,6 @@ namespace GameControls.Controls.CommonGui
     using GuiCommons.Types.LayerTypes;
     using GuiControls;
     using GuiControls.Controls;
-    using GuiControls.Screen;
     using GuiCommons.Exceptions;
     using GuiCommons.LinkableAction;
     using GuiCommons.Messaging;

@@ -2,12 +2,11 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System;
 using GuiCommons.Types.LayerTypes;
-using GuiControls.ScreenData;
 using GameFacade.Facades.SpriteCommons;
+using GuiControls;
 using GuiControls.SpriteStructures;
 using GuiCommons.Types;
-using GuiCommons.Texture;
-using Engine3DProxy.Singleton;
+using Engine3DProxy;
 
 namespace GameFacade.Facades.Managers
 {

@@ -9,11 +9,7 @@ using GuiCommons.Input;
 using GuiCommons.Serialization;
 using GuiCommons.Serialization.Extensions;
 using GuiCommons.Types;
-using Engine3DProxy.Globals;
 using Engine3DProxy.Helpers.Drawing;
-using GuiCommons.Globalization;
-using Engine3DProxy.TextureStore;
-using SysConfig = GuiCommons.SysConfig;
 
 #endregion
 

@@ -8,6 +8,7 @@ using GuiCommons.Types;
 using GuiControls.Content;
 using GuiControls.Controls;
 using System;
+using Drawing = Engine3DProxy.Helpers.Drawing;
 
 namespace GuiControls.ControlsEx
 {

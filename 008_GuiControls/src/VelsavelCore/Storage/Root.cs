@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Security;
-using System.Security.Permissions;
 
 namespace LocalStorage
 {
@@ -55,14 +53,12 @@ namespace LocalStorage
                 var appMainType = GetAppMainType();
                 if (appMainType != (Type)null)
                 {
-                    new FileIOPermission(PermissionState.None) { AllFiles = FileIOPermissionAccess.Read | FileIOPermissionAccess.PathDiscovery }.Assert();
                     try
                     {
                         fileVersionInfo = FileVersionInfo.GetVersionInfo(appMainType.Module.FullyQualifiedName);
                     }
                     finally
                     {
-                        CodeAccessPermission.RevertAssert();
                     }
                 }
             }

@@ -1,7 +1,6 @@
 using System;
 using GuiCommons;
 using GuiCommons.Types;
-using GuiCommons.ExtensionMethods;
 using Microsoft.Xna.Framework.Graphics;
 using Engine3DMono.Types;
 

@@ -1,6 +1,5 @@
 using System;
 using GuiCommons;
-using GuiCommons.ExtensionMethods;
 using GuiCommons.Types;
 using Microsoft.Xna.Framework.Graphics;
 

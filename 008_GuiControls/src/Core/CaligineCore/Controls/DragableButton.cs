@@ -19,7 +19,7 @@ namespace GuiControls.Controls {
                 Pipeline.Instance.FirerMakeExternalCall(this, xArgs);
             }
 
-            LinkedAction.Evaluate(MouseDragActionAlt);
+            GuiCommons.LinkableAction.LinkedAction.Evaluate(MouseDragActionAlt);
         }
 
         protected override void FireTrueMouseUp() {
@@ -29,7 +29,7 @@ namespace GuiControls.Controls {
                 Pipeline.Instance.FirerMakeExternalCall(this, xArgs);
             }
 
-            LinkedAction.Evaluate(MouseDragStopAlt);
+            GuiCommons.LinkableAction.LinkedAction.Evaluate(MouseDragStopAlt);
         }
 
         protected override void FireTrueMouseDown() {
@@ -39,7 +39,7 @@ namespace GuiControls.Controls {
                 Pipeline.Instance.FirerMakeExternalCall(this, xArgs);
             }
 
-            LinkedAction.Evaluate(MouseDragSartAlt);
+            GuiCommons.LinkableAction.LinkedAction.Evaluate(MouseDragSartAlt);
         }
     }
 }

@@ -1,18 +1,11 @@
-using Engine3DProxy.Fonts;
 using Engine3DProxy.Helpers.Drawing;
-using Engine3DProxy.Textures;
 using GuiCommons;
-using GuiCommons.Command;
-using GuiCommons.CustomHelpers;
-using GuiCommons.Events;
 using GuiCommons.Input;
 using GuiCommons.LinkableAction;
 using GuiCommons.Messaging;
 using GuiCommons.Serialization;
 using GuiCommons.Serialization.Extensions;
-using GuiCommons.Tooltips;
 using GuiCommons.Types;
-using GuiControls.Helpers.Drawing;
 using System;
 using System.Collections.Immutable;
 
@@ -606,8 +599,8 @@ namespace GuiControls.Controls
             Rectangle.Height
             );
 
-         Rectangle ignored;
-         Engine3DProxy.Helpers.Drawing.General.AdjustDrawingRectangles(ref unclipped, out ignored, ParentViewport);
+         Rectangle ignored = new Rectangle();
+         Engine3DProxy.Helpers.Drawing.General.AdjustDrawingRectangles(ref unclipped, ref ignored, ParentViewport);
 
          Viewport.Viewport = unclipped;
 

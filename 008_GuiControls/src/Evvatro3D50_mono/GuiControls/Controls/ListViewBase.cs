@@ -1,10 +1,8 @@
-using Engine3DProxy.Fonts;
 using GuiCommons;
 using GuiCommons.Input;
 using GuiCommons.Serialization;
 using GuiCommons.Serialization.Extensions;
 using GuiCommons.Types;
-using StandardUtils.Types;
 
 
 namespace GuiControls.Controls

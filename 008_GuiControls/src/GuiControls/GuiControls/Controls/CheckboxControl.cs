@@ -6,7 +6,6 @@ using GuiCommons.Types;
 using GuiCommons.Serialization;
 using GuiCommons.Serialization.Extensions;
 using GuiControls.Content;
-using GuiControls.Shields.Standard;
 using Math = System.Math;
 
 namespace GameControls.Controls

@@ -1,3 +1,4 @@
+using GameData;
 using GameData.Notifications;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using GuiCommons.Input;
 using GuiCommons.LinkableAction;
 using GuiCommons.Messaging;
 using GuiCommons.Types;
-using GuiControls.Actions;
 using GuiControls.Content;
 using GuiControls.Controls;
 
@@ -113,7 +112,7 @@ namespace GameControls.Controls.CommonGui
 
         private void FireJob(LinkedAction action)
         {
-            LinkedAction.Evaluate(action);
+            GuiCommons.LinkableAction.LinkedAction.Evaluate(action);
         }
 
         #region Overriden methods

@@ -10,7 +10,6 @@ using GuiCommons.Serialization.Extensions;
 using GuiCommons.Types;
 using GuiCommons.Types.LayerTypes;
 using GuiControls.Controls;
-using NLog;
 using GuiControls;
 using Math = System.Math;
 
@@ -185,7 +184,7 @@ namespace GameControls.Modules2.Msgbox
             IDialogsLayer layer = (IDialogsLayer) currentScreen.GetLayerByCode(LayerName);
             layer.RemoveTopWindow();
             currentScreen.CallScript(plannedLinkedAction);
-            LinkedAction.Evaluate(plannedLinkedActionAlt);
+            GuiCommons.LinkableAction.LinkedAction.Evaluate(plannedLinkedActionAlt);
         }
     }
 }

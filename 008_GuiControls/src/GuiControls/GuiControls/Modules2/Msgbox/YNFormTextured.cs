@@ -9,7 +9,6 @@ using GuiCommons.Serialization.Extensions;
 using GuiCommons.Types;
 using GuiCommons.Types.LayerTypes;
 using GuiControls.Controls;
-using NLog;
 using GuiControls;
 using Math = System.Math;
 

@@ -2,7 +2,6 @@ using System;
 using Engine3DProxy.Helpers;
 using Engine3DProxy.Helpers.Drawing;
 using GuiCommons;
-using GuiCommons.Context;
 using GuiCommons.Input;
 using GuiCommons.Messaging;
 using GuiCommons.Serialization;

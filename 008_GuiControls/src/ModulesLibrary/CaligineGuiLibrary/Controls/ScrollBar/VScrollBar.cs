@@ -2,7 +2,6 @@ using System;
 using Engine3DProxy.Helpers;
 using Engine3DProxy.Helpers.Drawing;
 using GuiCommons;
-using GuiCommons.Context;
 using GuiCommons.Input;
 using GuiCommons.Messaging;
 using GuiCommons.Serialization;
@@ -530,7 +529,7 @@ namespace GuiControls.Controls
                 Pipeline.Instance.FireTo(Sink_Click_Trg, this, EventArgs.Empty, "");
             }
 
-            LinkableAction.LinkedAction.Evaluate(LinkedActionAlt);
+            GuiCommons.LinkableAction.LinkedAction.Evaluate(LinkedActionAlt);
         }
 
         protected override void MarkMouseHandled()

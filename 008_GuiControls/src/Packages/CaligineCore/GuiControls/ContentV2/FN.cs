@@ -1,5 +1,3 @@
-using GuiCommons.Classes;
-using GuiCommons.Overlays.Arrangements;
 using GuiCommons.Types;
 
 namespace GuiControls.ContentV2

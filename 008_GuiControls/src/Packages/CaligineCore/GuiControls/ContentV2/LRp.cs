@@ -1,5 +1,3 @@
-using GuiCommons.Classes;
-using GuiCommons.Overlays.Arrangements;
 using GuiCommons.Serialization;
 using GuiCommons.Serialization.Extensions;
 using GuiCommons.Types;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Engine3DMono.Base;
 using Engine3DMono.Helpers.Drawing;
 using GuiCommons;
 using GuiCommons.Exceptions;

@@ -1,4 +1,3 @@
-using GameControls.Events;
 using GuiCommons.Types;
 using GuiCommons.Types.GUI.Enums;
 using GuiControls.Controls;
