@@ -1,6 +1,5 @@
 using AdvJigsawPuzzle;
 using GuiCommons;
-using GameScriptHandler.Modules.Convert;
 
 using RalveTra;
 

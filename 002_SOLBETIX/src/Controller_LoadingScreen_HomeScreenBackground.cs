@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using SOLBETIX.CaligineNet.Translators;
 using GuiCommons.LinkableAction;
 using SOLBETIX.Game.WelcomeScreen.Views;
-using SOLBETIX.Game.WelcomeScreen.Models;
 using SOLBETIX.Game.LoadingScreen.Views;
-using SOLBETIX.Game.AdvancedSettings.Views;
 
 namespace SOLBETIX.Game.LoadingScreen.Views;
 

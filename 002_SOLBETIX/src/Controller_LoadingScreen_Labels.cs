@@ -1,6 +1,8 @@
 using GameScriptHandler.Modules;
 using System.Collections.Generic;
 using SOLBETIX.CaligineNet.Translators;
+using DirectUI = GameScriptHandler.Modules.DirectUI;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.LoadingScreen.Views;
 

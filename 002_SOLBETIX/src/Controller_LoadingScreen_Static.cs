@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SOLBETIX.CaligineNet.Translators;
 using GuiCommons.LinkableAction;
 using SOLBETIX.Game.WelcomeScreen.Views;
-using SOLBETIX.Game.WelcomeScreen.Models;
 using SOLBETIX.Game.LoadingScreen.Views;
 
 namespace SOLBETIX.Game.LoadingScreen.Views;

@@ -10,6 +10,7 @@ using SOLBETIX.Game.SoundAndMusic;
 using SOLBETIX.Game.WelcomeScreen;
 using SOLBETIX.CaligineNet.Prefabs.Windows;
 using SOLBETIX.CaligineNet.Translators;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.ImageInfo
 {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SOLBETIX.Tests
 {
-    [Collection("Engine state")]
+    [Collection("Engine")]
     public class GameDataTests
     {
         [Fact]

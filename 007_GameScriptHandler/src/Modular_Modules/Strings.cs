@@ -151,24 +151,24 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons
                         VariableValue item = ((RalveTra.CCTypes.CCArray)parameters[i].GetInnerVariable()).ValueAsArray[j];
                         switch (item.TypeDef.InnerDataType)
                         {
-                            case EEngineDataType.Void:
+                            case EEngineDataType.@void:
                                 throw new UnexpectedConditionException("Invalid use of 'void'");
-                            case EEngineDataType.String:
+                            case EEngineDataType.@string:
                                 parsedParameters.Add(item.CastToString());
                                 break;
-                            case EEngineDataType.Int:
+                            case EEngineDataType.@int:
                                 parsedParameters.Add(item.CastToInt());
                                 break;
-                            case EEngineDataType.Float:
+                            case EEngineDataType.@float:
                                 parsedParameters.Add(item.CastToFloat());
                                 break;
-                            case EEngineDataType.Bool:
+                            case EEngineDataType.@bool:
                                 parsedParameters.Add(item.CastToBool());
                                 break;
-                            case EEngineDataType.Double:
+                            case EEngineDataType.@double:
                                 parsedParameters.Add(item.CastToDouble());
                                 break;
-                            case EEngineDataType.Ref:
+                            case EEngineDataType.Reference:
                                 throw new UnexpectedConditionException("\"format\" method doesn not accept reference values as parameters!");
                             default:
                                 throw UnknowEnumMemberException.Create<EEngineDataType>(item.TypeDef.InnerDataType);
@@ -184,24 +184,24 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons
                     }
                     switch (parameters[i].TypeDef.InnerDataType)
                     {
-                        case EEngineDataType.Void:
+                        case EEngineDataType.@void:
                             throw new UnexpectedConditionException("Invalid use of 'void'");
-                        case EEngineDataType.String:
+                        case EEngineDataType.@string:
                             parsedParameters.Add(parameters[i].CastToString());
                             break;
-                        case EEngineDataType.Int:
+                        case EEngineDataType.@int:
                             parsedParameters.Add(parameters[i].CastToInt());
                             break;
-                        case EEngineDataType.Float:
+                        case EEngineDataType.@float:
                             parsedParameters.Add(parameters[i].CastToFloat());
                             break;
-                        case EEngineDataType.Bool:
+                        case EEngineDataType.@bool:
                             parsedParameters.Add(parameters[i].CastToBool());
                             break;
-                        case EEngineDataType.Double:
+                        case EEngineDataType.@double:
                             parsedParameters.Add(parameters[i].CastToDouble());
                             break;
-                        case EEngineDataType.Ref:
+                        case EEngineDataType.Reference:
                             throw new UnexpectedConditionException("\"format\" method doesn't not accept reference values as parameters!");
                         default:
                             throw UnknowEnumMemberException.Create<EEngineDataType>(parameters[i].TypeDef.InnerDataType);

@@ -9,6 +9,8 @@ using GuiCommons;
 using GuiCommons.Exceptions;
 using GuiCommons.LinkableAction;
 using GuiCommons.Types;
+using DirectUI = GameScriptHandler.Modules.DirectUI;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.CaligineNet.Prefabs.Windows {
     public sealed class WindowDialog {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
-using GuiCommons.Math;
 using GuiCommons.Types;
 
 

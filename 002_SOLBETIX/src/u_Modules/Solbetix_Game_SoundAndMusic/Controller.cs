@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
-using GuiCommons.Math;
 using GuiCommons.Types;
-using GuiCommons.SpriteAnimations;
-using GuiCommons.Drawing;
-using SOLBETIX.CaligineNet.Prefabs.Menus;
 
 
 namespace SOLBETIX.Game.SoundAndMusic

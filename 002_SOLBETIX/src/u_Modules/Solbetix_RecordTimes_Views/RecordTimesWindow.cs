@@ -4,6 +4,10 @@ using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
 using GuiCommons.Types;
 using SOLBETIX.CaligineNet.Prefabs.Windows;
+using Content = GameScriptHandler.Modules.Workbench.Content;
+using Frames = GameScriptHandler.Modules.Workbench.Frames;
+using Management = GameScriptHandler.Modules.Workbench.Management;
+using Messages = GameScriptHandler.Modules.Messages;
 
 
 namespace SOLBETIX.Game.RecordTimes.Views

@@ -1,15 +1,12 @@
 using System;
 
 using GameControls.Controls.CommonGui;
-using GameControls.UFactory;
 using GameData;
 using GameScriptHandler.BrileDexHandlers;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GuiAbstractions.State;
 
 using GuiCommons.LinkableAction;
 using GuiCommons.Types;
-using GuiControls.Content;
 using GuiControls.Controls;
 using IFrameControl = GuiCommons.Types.IFrameControl;
 

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 
 using RalveTra;
 using System.Threading;
-using Helpers.FilePath;
 
-using GuiCommons.Types.ComponentTypes;
-using GuiCommons.Types.ComponentTypes.List;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions {
   static class RestorePoint {

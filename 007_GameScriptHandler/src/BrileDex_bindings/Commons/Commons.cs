@@ -1,4 +1,3 @@
-using CaligineCore;
 using RalveTra;
 using System.Collections.Generic;
 using System.Threading;

@@ -7,8 +7,8 @@ using GameControls.Modules2.Msgbox;
 using GameData;
 using GuiCommons.LinkableAction;
 using GuiCommons.Types.LayerTypes;
+using GuiControls;
 using GuiControls.Content;
-using GuiControls.ScreenData;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons {
   internal static class Message {

@@ -1,6 +1,3 @@
-using CaligineBase;
-using CaligineBindings.Abstractions;
-using CaligineBindings.Attributes;
 using GameData;
 using GuiCommons;
 using GuiCommons.Types;
@@ -8,9 +5,6 @@ using GuiControls.Controls;
 using GuiCommons.LinkableAction;
 using GuiControls.ContentV2;
 using System;
-using RalveTra.Expressions;
-using GuiCommons.App.Interfaces;
-using GuiControls.Abstractions;
 
 namespace GameScriptHandler.Modules.Workbench.Content
 {

@@ -1,17 +1,10 @@
 using System;
-using CaligineBase;
-using CaligineBindings.Abstractions;
-using CaligineBindings.Attributes;
 using GameData;
 using GuiCommons;
-using GuiCommons.Archive.Build;
-using GuiCommons.GuiControllers;
 using GuiCommons.LinkableAction;
-using GuiCommons.Streaming;
 using GuiCommons.Types;
 using GuiControls;
 using GuiControls.Controls;
-using GuiControls.x117_Menu.Abstractions;
 
 
 

@@ -1,13 +1,9 @@
-using CaligineBase;
-using CaligineBindings.Abstractions;
-using CaligineBindings.Attributes;
 using GameData;
 using GuiCommons;
 using GuiCommons.Types;
 using GuiControls.Controls;
 using GuiCommons.LinkableAction;
 using GuiControls.ContentV2;
-using RalveTra.Expressions;
 
 
 namespace GameScriptHandler.Modules.Workbench.Frames
@@ -22,7 +18,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
             int height)
         {
             var gameData = GameData.Singleton.Instance.GameData;
-            Button result = new Button();
+            GuiControls.Controls.Button result = new GuiControls.Controls.Button();
             result.Anchor(x, y);
             GameScriptHandler.BrileDexHandlers.Helpers.Control.SetWidthAndHeight(result, width, height);
 
@@ -49,7 +45,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
             int height)
         {
             var gameData = GameData.Singleton.Instance.GameData;
-            Button result = new Button();
+            GuiControls.Controls.Button result = new GuiControls.Controls.Button();
             result.Anchor(x, y);
             GameScriptHandler.BrileDexHandlers.Helpers.Control.SetWidthAndHeight(result, width, height);
 
@@ -77,7 +73,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
             string builtInColorForFrame)
         {
             var gameData = GameData.Singleton.Instance.GameData;
-            Button result = new Button();
+            GuiControls.Controls.Button result = new GuiControls.Controls.Button();
             result.Anchor(x, y);
             GameScriptHandler.BrileDexHandlers.Helpers.Control.SetWidthAndHeight(result, width, height);
 
@@ -148,7 +144,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
             int borderSize)
         {
             var gameData = GameData.Singleton.Instance.GameData;
-            Button result = new Button();
+            GuiControls.Controls.Button result = new GuiControls.Controls.Button();
             result.Anchor(x, y);
             GameScriptHandler.BrileDexHandlers.Helpers.Control.SetWidthAndHeight(result, width, height);
 

@@ -3,6 +3,8 @@ using GuiCommons.Types;
 using System;
 
 using SysConfig;
+using Gui = SysConfig.Gui;
+using Specialized = SysConfig.Specialized;
 
 
 namespace GameScriptHandler.Modules.Sys
@@ -348,11 +350,11 @@ namespace GameScriptHandler.Modules.Sys
                         break;
 
                     case EOldTextCodes.Scripts_OnEscOnce:
-                        Scripts.OnEscOnce = translation;
+                        SysConfig.Scripts.OnEscOnce = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnEscTwice:
-                        Scripts.OnEscTwice = translation;
+                        SysConfig.Scripts.OnEscTwice = translation;
                         break;
 
                     case EOldTextCodes.Maul_KeybindingName_InvalidKeyName:
@@ -374,35 +376,35 @@ namespace GameScriptHandler.Modules.Sys
                         break;
 
                     case EOldTextCodes.Scripts_OnMouseWheelUp:
-                        Scripts.OnMouseWheelUp = translation;
+                        SysConfig.Scripts.OnMouseWheelUp = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnMouseWheelDown:
-                        Scripts.OnMouseWheelDown = translation;
+                        SysConfig.Scripts.OnMouseWheelDown = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnKeyPress:
-                        Scripts.OnKeyPress = translation;
+                        SysConfig.Scripts.OnKeyPress = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnKeyCharPress:
-                        Scripts.OnKeyCharPress = translation;
+                        SysConfig.Scripts.OnKeyCharPress = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnFKeyPress:
-                        Scripts.OnFKeyPress = translation;
+                        SysConfig.Scripts.OnFKeyPress = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnKeyNonCharSpecialPress:
-                        Scripts.OnKeyNonCharSpecialPress = translation;
+                        SysConfig.Scripts.OnKeyNonCharSpecialPress = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnScreenshotSaved:
-                        Scripts.OnScreenshotSaved = translation;
+                        SysConfig.Scripts.OnScreenshotSaved = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnFullscreenToggled:
-                        Scripts.OnFullscreenToggled = translation;
+                        SysConfig.Scripts.OnFullscreenToggled = translation;
                         break;
 
                     case EOldTextCodes.FilesNFolders_ScreenshotFilenameTemplate:
@@ -734,10 +736,10 @@ namespace GameScriptHandler.Modules.Sys
                         return String.Empty;
 
                     case EOldTextCodes.Scripts_OnEscOnce:
-                        return Scripts.OnEscOnce;
+                        return SysConfig.Scripts.OnEscOnce;
 
                     case EOldTextCodes.Scripts_OnEscTwice:
-                        return Scripts.OnEscTwice;
+                        return SysConfig.Scripts.OnEscTwice;
 
                     case EOldTextCodes.Maul_KeybindingName_InvalidKeyName:
                         return String.Empty;
@@ -758,28 +760,28 @@ namespace GameScriptHandler.Modules.Sys
                         return String.Empty;
 
                     case EOldTextCodes.Scripts_OnMouseWheelUp:
-                        return Scripts.OnMouseWheelUp;
+                        return SysConfig.Scripts.OnMouseWheelUp;
 
                     case EOldTextCodes.Scripts_OnMouseWheelDown:
-                        return Scripts.OnMouseWheelDown;
+                        return SysConfig.Scripts.OnMouseWheelDown;
 
                     case EOldTextCodes.Scripts_OnKeyPress:
-                        return Scripts.OnKeyPress;
+                        return SysConfig.Scripts.OnKeyPress;
 
                     case EOldTextCodes.Scripts_OnKeyCharPress:
-                        return Scripts.OnKeyCharPress;
+                        return SysConfig.Scripts.OnKeyCharPress;
 
                     case EOldTextCodes.Scripts_OnFKeyPress:
-                        return Scripts.OnFKeyPress;
+                        return SysConfig.Scripts.OnFKeyPress;
 
                     case EOldTextCodes.Scripts_OnKeyNonCharSpecialPress:
-                        return Scripts.OnKeyNonCharSpecialPress;
+                        return SysConfig.Scripts.OnKeyNonCharSpecialPress;
 
                     case EOldTextCodes.Scripts_OnScreenshotSaved:
-                        return Scripts.OnScreenshotSaved;
+                        return SysConfig.Scripts.OnScreenshotSaved;
 
                     case EOldTextCodes.Scripts_OnFullscreenToggled:
-                        return Scripts.OnFullscreenToggled;
+                        return SysConfig.Scripts.OnFullscreenToggled;
 
                     case EOldTextCodes.FilesNFolders_ScreenshotFilenameTemplate:
                         return FilesNFolders.ScreenshotFilenameTemplate;

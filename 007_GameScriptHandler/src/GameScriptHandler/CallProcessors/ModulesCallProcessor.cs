@@ -3,7 +3,6 @@ using System.Threading;
 using RalveTra;
 using RalveTra.CCTypes;
 using GameCommons;
-using GameCommons.ModuleParameters;
 using GameData;
 using GameScriptHandler.BrileDexHandlers.ModelExtensions;
 using GuiCommons.Exceptions;

@@ -5,9 +5,6 @@ using GuiCommons.LinkableAction;
 
 using BrileDex;
 using RalveTra;
-using BrileDex.Parser;
-using RalveTra.Exceptions;
-using BrileDex.CodeParsers;
 
 using GameScriptHandler.Modules;
 
@@ -26,25 +23,25 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons {
             var parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "signalId", ElementType = "string", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "signalId", ElementType = "string", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag", ElementType = "any", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "signalId", ElementType = "string", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag", ElementType = "any", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag2", ElementType = "any", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "signalId", ElementType = "string", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag", ElementType = "any", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag2", ElementType = "any", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag3", ElementType = "any", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "signalId", ElementType = "string", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag", ElementType = "any", ElementDocumentation = ""},
@@ -52,7 +49,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons {
                 new DocumentedParameter(){ElementName = "flag3", ElementType = "any", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag4", ElementType = "any", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "signalId", ElementType = "string", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag", ElementType = "any", ElementDocumentation = ""},
@@ -61,7 +58,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons {
                 new DocumentedParameter(){ElementName = "flag4", ElementType = "any", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag5", ElementType = "any", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "signalId", ElementType = "string", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag", ElementType = "any", ElementDocumentation = ""},
@@ -71,7 +68,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons {
                 new DocumentedParameter(){ElementName = "flag5", ElementType = "any", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "flag6", ElementType = "any", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "forwardSignalCustom", ElementDocumentation = "" }, parameters.ToArray(), Hnd_forwardSignalCustom);
         }
 
         #endregion

@@ -6,7 +6,6 @@ using System.Net;
 
 using BrileDex;
 using RalveTra;
-using RalveTra.Exceptions;
 
 #pragma warning disable S101 // Types should be named in PascalCase
 #pragma warning disable CS1591 // Missing XML comment for publicly visible type or member
@@ -25,15 +24,15 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons {
             var parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "codeName", ElementType = "string", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "get", ElementDocumentation = "" }, parameters.ToArray(), Hnd_get);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "get", ElementDocumentation = "" }, parameters.ToArray(), Hnd_get);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "uniceodeCode", ElementType = "string", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "fromUnicode", ElementDocumentation = "" }, parameters.ToArray(), Hnd_fromUnicode);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "fromUnicode", ElementDocumentation = "" }, parameters.ToArray(), Hnd_fromUnicode);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "htmlCode", ElementType = "string", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "fromHTML", ElementDocumentation = "" }, parameters.ToArray(), Hnd_fromHTML);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "fromHTML", ElementDocumentation = "" }, parameters.ToArray(), Hnd_fromHTML);
         }
 
         #endregion

@@ -4,7 +4,6 @@ using System.Threading;
 
 using BrileDex;
 using RalveTra;
-using RalveTra.Exceptions;
 
 #pragma warning disable S101 // Types should be named in PascalCase
 #pragma warning disable CS1591 // Missing XML comment for publicly visible type or member
@@ -23,7 +22,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons {
             var parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "property", ElementType = "string", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "get", ElementDocumentation = "" }, parameters.ToArray(), Hnd_get);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "get", ElementDocumentation = "" }, parameters.ToArray(), Hnd_get);
         }
 
         #endregion

@@ -5,9 +5,6 @@ using GuiCommons.LinkableAction;
 
 using BrileDex;
 using RalveTra;
-using BrileDex.Parser;
-using RalveTra.Exceptions;
-using BrileDex.CodeParsers;
 
 using GameScriptHandler.Modules;
 
@@ -29,11 +26,11 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons {
                 new DocumentedParameter(){ElementName = "name", ElementType = "string", ElementDocumentation = ""},
                 new DocumentedParameter(){ElementName = "value", ElementType = "any", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "set", ElementDocumentation = "" }, parameters.ToArray(), Hnd_set);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "set", ElementDocumentation = "" }, parameters.ToArray(), Hnd_set);
             parameters = new List<DocumentedParameter>() {
                 new DocumentedParameter(){ElementName = "name", ElementType = "string", ElementDocumentation = ""}
             };
-            BrileDex.BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "get", ElementDocumentation = "" }, parameters.ToArray(), Hnd_get);
+            BrileDexManager.Solver.Instance.RegisterSolver(SOLVER_NAME, new Documented() { ElementName = "get", ElementDocumentation = "" }, parameters.ToArray(), Hnd_get);
         }
 
         #endregion

@@ -58,7 +58,8 @@ namespace GameControls.Controls.CommonGui
         {
             Invisible,
             Blind,
-            Regular
+            Regular,
+            Sand
         }
 
         public CountdownClock()
@@ -87,6 +88,7 @@ namespace GameControls.Controls.CommonGui
                     ((TextContent)Content).Text = FormatTime(TimeSpanLeft, ClockStyle);
                     break;
                 case EClockStyle.Regular:
+                case EClockStyle.Sand:
                     ((TextContent)Content).Text = FormatTime(TimeSpanLeft, ClockStyle);
                     break;
                 default: throw UnknowEnumMemberException.Create(ClockStyle);
@@ -139,6 +141,7 @@ namespace GameControls.Controls.CommonGui
                     s = (millisecondsPassed%1000 > 500) ? "??:??" : "?? ??";
                     break;
                 case EClockStyle.Regular:
+                case EClockStyle.Sand:
 
                     var ms = cache1%1000;
                     var cache2 = cache1 - ms;

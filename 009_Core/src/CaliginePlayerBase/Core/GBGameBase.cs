@@ -6,7 +6,7 @@ using Engine3DProxy.Helpers;
 using CaliginePlayerBase.Core.GBGames;
 using GameCommons;
 using GameData;
-using GameData.Tracer;
+using static GameData.Tracer;
 using GameScreen.Screens;
 using GuiCommons;
 using GuiCommons.LinkableAction;
@@ -21,6 +21,9 @@ using Microsoft.Xna.Framework.Input.Touch;
 using BrileDex.Diagnostics;
 using GameScriptHandler;
 using Keys = GuiCommons.Input.Keys;
+using Color = Microsoft.Xna.Framework.Color;
+using Point = Microsoft.Xna.Framework.Point;
+using Rectangle = Microsoft.Xna.Framework.Rectangle;
 
 namespace CaliginePlayerBase.Core
 {

@@ -5,8 +5,6 @@ using System.Linq;
 using RalveTra.CCTypes;
 using RalveTra;
 using GameData;
-using GameScriptHandler.Modules.TheBase;
-using GameScriptHandler.Modules.Convert;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench.Frames.Controls
 {

@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using GameData;
-using CaligineBindings;
-using CaligineBindings.Data.GambitData;
-using CaligineBindings.GameScriptsInterfaces;
 using GameScriptHandler;
-using GameScriptHandler.CodeActivation;
-using GameScriptHandler.Constructs;
 using GameScriptHandler.Modules.DirectUI;
 using GuiCommons.Types;
 using GuiCommons.LinkableAction;
-using EConsoleQALevel = GuiCommons.Types.EConsoleQALevel;
+using Modules = GameScriptHandler.Modules;
 
 namespace SOLBETIX.Game.HomeScreen
 {

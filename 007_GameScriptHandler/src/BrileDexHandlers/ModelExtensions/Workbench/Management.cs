@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RalveTra;
 using System.Threading;
-using Helpers.FilePath;
 
-using GuiCommons.Types.ComponentTypes;
-using GuiCommons.Types.ComponentTypes.List;
 using GameScriptHandler.Modules.Workbench;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench

@@ -1,4 +1,3 @@
-using CaligineCore;
 using RalveTra;
 using GuiCommons.Types;
 using System.Collections.Generic;

@@ -1,7 +1,4 @@
 using GameFacade.Facades.Managers;
-using BrileDex.Evaluation.ComplexValueTypes;
-using GameFacade.Facades.Data;
-using BrileDex.Evaluation;
 
 namespace GameScriptHandler.Modules
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GuiCommons.Types;
 using GuiControls;
-using GuiControls.Screens;
 using GuiCommons.LinkableAction;
 using GameFacade;
 using GameFacade.Facades.Managers;

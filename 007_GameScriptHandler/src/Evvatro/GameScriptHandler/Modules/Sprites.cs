@@ -6,7 +6,6 @@ using GuiCommons.Types;
 using GuiControls;
 using GuiCommons.LinkableAction;
 using GameFacade.Facades.Managers;
-using GameFacade.Facades.Interfaces;
 
 namespace GameScriptHandler.Modules
 {

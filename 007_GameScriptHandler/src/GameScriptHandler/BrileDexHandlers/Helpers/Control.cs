@@ -4,13 +4,12 @@ using GuiCommons.Exceptions;
 using GuiCommons.Types;
 using GuiCommons.Types.GUI;
 using GuiControls.Controls;
-using GuiControls.Controls.Modules;
 
 namespace GameScriptHandler.BrileDexHandlers.Helpers
 {
     public static class Control
     {
-        public static void SetWidthAndHeight(IHostControl control, int width, int height, bool constraintMinHeight)
+        public static void SetWidthAndHeight(this IHostControl control, int width, int height, bool constraintMinHeight = false)
         {
             control.UnlockHeight(constraintMinHeight? SysConfig.Gui.Common.MIN_HEIGHT : 0, int.MaxValue);
             
@@ -30,7 +29,7 @@ namespace GameScriptHandler.BrileDexHandlers.Helpers
         }
 
 
-        public static void ApplyDrawingMethods(SimpleControl control, EFaceDrawingMethod faceDrawingMethod, string faceDrawingMethodParameter, EFrameDrawingMethod frameDrawingMethod)
+        public static void ApplyDrawingMethods(this SimpleControl control, EFaceDrawingMethod faceDrawingMethod, string faceDrawingMethodParameter, EFrameDrawingMethod frameDrawingMethod = EFrameDrawingMethod.None)
         {
             if (string.IsNullOrEmpty(faceDrawingMethodParameter) ||
                 string.Equals(faceDrawingMethodParameter, "ABSENT", StringComparison.InvariantCultureIgnoreCase))
@@ -90,20 +89,20 @@ namespace GameScriptHandler.BrileDexHandlers.Helpers
         }
 
 
-        public static void SetDefaultBorders(SimpleControl control)
+        public static void SetDefaultBorders(this SimpleControl control)
         {
             control.Border = new Sides(SysConfig.Gui.Common.Border);
         }
-        public static void SetDefaultPaddings(SimpleControl control)
+        public static void SetDefaultPaddings(this SimpleControl control)
         {
             control.Padding = new Sides(SysConfig.Gui.Common.Padding);
         }
 
-        public static void SetZeroBorders(SimpleControl control)
+        public static void SetZeroBorders(this SimpleControl control)
         {
             control.Border = new Sides(0);
         }
-        public static void SetZeroPaddings(SimpleControl control)
+        public static void SetZeroPaddings(this SimpleControl control)
         {
             control.Padding = new Sides(0);
         }

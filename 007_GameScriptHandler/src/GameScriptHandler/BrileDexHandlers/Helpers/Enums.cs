@@ -1,6 +1,6 @@
 using System;
 using GameControls.Controls.CommonGui;
-using GameData.Tracer;
+using static GameData.Tracer;
 using GuiCommons.Types;
 using GuiCommons.Types.GUI;
 using GuiCommons.Types.GUI.Enums;

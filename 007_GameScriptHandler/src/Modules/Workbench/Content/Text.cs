@@ -1,9 +1,5 @@
-using CaligineCore.Assets.Models;
-using RalveTra.BrileDexDomains.BasicTypes;
 using GameData;
-using GameData.ContextData;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 using GuiCommons.Types;
 using GuiCommons.Types.LayerTypes;
 using GuiControls;

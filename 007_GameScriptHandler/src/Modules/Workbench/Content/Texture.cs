@@ -1,7 +1,5 @@
 using GameData;
-using GameData.ContextData;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 using GuiCommons.Types;
 using GuiCommons.Types.GUI;
 using GuiCommons.Types.LayerTypes;

@@ -1,12 +1,9 @@
 using GameControls.Controls.CommonGui;
-using GameControls.UFactory;
 using GameData;
 using GameScriptHandler.BrileDexHandlers;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GuiAbstractions.State;
 using GuiCommons.Types;
 using GuiCommons.LinkableAction;
-using GuiControls.Content;
 using GuiControls.Controls;
 
 using IFrameControl = GuiCommons.Types.IFrameControl;

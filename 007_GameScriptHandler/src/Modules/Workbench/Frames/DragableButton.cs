@@ -1,13 +1,10 @@
 using GameControls.Controls.CommonGui;
-using GameControls.UFactory;
 using GameData;
 using GameScriptHandler.BrileDexHandlers;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GuiAbstractions.State;
 using GuiCommons.Types;
 using GuiCommons.LinkableAction;
 using IFrameControl = GuiCommons.Types.IFrameControl;
-using GuiControls.Content;
 using GuiControls.Controls;
 
 

@@ -74,6 +74,8 @@ namespace GameData
             Log = 6,
             HandledErrorInfo = 7,
             ErrorInfo = 8,
+            Noise = DebugWrite,
+            Diag = DebugInfo,
         }
 
         public bool IsRunningSlowly { get; set; }

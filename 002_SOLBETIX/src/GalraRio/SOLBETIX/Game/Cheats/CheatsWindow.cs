@@ -8,7 +8,7 @@ using SOLBETIX.Game.Menu.Views;
 using SOLBETIX.Game.PuzzleBoard;
 using SOLBETIX.Game.PuzzleSolved;
 using SOLBETIX.Game.SoundAndMusic;
-using GameData.Tracer;
+using static GameData.Tracer;
 using GameScriptHandler.Modules;
 using GameScriptHandler.Modules.Sys;
 using GuiCommons.LinkableAction;

@@ -9,6 +9,7 @@ using SOLBETIX.Game.HomeScreen;
 using SOLBETIX.CaligineNet.Translators;
 using SOLBETIX.PlatformSpecific;
 using SOLBETIX.Game.PuzzleBoard;
+using Gui = SysConfig.Gui;
 
 namespace SOLBETIX.Game.Menu.Views
 {

@@ -2,18 +2,17 @@ using System.Collections.Generic;
 using GuiCommons.LinkableAction;
 
 using SOLBETIX.Configuration;
-using SOLBETIX.Configuration.Enums;
-using SOLBETIX.Controls.Custom;
 using SOLBETIX.Data;
 using SOLBETIX.Data.Queries;
 using SOLBETIX.Data.Serializable;
 using SOLBETIX.Game.PuzzleBoard;
-using SOLBETIX.Tools;
 using GameScriptHandler.Modules;
 using SOLBETIX.Game.SoundAndMusic;
 using System.Linq;
 using GuiCommons.Types;
 using SOLBETIX.CaligineNet.Translators;
+using Messages = GameScriptHandler.Modules.Messages;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.PuzzleSolved
 {

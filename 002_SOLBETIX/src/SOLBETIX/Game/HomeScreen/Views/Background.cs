@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SOLBETIX.CaligineNet.CallSynchronizer;
 using GuiCommons.LinkableAction;
 
 namespace SOLBETIX.Game.HomeScreen.Views

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SOLBETIX.CaligineNet.CallSynchronizer;
 using GuiCommons;
 using GuiCommons.LinkableAction;
 using GuiCommons.Types;

@@ -1,13 +1,9 @@
 using System;
 using GameData;
-using CaligineBindings;
-using CaligineBindings.Data.GambitData;
-using CaligineBindings.GameScriptsInterfaces;
 using GuiCommons.Types;
 using GameScriptHandler;
-using GameScriptHandler.CodeActivation;
 using GameScriptHandler.Modules.DirectUI;
-using GameScriptHandler.Modules.CM;
+using static GameScriptHandler.Modules.CM;
 using SysConfig;
 
 namespace SOLBETIX.Game.Preloader.Helpers

@@ -1,14 +1,11 @@
 using GameData;
-using CaligineBindings;
-using CaligineBindings.Data.GambitData;
-using CaligineBindings.GameScriptsInterfaces;
 using GuiCommons.Types;
 using GuiCommons.LinkableAction;
 using GameScriptHandler;
-using GameScriptHandler.CodeActivation;
 using GameScriptHandler.Modules.DirectUI;
-using GameScriptHandler.Modules.CM;
+using static GameScriptHandler.Modules.CM;
 using SysConfig;
+using Modules = GameScriptHandler.Modules;
 
 namespace SOLBETIX.Game.Preloader.Helpers
 {

@@ -1,10 +1,5 @@
 using GameData;
-using CaligineBindings;
-using CaligineBindings.Data.GambitData;
-using CaligineBindings.GameScriptsInterfaces;
 using GameScriptHandler;
-using GameScriptHandler.CodeActivation;
-using GameScriptHandler.Constructs;
 using GameScriptHandler.Modules.DirectUI;
 using SysConfig;
 

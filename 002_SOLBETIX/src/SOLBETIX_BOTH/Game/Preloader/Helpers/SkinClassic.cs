@@ -1,16 +1,9 @@
 using GameData;
-using CaligineBindings;
-using CaligineBindings.Data.GambitData;
-using CaligineBindings.GameScriptsInterfaces;
 using GuiCommons.Types;
-using GuiCommons.DirectUI.Skins;
 using GuiCommons.LinkableAction;
-using static GameScriptHandler.Modules.DirectUI.Skins.Event;
 using GameScriptHandler;
-using GameScriptHandler.CodeActivation;
-using GameScriptHandler.Modules.CM;
+using static GameScriptHandler.Modules.CM;
 using GameScriptHandler.Modules.DirectUI;
-using GameScriptHandler.Modules.DirectUI.Skins;
 using SysConfig;
 
 namespace SOLBETIX.Game.Preloader.Helpers

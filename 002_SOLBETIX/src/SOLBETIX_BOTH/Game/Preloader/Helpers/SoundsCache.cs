@@ -1,12 +1,8 @@
 using GameData;
-using CaligineBindings;
-using CaligineBindings.Data.GambitData;
-using CaligineBindings.GameScriptsInterfaces;
 using GameScriptHandler;
-using GameScriptHandler.CodeActivation;
-using GameScriptHandler.Constructs;
-using GameScriptHandler.Modules.CM;
+using static GameScriptHandler.Modules.CM;
 using SysConfig;
+using Modules = GameScriptHandler.Modules;
 
 namespace SOLBETIX.Game.Preloader.Helpers
 {

@@ -1,7 +1,4 @@
 using GameData;
-using CaligineBindings;
-using CaligineBindings.Data.GambitData;
-using CaligineBindings.GameScriptsInterfaces;
 
 namespace SOLBETIX.Game.Preloader.Helpers
 {

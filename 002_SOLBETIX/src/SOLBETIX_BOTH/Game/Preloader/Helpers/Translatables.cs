@@ -1,10 +1,4 @@
 using GameData;
-using GameData.Co.Vapps;
-using CaligineBindings;
-using CaligineBindings.Data.GambitData;
-using CaligineBindings.GameScriptsInterfaces;
-using GameScriptHandler.CodeActivation;
-using GameScriptHandler.Constructs;
 using GuiCommons.Types;
 using SysConfig;
 

@@ -5,6 +5,8 @@ using GameScriptHandler.Modules.Workbench.Frames;
 using GameScriptHandler.Modules.Workbench.Content;
 using SOLBETIX.Configuration;
 using GameScriptHandler.Modules.Messages;
+using Content = GameScriptHandler.Modules.Workbench.Content;
+using Frames = GameScriptHandler.Modules.Workbench.Frames;
 
 namespace SOLBETIX.CaligineNet.Prefabs.Windows
 {

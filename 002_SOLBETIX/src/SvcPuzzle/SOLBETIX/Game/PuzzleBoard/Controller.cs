@@ -2,9 +2,10 @@ using System.Collections.Generic;
 using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
 using SOLBETIX.Data.Queries;
-using SOLBETIX.Extension.Accessor;
+using static SOLBETIX.Extension.Accessor;
 using SOLBETIX.Game.PuzzleBoard.Views;
 using SOLBETIX.Misc;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.PuzzleBoard
 {

@@ -2,8 +2,6 @@ using SOLBETIX.Configuration;
 using SOLBETIX.Data.Serializable.GameDesignersData;
 using SOLBETIX.Game.PuzzleBoard.Views;
 using GameScriptHandler.Modules;
-using Rect = GuiCommons.Types.Rect;
-using Sprite = GuiCommons.Types.Sprite;
 
 namespace SOLBETIX.Extension
 {

@@ -3,11 +3,9 @@ using SOLBETIX.CaligineNet.Prefabs.Windows;
 using GuiCommons.LinkableAction;
 using SOLBETIX.PlatformSpecific;
 using SOLBETIX.CaligineNet.Prefabs;
-using GuiCommons.Enums;
 using GuiCommons.Types;
 using SOLBETIX.CaligineNet.Translators;
 using SOLBETIX.Configuration;
-using SOLBETIX.CaligineNet.Shared;
 using SOLBETIX.Data;
 using SOLBETIX.Game.HomeScreen;
 

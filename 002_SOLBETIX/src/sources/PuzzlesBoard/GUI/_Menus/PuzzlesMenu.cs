@@ -1,11 +1,9 @@
 using SOLBETIX.CaligineNet.Prefabs;
 using SOLBETIX.CaligineNet.Prefabs.Windows;
-using SOLBETIX.CaligineNet.Shared;
 using SOLBETIX.CaligineNet.Translators;
 using SOLBETIX.Configuration;
 using SOLBETIX.Data;
 using SOLBETIX.PlatformSpecific;
-using GuiCommons.Enums;
 using GuiCommons.Types;
 using GuiCommons.LinkableAction;
 using System.Collections.Generic;

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using GuiCommons.LinkableAction;
-using GuiCommons.SpriteAnimations;
 using GameScriptHandler.Modules;
 using GameScriptHandler.Modules.Workbench;
+using DirectUI = GameScriptHandler.Modules.DirectUI;
+using Frames = GameScriptHandler.Modules.Workbench.Frames;
 
 
 namespace SOLBETIX.Game.WelcomeScreen.Views

@@ -1,6 +1,9 @@
 using GuiCommons.Types;
 using GameScriptHandler.Modules;
 using GameScriptHandler.Modules.Workbench;
+using Content = GameScriptHandler.Modules.Workbench.Content;
+using DirectUI = GameScriptHandler.Modules.DirectUI;
+using Frames = GameScriptHandler.Modules.Workbench.Frames;
 
 
 namespace SOLBETIX.Game.WelcomeScreen.Views

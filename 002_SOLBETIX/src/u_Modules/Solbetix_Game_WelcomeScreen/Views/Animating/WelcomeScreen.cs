@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GuiCommons.LinkableAction;
-using GuiCommons.SpriteAnimations;
 using GameScriptHandler.Modules;
 using GameScriptHandler.Modules.Workbench;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading;
 using RalveTra;
 using BrileDexManager;
-using Engine3DProxy.Singleton;
+using static Engine3DProxy.Singleton;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI
 {

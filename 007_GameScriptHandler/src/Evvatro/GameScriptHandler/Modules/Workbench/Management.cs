@@ -1,16 +1,10 @@
 using GameFacade.Facades.Managers;
 using GuiControls.Controls;
 using GuiCommons.Types;
-using GuiControls.Content;
-using GuiCommons.Interfaces;
 using RalveTra;
-using RalveTra.SimpleValues;
-using RalveTra.ExecutableElements;
-using BrileDex.Execution;
 using GameScriptHandler.BrileDexHandlers;
 using GameScriptHandler.BrileDexHandlers.Helpers;
 using GuiCommons.Types.LayerTypes;
-using GuiControls.GuestUtilities;
 using GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons;
 using GameScriptHandler.BrileDexHandlers.ModelExtensions;
 using GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using CaligineCommons.ModelExtensions;
-using CaligineCommons.Gui.Tools;
 using RalveTra;
 using BrileDexManager;
 using System.Threading;

@@ -1,22 +1,11 @@
-using CaligineCore.Assets.Models;
-using Caligine3DProxy;
-using RalveTra.BrileDexDomains.BasicTypes;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 using GuiCommons;
-using GuiCommons.EScreen;
 using GuiCommons.Types;
 using GuiCommons.Types.GUI;
 using GuiCommons.Types.GUI.Enums;
 using GuiCommons.Types.LayerTypes;
-using GuiCommons.Types.Validators;
 using GuiControls;
 using GuiControls.Controls;
-using GuiControls.Forms;
-using GuiControls.LivingListBox;
-using GuiControls.Page;
-using GuiControls.Page.Controls;
-using GuiControls.Window;
 
 namespace GameScriptHandler.Modules.DirectUI
 {

@@ -1,7 +1,4 @@
-using Caligine3DProxy;
-using RalveTra.BrileDexDomains.BasicTypes;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 using GuiCommons;
 using GuiCommons.Types;
 using GuiCommons.Types.GUI.Enums;

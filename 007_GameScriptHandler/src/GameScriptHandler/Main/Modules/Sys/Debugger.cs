@@ -1,8 +1,6 @@
 using GameData;
-using GameData.Tracer;
+using static GameData.Tracer;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
-using GuiCommons.EScreen;
 using GuiCommons.Types;
 using System;
 

@@ -1,10 +1,6 @@
-using CaligineCore.Engine.Processors.UserInputControl;
-using RalveTra.BrileDexDomains.BasicTypes;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 using GuiCommons;
 using GuiCommons.Types;
-using GuiCommons.Types.Validators;
 using GuiControls;
 
 namespace GameScriptHandler.Modules.Sys

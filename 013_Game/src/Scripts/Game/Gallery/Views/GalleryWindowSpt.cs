@@ -2,18 +2,17 @@ using System;
 using System.Linq;
 
 using GuiCommons.Types;
-using SOLBETIX.Frames;
 using GuiCommons.LinkableAction;
 using SOLBETIX.CaligineNet;
 using SOLBETIX.CaligineNet.Translators;
 using SOLBETIX.Data;
 using SOLBETIX.Configuration;
 using GameScriptHandler.Modules.Workbench;
-using SOLBETIX.Func;
 using SOLBETIX.Data.Queries;
 using GameScriptHandler.Modules;
-using SOLBETIX.Game.InGame.Views;
 using SOLBETIX.Data.Serializable;
+using GameDesignersData = SOLBETIX.Data.Serializable.GameDesignersData;
+using SaveGameData = SOLBETIX.Data.Serializable.SaveGameData;
 
 namespace SOLBETIX.Game.Gallery.Views
 {

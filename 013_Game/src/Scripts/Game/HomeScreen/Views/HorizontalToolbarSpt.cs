@@ -5,7 +5,6 @@ using GuiCommons.LinkableAction;
 using GameScriptHandler.Modules.Workbench;
 using SOLBETIX.CaligineNet;
 using SOLBETIX.Configuration;
-using SOLBETIX.Func;
 using SOLBETIX.Data;
 
 namespace SOLBETIX.Game.HomeScreen.Views

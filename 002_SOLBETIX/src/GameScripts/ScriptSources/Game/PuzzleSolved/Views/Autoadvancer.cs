@@ -1,8 +1,9 @@
 using System.Collections.Generic;
-using SOLBETIX.Tools;
 using GameScriptHandler.Modules;
 using GameScriptHandler.Modules.Workbench;
 using GuiCommons.LinkableAction;
+using DirectUI = GameScriptHandler.Modules.DirectUI;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.PuzzleSolved.Views
 {

@@ -3,11 +3,9 @@ using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
 
 using SOLBETIX.Configuration;
-using SOLBETIX.Configuration.Texts;
 using SOLBETIX.Game.PuzzleBoard;
 using SysConfig;
 using GuiCommons.Types;
-using SOLBETIX.Tools;
 
 namespace SOLBETIX.Game.PuzzleSolved.Views
 {

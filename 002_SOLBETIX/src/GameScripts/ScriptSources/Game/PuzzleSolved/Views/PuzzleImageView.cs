@@ -5,7 +5,6 @@ using SysConfig;
 using System.IO;
 using SOLBETIX.Configuration;
 using SOLBETIX.Data.Queries;
-using SOLBETIX.Tools;
 
 namespace SOLBETIX.Game.PuzzleSolved.Views
 {

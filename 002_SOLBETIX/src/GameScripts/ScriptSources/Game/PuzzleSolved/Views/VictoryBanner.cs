@@ -1,13 +1,13 @@
 using SOLBETIX.CaligineNet.Translators;
 using SOLBETIX.Configuration;
-using SOLBETIX.Controls.Frames;
 using SOLBETIX.Data.Queries;
-using SOLBETIX.Tools;
 using GameScriptHandler.Modules;
 using GameScriptHandler.Modules.Workbench;
 using GuiCommons.Types;
 using System;
 using SOLBETIX.Game.SoundAndMusic;
+using DirectUI = GameScriptHandler.Modules.DirectUI;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.PuzzleSolved.Views
 {

@@ -1,6 +1,4 @@
 using GameScriptHandler;
-using GameScriptHandler.Entities;
-using GameScriptHandler.Managers;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using GameScriptHandler.Managers;
 using Newtonsoft.Json;
 using System;
 

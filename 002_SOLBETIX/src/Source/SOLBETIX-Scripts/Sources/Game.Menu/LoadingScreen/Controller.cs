@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GameScriptHandler.Modules.Workbench;
 using GuiCommons.LinkableAction;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.LoadingScreen
 {

@@ -1,8 +1,5 @@
-using SOLBETIX.CaligineNet.Prefabs.Buttons;
-using SOLBETIX.CaligineNet.Prefabs.Labels;
 using SOLBETIX.CaligineNet.Prefabs.Windows;
 using SOLBETIX.Data.Serializable;
-using SOLBETIX.GameDesigner.Events;
 using SOLBETIX.Game.HomeScreen;
 using SOLBETIX.Game.LoadingScreen;
 using SOLBETIX.Game.PuzzleBoard;
@@ -14,16 +11,15 @@ using System;
 using System.Collections.Generic;
 using SOLBETIX.Data;
 using SOLBETIX.Data.Queries;
-using SOLBETIX.CaligineNet.Modules;
-using SOLBETIX.CaligineNet.Prefabs.Helpers;
-using GameScriptHandler.Modules.Workbench.Sound;
-using SOLBETIX.Game.Menu.Models;
 using GuiCommons.Types.GUI;
 using GameScriptHandler.Modules.Workbench;
 using GuiCommons.Types;
 using GameScriptHandler.Modules;
 using SOLBETIX.CaligineNet.Translators;
 using System.Threading;
+using Content = GameScriptHandler.Modules.Workbench.Content;
+using Frames = GameScriptHandler.Modules.Workbench.Frames;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.Menu.Views
 {

@@ -2,6 +2,8 @@ using SOLBETIX.CaligineNet.Prefabs.Windows;
 using SOLBETIX.CaligineNet.Translators;
 using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
+using DirectUI = GameScriptHandler.Modules.DirectUI;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.PuzzleBoard.Views
 {

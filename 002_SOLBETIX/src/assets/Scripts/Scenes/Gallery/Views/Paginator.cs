@@ -3,6 +3,8 @@ using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
 using System;
 using System.Collections.Generic;
+using DirectUI = GameScriptHandler.Modules.DirectUI;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.Gallery.Views
 {

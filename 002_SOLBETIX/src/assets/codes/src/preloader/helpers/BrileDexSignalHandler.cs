@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameScriptHandler.Modules;
-using GameScriptHandler.Modules.Workbench.Frames.Signals;
 using AlvavioReader;
 using Modules = GameScriptHandler.Modules;
 
@@ -11,7 +10,7 @@ using GuiCommons.Types;
 using SOLBETIX.CaligineNet.Translators;
 using SOLBETIX.CaligineNet.Prefabs.Windows;
 using SOLBETIX.Configuration;
-using SOLBETIX.CaligineNet.Signals;
+using Sys = GameScriptHandler.Modules.Sys;
 
 namespace SOLBETIX.Game.Preloader.Helpers
 {

@@ -13,6 +13,8 @@ using System.IO;
 using SOLBETIX.CaligineNet;
 using Newtonsoft.Json;
 using SOLBETIX.Data.Serializable.GameDesignersData;
+using Messages = GameScriptHandler.Modules.Messages;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Game.PuzzleBoard.Views
 {

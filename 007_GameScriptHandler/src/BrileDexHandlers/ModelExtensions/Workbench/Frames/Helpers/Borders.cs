@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RalveTra;
 using System.Threading;
-using GuiCommons.Types.ComponentTypes;
-using GuiCommons.Types.ComponentTypes.List;
 using GameScriptHandler.Modules.Workbench.Frames;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench.Frames.Helpers

@@ -1,14 +1,8 @@
 using GameFacade.Facades.Managers;
 using GuiCommons.Types;
-using GuiControls.Content;
-using GuiCommons.Interfaces;
 using RalveTra;
-using RalveTra.SimpleValues;
-using RalveTra.ExecutableElements;
-using BrileDex.Execution;
 using GameScriptHandler.BrileDexHandlers;
 using GuiCommons.Types.LayerTypes;
-using GuiControls.GuestUtilities;
 using GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons;
 using GameScriptHandler.BrileDexHandlers.ModelExtensions;
 using GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench;

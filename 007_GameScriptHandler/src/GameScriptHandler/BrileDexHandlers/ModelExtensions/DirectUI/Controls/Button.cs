@@ -5,10 +5,7 @@ using BrileDexManager;
 
 using GameScriptHandler.BrileDexHandlers.Helpers;
 using GuiCommons.Types;
-using GuiControls.Content;
 using GuiControls.Controls;
-using GuiControls.Layers;
-using GuiControls.ScreenManagement;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
 {
@@ -50,10 +47,10 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var layerName = parameters[9].CastToString();
 
 
-            GuiCommons.Types.EAnchorType alignment_ENUM = Helpers.Enums.Parse_EAnchorType(alignment);
+            GuiCommons.Types.EAnchorType alignment_ENUM = BrileDexHandlers.Helpers.Enums.Parse_EAnchorType(alignment);
             var button = new GuiControls.Controls.Button();
             button.Anchor(x, y, alignment_ENUM);
-            Helpers.Control.SetWidthAndHeight(button, width, -1, true);
+            BrileDexHandlers.Helpers.Control.SetWidthAndHeight(button, width, -1, true);
             button.ColorSetName = colorset;
             button.Content = GameControls.UFactory.Content.FctText.ForButtonText(text);
             if (!string.IsNullOrEmpty(tooltip))
@@ -65,8 +62,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             button.Name = "experimental!";
             button.FaceDrawingMethod = GuiCommons.Types.EFaceDrawingMethod.UseColor;
             button.FrameDrawingMethod = GuiCommons.Types.EFrameDrawingMethod.UseColor;
-            Helpers.Control.SetDefaultBorders(button);
-            Helpers.Control.SetDefaultPaddings(button);
+            BrileDexHandlers.Helpers.Control.SetDefaultBorders(button);
+            BrileDexHandlers.Helpers.Control.SetDefaultPaddings(button);
             GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName).AddComponent(button.Id, button);
             button.Refresh();
             var toReturnX = new RalveTra.VariableValue(new RalveTra.ValueTypeDef("string"));
@@ -88,10 +85,10 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var layerName = parameters[10].CastToString();
 
 
-            GuiCommons.Types.EAnchorType alignment_ENUM = Helpers.Enums.Parse_EAnchorType(alignment);
+            GuiCommons.Types.EAnchorType alignment_ENUM = BrileDexHandlers.Helpers.Enums.Parse_EAnchorType(alignment);
             var button = new GuiControls.Controls.Button();
             button.Anchor(x, y, alignment_ENUM);
-            Helpers.Control.SetWidthAndHeight(button, width, height, true);
+            BrileDexHandlers.Helpers.Control.SetWidthAndHeight(button, width, height, true);
             button.ColorSetName = colorset;
             button.Content = GameControls.UFactory.Content.FctText.ForButtonText(text);
             if (!string.IsNullOrEmpty(tooltip))
@@ -103,8 +100,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             button.Name = "experimental!";
             button.FaceDrawingMethod = GuiCommons.Types.EFaceDrawingMethod.UseColor;
             button.FrameDrawingMethod = GuiCommons.Types.EFrameDrawingMethod.UseColor;
-            Helpers.Control.SetDefaultBorders(button);
-            Helpers.Control.SetDefaultPaddings(button);
+            BrileDexHandlers.Helpers.Control.SetDefaultBorders(button);
+            BrileDexHandlers.Helpers.Control.SetDefaultPaddings(button);
             GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName).AddComponent(button.Id, button);
             button.Refresh();
             var toReturnX = new RalveTra.VariableValue(new RalveTra.ValueTypeDef("string"));

@@ -5,10 +5,7 @@ using BrileDexManager;
 
 using GameScriptHandler.BrileDexHandlers.Helpers;
 using GuiCommons.Types;
-using GuiControls.Content;
 using GuiControls.Controls;
-using GuiControls.Layers;
-using GuiControls.ScreenManagement;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
 {
@@ -82,8 +79,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var layername = parameters[9].CastToString();
 
 
-            GameControls.Controls.CommonGui.CountdownClock.EClockStyle style_ENUM = Helpers.Enums.Parse_EClockStyle(style);
-            GuiCommons.Types.Color fontColor_ENUM = Helpers.Enums.Parse_Color(fontColor);
+            GameControls.Controls.CommonGui.CountdownClock.EClockStyle style_ENUM = BrileDexHandlers.Helpers.Enums.Parse_EClockStyle(style);
+            GuiCommons.Types.Color fontColor_ENUM = BrileDexHandlers.Helpers.Enums.Parse_Color(fontColor);
             var clock = new GameControls.Controls.CommonGui.CountdownClock
             {
                 Enabled = true,
@@ -96,9 +93,9 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
                 AnchorX = x,
                 AnchorY = y
             };
-            Helpers.Control.SetWidthAndHeight(clock, width, -1, true);
-            Helpers.Control.SetZeroBorders(clock);
-            Helpers.Control.SetDefaultPaddings(clock);
+            BrileDexHandlers.Helpers.Control.SetWidthAndHeight(clock, width, -1, true);
+            BrileDexHandlers.Helpers.Control.SetZeroBorders(clock);
+            BrileDexHandlers.Helpers.Control.SetDefaultPaddings(clock);
             clock.Visible = true;
             clock.LinkedAction = linkedAction;
             clock.TimeSpanLeft = milliseconds;
@@ -128,8 +125,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var layername = parameters[9].CastToString();
 
 
-            GameControls.Controls.CommonGui.CountdownClock.EClockStyle style_ENUM = Helpers.Enums.Parse_EClockStyle(style);
-            GuiCommons.Types.Color fontColor_ENUM = Helpers.Enums.Parse_Color(fontColor);
+            GameControls.Controls.CommonGui.CountdownClock.EClockStyle style_ENUM = BrileDexHandlers.Helpers.Enums.Parse_EClockStyle(style);
+            GuiCommons.Types.Color fontColor_ENUM = BrileDexHandlers.Helpers.Enums.Parse_Color(fontColor);
             var clock = new GameControls.Controls.CommonGui.CountupClock
             {
                 Enabled = true,
@@ -142,9 +139,9 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
                 AnchorX = x,
                 AnchorY = y
             };
-            Helpers.Control.SetWidthAndHeight(clock, width, -1, true);
-            Helpers.Control.SetZeroBorders(clock);
-            Helpers.Control.SetDefaultPaddings(clock);
+            BrileDexHandlers.Helpers.Control.SetWidthAndHeight(clock, width, -1, true);
+            BrileDexHandlers.Helpers.Control.SetZeroBorders(clock);
+            BrileDexHandlers.Helpers.Control.SetDefaultPaddings(clock);
             clock.Visible = true;
             clock.LinkedAction = linkedAction;
             clock.TimeSpanLeft = milliseconds;

@@ -140,7 +140,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
 				Color fontColor = Enums.Parse_Color(XfontColor);
 				EHorizontalAlignment textAlign = Enums.Parse_EHorizontalAlignment(XtextAling);
 
-				Button c = new Button();
+				GuiControls.Controls.Button c = new GuiControls.Controls.Button();
 				c.Anchor(X,Y,alignment);
 				c.SetWidthAndHeight(width,-1,true);
 				c.Content = GameControls.UFactory.Content.FctText.ForButtonText(Xtext);
@@ -185,7 +185,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
 				Color fontColor = Enums.Parse_Color(XfontColor);
 				EHorizontalAlignment textAlign = Enums.Parse_EHorizontalAlignment(XtextAling);
 
-				Button c = new Button();
+				GuiControls.Controls.Button c = new GuiControls.Controls.Button();
 				c.Anchor(X,Y,alignment);
 				c.SetWidthAndHeight(width,-1,true);
 				c.Content = GameControls.UFactory.Content.FctText.ForButtonText(Xtext);

@@ -5,7 +5,6 @@ using BrileDexManager;
 using GuiCommons.Types;
 using GameScriptHandler.BrileDexHandlers.Helpers;
 using GuiControls.Controls;
-using GuiControls.Content;
 using GuiControls;
 using GameControls.Controls.CommonGui;
 

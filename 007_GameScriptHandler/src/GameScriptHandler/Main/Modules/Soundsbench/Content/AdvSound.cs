@@ -1,19 +1,9 @@
-using CaligineCore.Engine.Processors.UserInputControl;
-using RalveTra.BrileDexDomains.BasicTypes;
 using GameData;
-using GameData.ContextData;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 using GuiCommons.Types;
 using GuiCommons.Types.LayerTypes;
 using GuiControls;
-using GuiControls.Content;
 using GuiControls.ContentV2;
 using GuiControls.Controls;
-using GuiControls.Forms;
-using GuiControls.LivingListBox;
-using GuiControls.Page;
-using GuiControls.Page.Controls;
-using GuiControls.Window;
 
 namespace GameScriptHandler.Modules.Soundsbench
 {

@@ -1,6 +1,4 @@
-using RalveTra.BrileDexDomains.BasicTypes;
 using GameScriptHandler.BrileDexHandlers.Helpers;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 using GuiCommons.Types;
 using GuiCommons.Types.GUI;
 using GuiCommons.Types.LayerTypes;

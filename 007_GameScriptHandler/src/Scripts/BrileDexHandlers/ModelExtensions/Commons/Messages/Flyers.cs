@@ -1,6 +1,5 @@
 using RalveTra;
 using BrileDexManager;
-using Engine3DManager;
 using GameData;
 using GuiCommons;
 using System.Collections.Generic;

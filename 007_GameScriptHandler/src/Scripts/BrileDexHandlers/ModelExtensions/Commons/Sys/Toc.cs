@@ -1,7 +1,5 @@
 using RalveTra;
 using BrileDexManager;
-using Engine3DManager;
-using Engine3DProxy.InOut.Vectors;
 using GameData;
 using GuiCommons;
 using System;

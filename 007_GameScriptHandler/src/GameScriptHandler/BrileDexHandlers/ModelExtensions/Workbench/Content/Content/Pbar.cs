@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CaligineCommons.ModelExtensions;
-using CaligineCommons.Gui.Tools;
 using RalveTra;
 using BrileDexManager;
 using System.Threading;

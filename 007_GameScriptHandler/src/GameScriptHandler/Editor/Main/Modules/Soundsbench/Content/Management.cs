@@ -1,13 +1,7 @@
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 using GuiCommons.Types;
 using GuiCommons.Types.LayerTypes;
 using GuiControls;
 using GuiControls.Controls;
-using GuiControls.Forms;
-using GuiControls.LivingListBox;
-using GuiControls.Page;
-using GuiControls.Page.Controls;
-using GuiControls.Window;
 
 namespace GameScriptHandler.Modules.Soundsbench
 {

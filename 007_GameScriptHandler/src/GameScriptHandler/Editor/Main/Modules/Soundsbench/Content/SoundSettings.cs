@@ -1,6 +1,3 @@
-using Caligine3DProxy;
-using RalveTra.BrileDexDomains.BasicTypes;
-using GameScriptHandler.BrileDexHandlers.Helpers.BrileDexComplexTypes;
 
 namespace GameScriptHandler.Modules.Soundsbench
 {
