@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.ExceptionServices;
 using System.Text;
-using System.Threading;
 using Engine3DProxy.Helpers;
 using Engine3DProxy.Helpers.Drawing;
 using GuiCommons;
@@ -204,7 +201,7 @@ namespace SOLBETIX.Tests
             return new ContainerViewport { Viewport = new Rectangle(0, 0, width, height) };
         }
 
-        private static void AssertColor(XnaColor color, int r, int g, int b)
+        internal static void AssertColor(XnaColor color, int r, int g, int b)
         {
             Assert.True(Math.Abs(color.R - r) < 8 && Math.Abs(color.G - g) < 8 && Math.Abs(color.B - b) < 8 && color.A > 247,
                 $"expected {r},{g},{b} but got {color}");
@@ -213,7 +210,7 @@ namespace SOLBETIX.Tests
         /// <summary>
         /// Draws into a new render target the way the engine does and returns its pixels.
         /// </summary>
-        private static Pixels Draw(int width, int height, Action draw)
+        internal static Pixels Draw(int width, int height, Action draw)
         {
             var target = (RenderTarget2D)RenderTarget.CreateRenderTarget(width, height);
             RenderTarget.SetActiveRenderTarget(target);
@@ -228,7 +225,7 @@ namespace SOLBETIX.Tests
             return new Pixels(data, width);
         }
 
-        private sealed class Pixels
+        internal sealed class Pixels
         {
             private readonly XnaColor[] _data;
             private readonly int _width;
@@ -342,69 +339,28 @@ namespace SOLBETIX.Tests
             }
         }
 
-        // ---------------------------------------------------------------------------------------------------------
-        // MonoGame runs its graphics on the thread that first used it: every test runs on one thread of its own,
-        // with one game (window and graphics device), the engine set up afresh for each test.
-
-        private sealed class TestGame : Microsoft.Xna.Framework.Game
+        /// <summary>
+        /// Runs the test on the game's thread with the engine set up afresh over the given files.
+        /// </summary>
+        internal static void OnEngine(Dictionary<string, byte[]> files, Action<Engine3DProxy.Singleton> test)
         {
-            public TestGame()
+            GameHarness.Run(game =>
             {
-                new Microsoft.Xna.Framework.GraphicsDeviceManager(this);
-            }
-        }
-
-        private static readonly BlockingCollection<Action> _engineWork = new BlockingCollection<Action>();
-        private static TestGame _game;
-
-        static EngineDrawingTests()
-        {
-            new Thread(() =>
-            {
-                foreach (var work in _engineWork.GetConsumingEnumerable())
-                {
-                    work();
-                }
-            }) { IsBackground = true, Name = "engine" }.Start();
-        }
-
-        private static void OnEngine(Dictionary<string, byte[]> files, Action<Engine3DProxy.Singleton> test)
-        {
-            ExceptionDispatchInfo failure = null;
-            using var done = new ManualResetEventSlim();
-            _engineWork.Add(() =>
-            {
+                var engine = Engine3DProxy.Singleton.Instance;
+                Engine3DProxy.StreamReaders.Readers.SetStreamAccessor(new MemoryAccessor(files));
                 try
                 {
-                    if (_game == null)
-                    {
-                        _game = new TestGame();
-                        _game.RunOneFrame();
-                    }
-                    var device = _game.GraphicsDevice;
-                    var engine = Engine3DProxy.Singleton.Instance;
-                    Engine3DProxy.StreamReaders.Readers.SetGDevice(device);
-                    Engine3DProxy.StreamReaders.Readers.SetStreamAccessor(new MemoryAccessor(files));
-                    engine.ServiceProvider = _game.Services;
-                    engine.SpriteBatch = new SpriteBatch(device);
-                    var pixel = new Texture2D(device, 1, 1);
-                    pixel.SetData(new[] { XnaColor.White });
-                    engine.SetPixelTexture(pixel);
                     engine.UnloadAll();
                     engine.InitContentManagers();
                     test(engine);
                 }
-                catch (Exception e)
-                {
-                    failure = ExceptionDispatchInfo.Capture(e);
-                }
                 finally
                 {
-                    done.Set();
+                    GameHarness.SetStreamAccessor();
+                    engine.UnloadAll();
+                    engine.InitContentManagers();
                 }
             });
-            done.Wait();
-            failure?.Throw();
         }
     }
 }

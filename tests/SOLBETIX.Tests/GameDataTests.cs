@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using GameData;
 using GameData.SoundsBench;
+using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
 using Xunit;
 
@@ -13,7 +14,7 @@ namespace SOLBETIX.Tests
     public class GameDataTests
     {
         [Fact]
-        public void SavegamesAreSavedListedLoadedAndDeletedInLocalStorage()
+        public void ModulesSaveAndLoadSavesChecksLoadsAndDeletesFilesAndStreamsInLocalStorage()
         {
             string previousFolder = LocalStorage.Root.LocalFolderForApplication;
             string folder = Path.Combine(Path.GetTempPath(), "solbetix-tests-" + Guid.NewGuid().ToString("N"));
@@ -23,8 +24,8 @@ namespace SOLBETIX.Tests
                 GameData.Singleton.Instance.GameData.GameDataOps2 = new GameDataOps.SaveAndLoad2();
                 IGameDataOps2 ops = GameData.Singleton.Instance.GameData.GameDataOps2;
 
-                Assert.True(ops.Save("settings.json", "", "{\"MusicVolume\":40}"));
-                Assert.True(ops.SaveStream("puzzle01", "alice/set1/collection1", new MemoryStream(new byte[] { 1, 2, 3 })));
+                Assert.True(SaveAndLoad.Save("settings.json", "", "{\"MusicVolume\":40}"));
+                Assert.True(SaveAndLoad.SaveStream("puzzle01", "alice/set1/collection1", new MemoryStream(new byte[] { 1, 2, 3 })));
 
                 string savegames = ops.GetSavegamesFolder();
                 Assert.StartsWith(folder, savegames);
@@ -32,20 +33,20 @@ namespace SOLBETIX.Tests
                     Directory.GetFiles(savegames).Select(file => Path.GetFileName(file)).ToArray());
                 Assert.Equal(new[] { "puzzle01" },
                     Directory.GetFiles(Path.Combine(savegames, "alice", "set1", "collection1")).Select(file => Path.GetFileName(file)).ToArray());
-                Assert.True(ops.Exists("puzzle01", "alice/set1/collection1"));
-                Assert.False(ops.Exists("puzzle02", "alice/set1/collection1"));
+                Assert.True(SaveAndLoad.Exists("puzzle01", "alice/set1/collection1"));
+                Assert.False(SaveAndLoad.Exists("puzzle02", "alice/set1/collection1"));
 
-                Assert.True(ops.Load("settings.json", "", out string settings));
+                Assert.True(SaveAndLoad.Load("settings.json", "", out string settings));
                 Assert.Equal("{\"MusicVolume\":40}", settings);
-                Assert.True(ops.LoadStream("puzzle01", "alice/set1/collection1", out MemoryStream puzzle));
+                Assert.True(SaveAndLoad.LoadStream("puzzle01", "alice/set1/collection1", out MemoryStream puzzle));
                 Assert.Equal(new byte[] { 1, 2, 3 }, puzzle.ToArray());
-                Assert.False(ops.LoadStream("puzzle02", "alice/set1/collection1", out _));
+                Assert.False(SaveAndLoad.LoadStream("puzzle02", "alice/set1/collection1", out _));
 
-                Assert.True(ops.Delete("settings.json", ""));
-                Assert.False(ops.Load("settings.json", "", out _));
-                Assert.True(ops.DeleteSubfolder("alice"));
+                Assert.True(SaveAndLoad.DeleteFile("settings.json", ""));
+                Assert.False(SaveAndLoad.Load("settings.json", "", out _));
+                Assert.True(SaveAndLoad.DeleteFolder("alice"));
                 Assert.False(Directory.Exists(Path.Combine(savegames, "alice")));
-                Assert.False(ops.LoadStream("puzzle01", "alice/set1/collection1", out _));
+                Assert.False(SaveAndLoad.LoadStream("puzzle01", "alice/set1/collection1", out _));
             }
             finally
             {

@@ -12,7 +12,7 @@ namespace SOLBETIX.Tests
     [Collection("Engine")]
     public class GuiControlsTests
     {
-        private static void Frame(BaseLayer layer, int x, int y, bool pressed)
+        internal static void Frame(BaseLayer layer, int x, int y, bool pressed)
         {
             var input = Singleton.Instance.UserInputState;
             var released = EButtonState.Released;

@@ -85,7 +85,7 @@ namespace SOLBETIX.Game.SoundAndMusic
                 GameData.Singleton.Instance.GameData.SoundsbenchManager.ActivateInstance(BENCH_MUSIC);
 			 
             GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.SetBenchVolume(.01f*_musicVolume);
-            GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.AddSound("BackgroundMusicChannel", SysConfig.Main.MainCM, SOLBETIX.Configuration.Sounds.MUSIC_1, 1.0f, true, 0, null, 0);
+            GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.AddSound("BackgroundMusicChannel", SysConfig.Main.MainCM, SOLBETIX.Configuration.Sounds.MUSIC_1, 1.0f, true, 0, (string)null, 0);
 			 
             if (areBenchesDifferent)
                 GameData.Singleton.Instance.GameData.SoundsbenchManager.ActivateInstance(currenBenchName);
@@ -101,7 +101,7 @@ namespace SOLBETIX.Game.SoundAndMusic
                 GameData.Singleton.Instance.GameData.SoundsbenchManager.ActivateInstance(BENCH_MUSIC);
 
             GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.SetBenchVolume(.01f * _musicVolume);
-            GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.AddSound("BackgroundMusicChannel", SysConfig.Main.MainCM, SOLBETIX.Configuration.Sounds.MUSIC_1, 1.0f, true, 0, null, 0);
+            GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.AddSound("BackgroundMusicChannel", SysConfig.Main.MainCM, SOLBETIX.Configuration.Sounds.MUSIC_1, 1.0f, true, 0, (string)null, 0);
 
             if (areBenchesDifferent)
                 GameData.Singleton.Instance.GameData.SoundsbenchManager.ActivateInstance(currenBenchName);
@@ -196,7 +196,7 @@ namespace SOLBETIX.Game.SoundAndMusic
             Calls.CallNow(SOLBETIX.Game.HomeScreen.Views.HorizontalToolbar.UpdateSoundFXIcon);
         }
 
-        public static void PlaySoundFX(string soundFX, float volumeRegularizer)
+        public static void PlaySoundFX(string soundFX, float volumeRegularizer = 1f)
         {
             Read();
 
@@ -212,7 +212,7 @@ namespace SOLBETIX.Game.SoundAndMusic
             _soundFXNumber++;
             
             GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.SetBenchVolume(.01f * _soundFXVolume);
-            GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.AddSound("BackgroundSoundFXChannel" + _soundFXNumber.ToString(), SysConfig.Main.MainCM, soundFX, volumeRegularizer, false, 0, null, 0);
+            GameData.Singleton.Instance.GameData.SoundsbenchManager.ActiveBench.Bench.AddSound("BackgroundSoundFXChannel" + _soundFXNumber.ToString(), SysConfig.Main.MainCM, soundFX, volumeRegularizer, false, 0, (string)null, 0);
 
             if (_soundFXNumber > System.Int32.MaxValue - 2)
                 _soundFXNumber = System.Int32.MinValue;

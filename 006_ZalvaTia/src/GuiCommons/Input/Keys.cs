@@ -165,5 +165,7 @@ namespace GuiCommons.Input
         Zoom = 251,
         Pa1 = 253,
         OemClear = 254,
+
+        Backspace = Back,
     }
 }

@@ -63,5 +63,6 @@ namespace GuiCommons.Types
         TruecolorNonTransparent = TrueColor,
         ScaleHeight = TrueColor,
         WhiteFill = TrueColor,
+        Augmented = None,
     }
 }

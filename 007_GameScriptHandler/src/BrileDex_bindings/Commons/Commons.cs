@@ -289,6 +289,19 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons
             return VariableValue.FromBool(GameScriptHandler.Modules.SaveAndLoad.Save(fileName, subfolder, data));
         }
 
+        public static VariableValue Hnd_saveStream(
+            string method,
+            List<VariableValue> parameters,
+            CancellationToken ct,
+            string threadId)
+        {
+            string fileName = parameters[0].CastToString();
+            string subfolder = parameters[1].CastToString();
+            var data = (System.IO.MemoryStream)parameters[2].GetInnerVariable().GetInnerValue();
+
+            return VariableValue.FromBool(GameScriptHandler.Modules.SaveAndLoad.SaveStream(fileName, subfolder, data));
+        }
+
         public static VariableValue Hnd_load(
             string method,
             List<VariableValue> parameters,

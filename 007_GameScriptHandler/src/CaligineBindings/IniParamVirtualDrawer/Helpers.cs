@@ -60,7 +60,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
             frame.Border = new Sides(left, top, right, bottom);
         }
 
-        public static void SetBorderAuto(string frameId, string colosetName, float multiplier)
+        public static void SetBorderAuto(string frameId, string colosetName, float multiplier = 1f)
         {
             var frame = GameData.Singleton.Instance.GameData.WorkbenchManager.ActiveBench.FrameBench.Get(frameId);
 
@@ -124,7 +124,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
             frame.Refresh();
         }
 
-        public static void UnlockHeight(string frameId, int min, int max)
+        public static void UnlockHeight(string frameId, int min = 0, int max = int.MaxValue)
         {
             var frame = GameData.Singleton.Instance.GameData.WorkbenchManager.ActiveBench.FrameBench.Get(frameId);
             if (frame == null) return;
@@ -261,7 +261,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
             frame.Refresh();
         }
 
-        public static void UnlockWidth(string frameId, int min, int max)
+        public static void UnlockWidth(string frameId, int min = 0, int max = int.MaxValue)
         {
             var frame = GameData.Singleton.Instance.GameData.WorkbenchManager.ActiveBench.FrameBench.Get(frameId);
             if (frame == null) return;

@@ -45,5 +45,18 @@ namespace GameScriptHandler.Modules.Workbench.Frames {
 
             return uiControl.Id;
         }
+
+        public static string CreateLabel(int x,
+                                      int y,
+                                      EAnchorType anchor,
+                                      int w,
+                                      int h = -1,
+                                      EFaceDrawingMethod faceDrawingMethod = EFaceDrawingMethod.None,
+                                      float borderWidth = 0.0f) {
+
+            var id = CreateLabel(x, y, anchor, w, h, faceDrawingMethod, "ABSENT");
+            Helpers.SetBorder(id, (int)borderWidth);
+            return id;
+        }
     }
 }

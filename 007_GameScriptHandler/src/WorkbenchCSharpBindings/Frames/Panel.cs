@@ -66,9 +66,9 @@ namespace GameScriptHandler.Modules.Workbench.Frames {
                                                EAnchorType anchor, 
                                                int width, 
                                                int height, 
-                                               EFaceDrawingMethod drawingMethod, 
-                                               string drawingMethodParameter,
-                                               float backcolorTransparency) {
+                                               EFaceDrawingMethod drawingMethod = EFaceDrawingMethod.None, 
+                                               string drawingMethodParameter = "ABSENT",
+                                               float backcolorTransparency = 0f) {
 
             var xUi = Singleton.Instance.GameData;
             var uiControl = new ScrollablePanel();

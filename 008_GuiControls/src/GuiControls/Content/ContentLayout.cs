@@ -1,10 +1,12 @@
 using System;
+using Engine3DProxy.Helpers.Drawing;
+using GuiCommons;
 using GuiCommons.Types;
 
 namespace GuiControls.Content
 {
     /// <summary>
-    /// Placing a content of a given size inside a rectangle, by margins and alignment.
+    /// Placing a content of a given size inside a rectangle, by margins and alignment; filling a rectangle with a colour.
     /// </summary>
     internal static class ContentLayout
     {
@@ -34,6 +36,25 @@ namespace GuiControls.Content
             }
             double scale = Math.Min(1.0 * areaWidth / ratioWidth, 1.0 * areaHeight / ratioHeight);
             return new Size((int)(ratioWidth * scale), (int)(ratioHeight * scale));
+        }
+
+        /// <summary>
+        /// Fills the target with a registered GUI colour (tinted), or a colour by name or hex; nothing for no colour.
+        /// </summary>
+        public static void FillColor(string color, Rectangle target, float transparency, ContainerViewport viewport, Color tint)
+        {
+            if (string.IsNullOrEmpty(color))
+            {
+                return;
+            }
+            if (TextureRectangles.Instance.IsRegistered(color))
+            {
+                Face.DrawBuildInColor(color, transparency, target, viewport, tint);
+            }
+            else
+            {
+                Face.DrawTrueColor(color.ConvertFromHexOrName(), transparency, target, viewport);
+            }
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Engine3DProxy.Helpers.Drawing;
-using GuiCommons;
 using GuiCommons.Serialization;
 using GuiCommons.Serialization.Extensions;
 using GuiCommons.Types;
@@ -139,26 +137,10 @@ namespace GuiControls.Content
 
         public void Draw(Rectangle rectangle, float transparency)
         {
-            FillColor(BackgroundColor, ContentLayout.Inner(rectangle, Margins), transparency);
+            ContentLayout.FillColor(BackgroundColor, ContentLayout.Inner(rectangle, Margins), transparency, ParentContainerViewport, TintColor);
             foreach (var (part, partRectangle) in PartRectangles(rectangle))
             {
-                FillColor(part.Color, partRectangle, transparency);
-            }
-        }
-
-        private void FillColor(string color, Rectangle target, float transparency)
-        {
-            if (string.IsNullOrEmpty(color))
-            {
-                return;
-            }
-            if (TextureRectangles.Instance.IsRegistered(color))
-            {
-                Face.DrawBuildInColor(color, transparency, target, ParentContainerViewport, TintColor);
-            }
-            else
-            {
-                Face.DrawTrueColor(color.ConvertFromHexOrName(), transparency, target, ParentContainerViewport);
+                ContentLayout.FillColor(part.Color, partRectangle, transparency, ParentContainerViewport, TintColor);
             }
         }
 

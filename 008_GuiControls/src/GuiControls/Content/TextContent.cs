@@ -84,6 +84,10 @@ namespace GuiControls.Content
             }
             if (width != _preparedWidth)
             {
+                foreach (var paragraph in _paragraphs)
+                {
+                    paragraph.Lines.Clear();
+                }
                 _preparedSize = TextHelper.PrepareLines(_paragraphs, width, HAlign);
                 _preparedWidth = width;
             }

@@ -235,7 +235,6 @@ namespace GuiControls.Controls
             _rectangle = new Rectangle(x, y, width, height);
             _clientRectangle = new Rectangle(x + _border.Left + _padding.Left, y + _border.Top + _padding.Top,
                 Math.Max(0, width - horizontal), Math.Max(0, height - vertical));
-            UpdateMyViewport();
             _changed = false;
         }
 
@@ -831,16 +830,21 @@ namespace GuiControls.Controls
         public virtual void Init()
         {
             EvaluateHasAction();
-            UpdateRectangles();
+            Refresh();
         }
 
         public virtual void LoadContent()
         {
         }
 
+        /// <summary>
+        /// Once a frame: the rectangles, then the viewport handed to the guests (after Init and Refresh have set up
+        /// what the viewport of a derived control reads).
+        /// </summary>
         public virtual void UpdateBeforeInput()
         {
             UpdateRectangles();
+            UpdateMyViewport();
         }
 
         public virtual void UpdateAfterInput()

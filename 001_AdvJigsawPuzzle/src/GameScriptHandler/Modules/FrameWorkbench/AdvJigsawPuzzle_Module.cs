@@ -1,7 +1,6 @@
 using RalveTra;
 using RalveTra.CCTypes;
 using GameData;
-using GuiCommons;
 using GuiCommons.LinkableAction;
 using GuiCommons.Types;
 using GuiControls.Controls.AdvJigsawPuzzle;

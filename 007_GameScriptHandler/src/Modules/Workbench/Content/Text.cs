@@ -105,6 +105,14 @@ namespace GameScriptHandler.Modules.Workbench.Content
         }
 
         /// <summary>
+        /// Creates a new text to be added to the workbench, aligned top left.
+        /// </summary>
+        public static string CreateText(string text, Color textColor, int marginL, int marginT, int marginR, int marginB, string font)
+        {
+            return CreateText(text, textColor, marginL, marginT, marginR, marginB, EVerticalAlignment.Top, EHorizontalAlignment.Left, font);
+        }
+
+        /// <summary>
         /// Creates a new large text to be added to the workbench.
         /// </summary>
         /// <param name="text">Text to be displayed.</param>

@@ -169,11 +169,11 @@ namespace GameScriptHandler.Modules.Workbench.Content
             string cm,
             string texture,
             Color tintColor,
-            float transparency,
-            int marginL,
-            int marginT,
-            int marginR,
-            int marginB)
+            float transparency = 0f,
+            int marginL = 0,
+            int marginT = 0,
+            int marginR = 0,
+            int marginB = 0)
         {
             AllGameData gData = GameData.Singleton.Instance.GameData;
             var texCont = new TextureContentStretch(cm)
@@ -345,13 +345,13 @@ namespace GameScriptHandler.Modules.Workbench.Content
         /// <returns>The content Id to be referenced when activating this content.</returns>
         public static string CreateIconScaled(
             string iconName,
-            float scale,
-            int marginL,
-            int marginT,
-            int marginR,
-            int marginB,
-            EVerticalAlignment vAlign,
-            EHorizontalAlignment hAlign)
+            float scale = 1f,
+            int marginL = 0,
+            int marginT = 0,
+            int marginR = 0,
+            int marginB = 0,
+            EVerticalAlignment vAlign = EVerticalAlignment.Middle,
+            EHorizontalAlignment hAlign = EHorizontalAlignment.Center)
         {
             AllGameData gData = GameData.Singleton.Instance.GameData;
             var iconCont = new IconContent()

@@ -17,6 +17,7 @@ using GuiCommons.Types;
 using GameScriptHandler.Modules.Workbench;
 using GameScriptHandler.Modules.Workbench.Content;
 using GameScriptHandler.Modules.Workbench.Frames;
+using Helpers = GameScriptHandler.Modules.Workbench.Frames.Helpers;
 
 namespace SOLBETIX.Game.Cheats.Views
 {
@@ -379,7 +380,7 @@ namespace SOLBETIX.Game.Cheats.Views
         {
             if (string.Equals(_typedText, "solve", StringComparison.InvariantCultureIgnoreCase))
             {
-                Debugger.LogLine("Cheat code accepted: \"" + _typedText + "\"", EMessageType.Verbose);
+                Debugger.LogLine("Cheat code accepted: \"" + _typedText + "\"", EMessageType.Info);
                 CloseCheatsWindow();
                 Calls.CallNow(PuzzleBoard.Controller.AlmostSolve, null);
                 return;
@@ -418,7 +419,7 @@ namespace SOLBETIX.Game.Cheats.Views
                 && Int32.TryParse(_typedText.Substring("addexp ".Length), out int intVal)
                 && (!string.IsNullOrEmpty(ActiveCollectionSet.GetKey()) && !string.IsNullOrEmpty(ActiveCollection.GetKey())))
             {
-                Debugger.LogLine("Cheat code accepted: \"" + _typedText + "\"", EMessageType.Verbose);
+                Debugger.LogLine("Cheat code accepted: \"" + _typedText + "\"", EMessageType.Info);
                 PuzzleSolved.Controller.AddExp(intVal);
                 if (HomeScreen.Controller.IsShown)
                 {
@@ -430,7 +431,7 @@ namespace SOLBETIX.Game.Cheats.Views
             }
             else
             {
-                Debugger.LogLine("Invalid cheat code: \"" + _typedText + "\"", EMessageType.Error);
+                Debugger.LogLine("Invalid cheat code: \"" + _typedText + "\"", EMessageType.ErrorInfo);
 
                 _caretPos = 0;
                 _typedText = "";

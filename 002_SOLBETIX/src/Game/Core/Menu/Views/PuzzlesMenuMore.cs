@@ -10,6 +10,7 @@ using SOLBETIX.CaligineNet.Translators;
 using SOLBETIX.PlatformSpecific;
 using SOLBETIX.Game.PuzzleBoard;
 using Gui = SysConfig.Gui;
+using Helpers = GameScriptHandler.Modules.Workbench.Frames.Helpers;
 
 namespace SOLBETIX.Game.Menu.Views
 {

@@ -5,6 +5,8 @@ using SOLBETIX.Configuration;
 using SOLBETIX.Data;
 using SOLBETIX.Data.Queries;
 using SOLBETIX.Data.Serializable;
+using SOLBETIX.Data.Serializable.GameDesignersData;
+using SOLBETIX.Data.Serializable.SaveGameData;
 using SOLBETIX.Game.PuzzleBoard;
 using GameScriptHandler.Modules;
 using SOLBETIX.Game.SoundAndMusic;
@@ -13,6 +15,7 @@ using GuiCommons.Types;
 using SOLBETIX.CaligineNet.Translators;
 using Messages = GameScriptHandler.Modules.Messages;
 using Workbench = GameScriptHandler.Modules.Workbench;
+using Tools = SOLBETIX.Game;
 
 namespace SOLBETIX.Game.PuzzleSolved
 {
@@ -139,11 +142,11 @@ namespace SOLBETIX.Game.PuzzleSolved
             // Restore solve status of previously saved image
             if (itemSaveGameData.SolvedOnce)
             {
-                ActiveCollectionItem.SetSolvedStatus(PuzzleSolvingStatus.Solved);
+                ActiveCollectionItem.SetSolvedStatus((int)PuzzleSolvingStatus.Solved);
             }
             else
             {
-                ActiveCollectionItem.SetSolvedStatus(PuzzleSolvingStatus.Unsolved);
+                ActiveCollectionItem.SetSolvedStatus((int)PuzzleSolvingStatus.Unsolved);
             }
 
             DataManager.Instance.DeletePuzzleSolvingData();
@@ -171,7 +174,7 @@ namespace SOLBETIX.Game.PuzzleSolved
 
             // Mark puzzle as Solved!
             ActiveCollectionItem.SetIsSolvedOnce(true);
-            ActiveCollectionItem.SetSolvedStatus(PuzzleSolvingStatus.Solved);
+            ActiveCollectionItem.SetSolvedStatus((int)PuzzleSolvingStatus.Solved);
 
 
             // Get the new total count of visible puzzles.

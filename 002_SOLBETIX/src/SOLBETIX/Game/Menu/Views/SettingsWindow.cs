@@ -18,6 +18,8 @@ using System.Threading;
 
 namespace SOLBETIX.Game.Menu.Views
 {
+    using Controller = SOLBETIX.Game.SoundAndMusic.Controller;
+
     static class SettingsWindow
     {
         private static WindowDialog _window;
@@ -360,7 +362,7 @@ namespace SOLBETIX.Game.Menu.Views
                 if (SOLBETIX.Data.Queries.DifficultyLevels.CanChangeDifficulty())
                 {
                     _buttonShowChangeDifficultyID = GameScriptHandler.Modules.Workbench.Frames.Button.CreateButton(
-                        null,
+                        (string)null,
                         false,
                         25, yStartPosition, EAnchorType.LeftTop, windowContainerRealWidth - 50, 100,
                         "fancy_button",

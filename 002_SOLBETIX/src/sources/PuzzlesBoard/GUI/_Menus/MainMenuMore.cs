@@ -11,6 +11,8 @@ using SOLBETIX.Game.HomeScreen;
 
 namespace SOLBETIX.Game.Menu.Views
 {
+    using Controller = SOLBETIX.Game.HomeScreen.Controller;
+
     internal static class MainMenuMore
     {
         private static WindowDialog _mainWindow = null;

@@ -121,7 +121,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons.Sys
         /// </summary>
         public static VariableValue Hnd_developerTextColor(string method, List<VariableValue> parameters, System.Threading.CancellationToken ct, string threadId)
         {
-            GameData.Singleton.Instance.GameData.Tracer.TracerTextColor = Helpers.Enums.Parse_Color(parameters[0].CastToString());
+            GameData.Singleton.Instance.GameData.Developer.TracerTextColor = Helpers.Enums.Parse_Color(parameters[0].CastToString());
 
             return null;
         }

@@ -50,8 +50,6 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons.Sys
         /// </summary>
         public static void RegisterModules()
         {
-            RegisterMigratedModules();
-
             // GetGetURLResponse
             var mParams = new List<DocumentedParameter> {
                 new DocumentedParameter {

@@ -5,6 +5,7 @@ using GuiCommons.LinkableAction;
 using SOLBETIX.Configuration;
 using SOLBETIX.Game.PuzzleBoard;
 using SysConfig;
+using Scripts = GameScriptHandler.Modules.Scripts;
 using GuiCommons.Types;
 
 namespace SOLBETIX.Game.PuzzleSolved.Views

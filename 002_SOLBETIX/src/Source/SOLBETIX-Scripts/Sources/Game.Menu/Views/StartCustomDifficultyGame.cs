@@ -20,6 +20,8 @@ using System.Threading;
 using Content = GameScriptHandler.Modules.Workbench.Content;
 using Frames = GameScriptHandler.Modules.Workbench.Frames;
 using Workbench = GameScriptHandler.Modules.Workbench;
+using GameDesignersData = SOLBETIX.Data.Serializable.GameDesignersData;
+using SaveGameData = SOLBETIX.Data.Serializable.SaveGameData;
 
 namespace SOLBETIX.Game.Menu.Views
 {

@@ -162,7 +162,7 @@ namespace SOLBETIX.Game.PuzzleBoard.Views
             Workbench.Frames.Helpers.Place(ClockID, "gui");
             Workbench.Frames.Helpers.Place(MetronomeID, "gui");
 
-            bool isClockHidden = SOLBETIX.Game.Settings.IsHideTimerOn();
+            bool isClockHidden = SOLBETIX.Game.PuzzleBoard.Settings.IsHideTimerOn();
             Workbench.Frames.Helpers.Visisble(ClockID, !isClockHidden);
 
             //show highlight
@@ -263,7 +263,7 @@ namespace SOLBETIX.Game.PuzzleBoard.Views
             if (!Singleton.Instance.Game.IsMouseOS()) 
                 return;
 
-            bool highlightSetting = SOLBETIX.Game.Settings.IsPuzzleHighlightOn();
+            bool highlightSetting = SOLBETIX.Game.PuzzleBoard.Settings.IsPuzzleHighlightOn();
 
             string currentDUIManagement = Workbench.Management.GetName();
             Workbench.Management.Activate("WORKBENCH_PuzzleGame");

@@ -61,7 +61,7 @@ namespace SOLBETIX.Game.PuzzleBoard.Views
             Sprites.FromStretchedImage(SPRITEID_BACKGROUND_SHADOW, SysConfig.Main.MainCM, Graphics.PIXEL_WHITE, boardWidth, boardHeight, gridOffsetX + 8, gridOffsetY + 8);
 
             // load appearance settings
-            int previewTransparency = SOLBETIX.Game.Settings.GetPuzzlePreviewTransparencyPercentage();
+            int previewTransparency = SOLBETIX.Game.PuzzleBoard.Settings.GetPuzzlePreviewTransparencyPercentage();
             Sprites.SetTransparency(SPRITEID_BACKGROUND, 0.01f * previewTransparency);
             Sprites.SetTransparency(SPRITEID_BACKGROUND_SHADOW, 0.01f * previewTransparency);
 
@@ -81,7 +81,7 @@ namespace SOLBETIX.Game.PuzzleBoard.Views
 
         public static void UpdatePreviewTransparency(object caller, string linkedActionIdentifier, List<SimpleValue> parameters)
         {
-            int previewTransparency = SOLBETIX.Game.Settings.GetPuzzlePreviewTransparencyPercentage();
+            int previewTransparency = SOLBETIX.Game.PuzzleBoard.Settings.GetPuzzlePreviewTransparencyPercentage();
             Sprites.SetTransparency(SPRITEID_BACKGROUND, 0.01f * previewTransparency);
             Sprites.SetTransparency(SPRITEID_BACKGROUND_SHADOW, 0.01f * previewTransparency);
         }

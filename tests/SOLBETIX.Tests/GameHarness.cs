@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+using CaliginePlayerBase.Core;
+using Xunit;
+
+// The engine is full of singletons (scripts, screens, storage): tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SOLBETIX.Tests
+{
+    /// <summary>
+    /// One GBGameGL for all tests, started the way the program starts it, on a thread of its own: MonoGame draws
+    /// on the thread that made the game, and a process has one game.
+    /// </summary>
+    internal static class GameHarness
+    {
+        private static readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+
+        public static GBGameGL Game { get; private set; }
+
+        static GameHarness()
+        {
+            new Thread(() =>
+            {
+                foreach (var work in _work.GetConsumingEnumerable())
+                {
+                    work();
+                }
+            }) { IsBackground = true, Name = "game" }.Start();
+        }
+
+        /// <summary>
+        /// Runs the action on the game's thread, starting the game first if it isn't yet.
+        /// </summary>
+        public static void Run(Action<GBGameGL> action)
+        {
+            ExceptionDispatchInfo failure = null;
+            using var done = new ManualResetEventSlim();
+            _work.Add(() =>
+            {
+                try
+                {
+                    if (Game == null)
+                    {
+                        Start();
+                    }
+                    action(Game);
+                }
+                catch (Exception e)
+                {
+                    failure = ExceptionDispatchInfo.Capture(e);
+                }
+                finally
+                {
+                    done.Set();
+                }
+            });
+            done.Wait();
+            failure?.Throw();
+        }
+
+        public static void Frames(int count, Action<GBGameGL> beforeEach = null)
+        {
+            Run(game =>
+            {
+                for (int i = 0; i < count; i++)
+                {
+                    beforeEach?.Invoke(game);
+                    game.RunOneFrame();
+                }
+            });
+        }
+
+        /// <summary>
+        /// The program's files: archives and folders below the data folder.
+        /// </summary>
+        public static void SetStreamAccessor()
+        {
+            var accessor = new SmartStreamAccessor.SmartStreamAccessor();
+            accessor.SetStreamAccessor(new AlvavioReader.StreamAccessor());
+            Engine3DProxy.StreamReaders.Readers.SetStreamAccessor(accessor);
+        }
+
+        private static void Start()
+        {
+            SysConfig.Main.DataFolder = Path.Combine(AppContext.BaseDirectory, "content");
+            SysConfig.Main.WindowTitle = "SOLBETIX tests";
+            AlvavioReader.AlvavioReader.IOHelper = new CaligineBase.IOBase.FileSystemIOHelper();
+            SetStreamAccessor();
+            Game = new GBGameGL { Settings = new CaliginePlayerBase.Core.GBGames.UserSettings() };
+            Game.RunOneFrame();
+        }
+    }
+}
