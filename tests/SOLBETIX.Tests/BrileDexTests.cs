@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using BrileDex;
 using BrileDex.Exceptions;
@@ -9,7 +11,7 @@ using Xunit;
 
 namespace SOLBETIX.Tests
 {
-    public class BrileDexTests
+    public class BrileDexTests : IDisposable
     {
         private static readonly Dictionary<string, string> Scripts = new Dictionary<string, string>
         {
@@ -33,13 +35,28 @@ namespace SOLBETIX.Tests
             ["bdx_bad"] = "[public] [static] int Add(int a, int b) { return (a + b; }",
         };
 
-        static BrileDexTests()
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "solbetix-scripts-" + Guid.NewGuid().ToString("N"));
+        private readonly string _previousFolder = SysConfig.Main.DataFolder;
+
+        /// <summary>
+        /// The scripts as the engine finds them: "id.c-cup" files in the data folder.
+        /// </summary>
+        public BrileDexTests()
         {
-            ScriptCaller.Instance.QueryFileContent += (s, e) =>
+            Directory.CreateDirectory(_folder);
+            foreach (var script in Scripts)
             {
-                if (Scripts.TryGetValue(e.ScriptId, out var content))
-                    e.ScriptContent = content;
-            };
+                File.WriteAllText(Path.Combine(_folder, script.Key + ".c-cup"), script.Value);
+            }
+            SysConfig.Main.DataFolder = _folder;
+            GameHarness.SetStreamAccessor();
+            RuntimeHelpers.RunClassConstructor(typeof(GameScreen.Common.BaseScreen).TypeHandle);
+        }
+
+        public void Dispose()
+        {
+            SysConfig.Main.DataFolder = _previousFolder;
+            Directory.Delete(_folder, true);
         }
 
         private static VariableValue Run(string call)

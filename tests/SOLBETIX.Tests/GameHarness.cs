@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
-using System.Runtime.InteropServices;
 using System.Threading;
 using CaliginePlayerBase.Core;
 using Xunit;
@@ -14,7 +14,7 @@ namespace SOLBETIX.Tests
 {
     /// <summary>
     /// One GBGameGL for all tests, started the way the program starts it, on a thread of its own: MonoGame draws
-    /// on the thread that made the game, and a process has one game.
+    /// on the thread that made the game, and a process has one game. It runs frames only when a test asks.
     /// </summary>
     internal static class GameHarness
     {
@@ -63,13 +63,18 @@ namespace SOLBETIX.Tests
             failure?.Throw();
         }
 
-        public static void Frames(int count, Action<GBGameGL> beforeEach = null)
+        /// <summary>
+        /// Runs whole frames as the game's loop does: the window system's events, then an update and a draw.
+        /// </summary>
+        public static void Frames(int count)
         {
             Run(game =>
             {
+                var platform = typeof(Microsoft.Xna.Framework.Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+                var pollEvents = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
                 for (int i = 0; i < count; i++)
                 {
-                    beforeEach?.Invoke(game);
+                    pollEvents.Invoke(platform, null);
                     game.RunOneFrame();
                 }
             });
@@ -80,6 +85,7 @@ namespace SOLBETIX.Tests
         /// </summary>
         public static void SetStreamAccessor()
         {
+            AlvavioReader.AlvavioReader.IOHelper = new CaligineBase.IOBase.FileSystemIOHelper();
             var accessor = new SmartStreamAccessor.SmartStreamAccessor();
             accessor.SetStreamAccessor(new AlvavioReader.StreamAccessor());
             Engine3DProxy.StreamReaders.Readers.SetStreamAccessor(accessor);
@@ -89,7 +95,6 @@ namespace SOLBETIX.Tests
         {
             SysConfig.Main.DataFolder = Path.Combine(AppContext.BaseDirectory, "content");
             SysConfig.Main.WindowTitle = "SOLBETIX tests";
-            AlvavioReader.AlvavioReader.IOHelper = new CaligineBase.IOBase.FileSystemIOHelper();
             SetStreamAccessor();
             Game = new GBGameGL { Settings = new CaliginePlayerBase.Core.GBGames.UserSettings() };
             Game.RunOneFrame();

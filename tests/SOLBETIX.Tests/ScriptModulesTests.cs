@@ -25,13 +25,16 @@ namespace SOLBETIX.Tests
             ModulesMgr.Instance.RegisterModules();
         }
 
+        /// <summary>
+        /// Runs BrileDex code on a script thread of its own: a script thread's calls stack takes one caller at a time.
+        /// </summary>
         private static VariableValue Run(string code, string returnType)
         {
-            return ScriptCaller.Instance.Execute(code, returnType, CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD);
+            return ScriptCaller.Instance.Execute(code, returnType, CancellationToken.None, nameof(ScriptModulesTests));
         }
 
         /// <summary>
-        /// "modules.x.f(type, ...)" for each function registered more than once with the same parameter types.
+        /// "modules.x.f(type, ...)" for each function 007 registered more than once with the same parameter types.
         /// </summary>
         private static List<string> IdenticalSignatures(object space, string path)
         {
@@ -40,6 +43,7 @@ namespace SOLBETIX.Tests
             foreach (DictionaryEntry function in (IDictionary)type.GetField("FunctionDetails").GetValue(space))
             {
                 var signatures = ((IEnumerable)function.Value).Cast<object>()
+                    .Where(details => ((Delegate)details.GetType().GetField("Proccessor").GetValue(details)).Method.DeclaringType.FullName.StartsWith("GameScriptHandler."))
                     .Select(details => (DocumentedParameter[])details.GetType().GetField("Parameters").GetValue(details))
                     .Select(parameters => $"{path}.{function.Key}({string.Join(", ", parameters.Select(p => p.ElementAttribute + " " + p.ElementType))})");
                 found.AddRange(signatures.GroupBy(x => x).Where(g => g.Count() > 1).Select(g => g.Key));

@@ -8,7 +8,6 @@ using GameScriptHandler.BrileDexHandlers.Helpers;
 using GuiCommons.LinkableAction;
 using GuiCommons.Types;
 using GuiControls.Controls;
-using IFrameControl = GuiCommons.Types.IFrameControl;
 
 namespace GameScriptHandler.Modules.Workbench.Frames
 {

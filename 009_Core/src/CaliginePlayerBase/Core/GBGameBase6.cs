@@ -31,6 +31,7 @@ namespace CaliginePlayerBase.Core
         private readonly List<char> _typedCharacters = new List<char>();
         private Microsoft.Xna.Framework.Input.Keys[] _previousKeys = new Microsoft.Xna.Framework.Input.Keys[0];
         private DateTime _lastEsc = DateTime.MinValue;
+        private bool _screenshotRequested;
 
         public GBGameBase6()
         {
@@ -85,9 +86,27 @@ namespace CaliginePlayerBase.Core
         }
 
         /// <summary>
-        /// Saves the back buffer as the next free PNG of the screenshots folder.
+        /// Saves the next frame drawn as the next free PNG of the screenshots folder.
         /// </summary>
         public override void TakeScreenshot()
+        {
+            _screenshotRequested = true;
+        }
+
+        protected override void Draw(GameTime gameTime)
+        {
+            base.Draw(gameTime);
+            if (_screenshotRequested)
+            {
+                _screenshotRequested = false;
+                SaveScreenshot();
+            }
+        }
+
+        /// <summary>
+        /// The back buffer, read before it is presented.
+        /// </summary>
+        private void SaveScreenshot()
         {
             var parameters = GraphicsDevice.PresentationParameters;
             int width = parameters.BackBufferWidth, height = parameters.BackBufferHeight;

@@ -6,7 +6,6 @@ using GuiCommons.Types;
 using GuiCommons.LinkableAction;
 using GuiControls.Controls;
 
-using IFrameControl = GuiCommons.Types.IFrameControl;
 
 
 namespace GameScriptHandler.Modules.Workbench.Frames

@@ -4,7 +4,6 @@ using GameScriptHandler.BrileDexHandlers;
 using GameScriptHandler.BrileDexHandlers.Helpers;
 using GuiCommons.Types;
 using GuiCommons.LinkableAction;
-using IFrameControl = GuiCommons.Types.IFrameControl;
 using GuiControls.Controls;
 
 
