@@ -65,11 +65,12 @@ namespace SOLBETIX.Tests
             try
             {
                 string label = null;
+                GameHarness.FramesUntil(() => GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetAllLayerCodes().Contains("top_dialogs"));
                 GameHarness.Run(game =>
                 {
                     Management.Activate("letterbox");
                     label = Frames.Label.CreateLabel(0, 0, "TopLeft", 1920, 1080, "TrueColor", "#FF0000");
-                    Frames.Helpers.Place(label, "CommonGUI");
+                    Frames.Helpers.Place(label, "top_dialogs");
                     Resize(game, 960, 720);
                 });
                 GameHarness.Frames(2);
@@ -77,7 +78,7 @@ namespace SOLBETIX.Tests
                 GameHarness.Frames(1);
                 GameHarness.Run(game =>
                 {
-                    Frames.Helpers.Remove(label, "CommonGUI");
+                    Frames.Helpers.Remove(label, "top_dialogs");
                     Management.Clear("letterbox");
                 });
                 string shot = Directory.GetFiles(LocalStorage.ScreenshotsStorage.GetScreenshotsFolderForBrowsing()).Single();
@@ -89,7 +90,10 @@ namespace SOLBETIX.Tests
             }
             finally
             {
-                Directory.Delete(LocalStorage.Root.LocalFolderForApplication, true);
+                if (Directory.Exists(LocalStorage.Root.LocalFolderForApplication))
+                {
+                    Directory.Delete(LocalStorage.Root.LocalFolderForApplication, true);
+                }
                 LocalStorage.Root.LocalFolderForApplication = previousFolder;
             }
         }

@@ -13,7 +13,7 @@ using Xunit;
 namespace SOLBETIX.Tests
 {
     /// <summary>
-    /// One GBGameGL for all tests, started the way the program starts it, on a thread of its own: MonoGame draws
+    /// One GBGameGL for all tests, made as Main makes it, on a thread of its own: MonoGame draws
     /// on the thread that made the game, and a process has one game. It runs frames only when a test asks.
     /// </summary>
     internal static class GameHarness
@@ -81,6 +81,24 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
+        /// Runs frames until the condition holds, at most the given number.
+        /// </summary>
+        public static void FramesUntil(Func<bool> condition, int maxFrames = 600)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                bool done = false;
+                Run(game => done = condition());
+                if (done)
+                {
+                    return;
+                }
+                Frames(1);
+            }
+            Assert.Fail("the game did not get there in " + maxFrames + " frames");
+        }
+
+        /// <summary>
         /// The program's files: archives and folders below the data folder.
         /// </summary>
         public static void SetStreamAccessor()
@@ -93,10 +111,7 @@ namespace SOLBETIX.Tests
 
         private static void Start()
         {
-            SysConfig.Main.DataFolder = Path.Combine(AppContext.BaseDirectory, "content");
-            SysConfig.Main.WindowTitle = "SOLBETIX tests";
-            SetStreamAccessor();
-            Game = new GBGameGL { Settings = new CaliginePlayerBase.Core.GBGames.UserSettings() };
+            Game = SOLBETIX.Program.CreateGame();
             Game.RunOneFrame();
         }
     }

@@ -1,6 +1,10 @@
+using CaliginePlayerBase.Core;
+using CaliginePlayerBase.Core.GBGames;
 using GuiCommons;
 using GuiCommons.LinkableAction;
+using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace SOLBETIX
 {
@@ -9,6 +13,41 @@ namespace SOLBETIX
     /// </summary>
     public static class Program
     {
+        /// <summary>
+        /// Starts the desktop game from the content folder beside the program.
+        /// </summary>
+        public static void Main()
+        {
+            using (var game = CreateGame())
+            {
+                game.Run();
+            }
+        }
+
+        /// <summary>
+        /// The game as the engine expects it: the data folder and its archives, the window title, the main content
+        /// manager, Begin as the start of the first screen, the cutter, and the puzzle and clock extensions.
+        /// </summary>
+        public static GBGameGL CreateGame()
+        {
+            SysConfig.Main.DataFolder = Path.Combine(AppContext.BaseDirectory, "content");
+            SysConfig.Main.WindowTitle = "SOLBETIX";
+            SysConfig.Main.MainCM = "main";
+            SysConfig.Main.ScreenStartLinkedActionAlt = LinkedAction.FromAction(Begin);
+
+            AlvavioReader.AlvavioReader.IOHelper = new CaligineBase.IOBase.FileSystemIOHelper();
+            var streamAccessor = new SmartStreamAccessor.SmartStreamAccessor();
+            streamAccessor.SetStreamAccessor(new AlvavioReader.StreamAccessor());
+            Engine3DProxy.StreamReaders.Readers.SetStreamAccessor(streamAccessor);
+
+            Extension.Accessor.PuzzleCutterExtension = new SOLBETIXAndroidEx.PuzzleCutterExtension();
+
+            var game = new GBGameGL { Settings = new UserSettings() };
+            game.AddBrileDexExtension(new AdvJigsawPuzzle.Registar());
+            game.AddBrileDexExtension(new ClockContent.CountUpClock.Registar());
+            return game;
+        }
+
         /// <summary>
         /// The entry point of the game.
         /// </summary>

@@ -11,6 +11,7 @@ using SOLBETIX.Configuration;
 using SOLBETIX.Data.Queries;
 using SOLBETIX.Data;
 using SOLBETIX.Data.Serializable;
+using GameDesignersData = SOLBETIX.Data.Serializable.GameDesignersData;
 
 namespace SOLBETIX.Game.HomeScreen.Views
 {
