@@ -99,6 +99,35 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
+        /// A click of the left button at a point of the 1920x1080 screen, fed to the active screen as the game feeds
+        /// the mouse each frame: an input pass with the button up, one with it down, one with it up again.
+        /// </summary>
+        public static void Click(int x, int y)
+        {
+            Run(game =>
+            {
+                foreach (bool pressed in new[] { false, true, false })
+                {
+                    var input = GuiCommons.Singleton.Instance.UserInputState;
+                    var released = GuiCommons.Input.EButtonState.Released;
+                    input.MouseState = new GuiCommons.Input.MouseState(x, y, 0, pressed ? GuiCommons.Input.EButtonState.Pressed : released,
+                        released, released, released, released);
+                    if (!pressed)
+                    {
+                        input.MousePressControl = "";
+                    }
+                    input.MouseInputHandled = false;
+                    input.MouseWheelHandled = false;
+                    input.KeyboardInputHandled = false;
+                    var screens = (GameScreen.Screens.ScreenFlowManager)GuiControls.ScreenData.Instance.ScreenFlowManager;
+                    screens.UpdateBeforeInput();
+                    screens.ProcessInput();
+                    screens.UpdateAfterInput();
+                }
+            });
+        }
+
+        /// <summary>
         /// The program's files: archives and folders below the data folder.
         /// </summary>
         public static void SetStreamAccessor()
@@ -111,6 +140,7 @@ namespace SOLBETIX.Tests
 
         private static void Start()
         {
+            LocalStorage.Root.LocalFolderForApplication = Path.Combine(Path.GetTempPath(), "solbetix-tests-" + Guid.NewGuid().ToString("N"));
             Game = SOLBETIX.Program.CreateGame();
             Game.RunOneFrame();
         }
