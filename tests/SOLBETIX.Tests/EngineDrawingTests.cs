@@ -340,25 +340,20 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
-        /// Runs the test on the game's thread with the engine set up afresh over the given files.
+        /// Runs the test on the game's thread with the engine reading the given files (under names of the test's own).
         /// </summary>
         internal static void OnEngine(Dictionary<string, byte[]> files, Action<Engine3DProxy.Singleton> test)
         {
             GameHarness.Run(game =>
             {
-                var engine = Engine3DProxy.Singleton.Instance;
                 Engine3DProxy.StreamReaders.Readers.SetStreamAccessor(new MemoryAccessor(files));
                 try
                 {
-                    engine.UnloadAll();
-                    engine.InitContentManagers();
-                    test(engine);
+                    test(Engine3DProxy.Singleton.Instance);
                 }
                 finally
                 {
                     GameHarness.SetStreamAccessor();
-                    engine.UnloadAll();
-                    engine.InitContentManagers();
                 }
             });
         }

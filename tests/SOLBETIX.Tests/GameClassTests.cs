@@ -28,12 +28,12 @@ namespace SOLBETIX.Tests
         [DllImport("libSDL2-2.0.so.0")]
         private static extern int SDL_PushEvent(byte[] sdlEvent);
 
-        private const uint SDL_KEYDOWN = 0x300, SDL_KEYUP = 0x301, SDL_TEXTINPUT = 0x303;
+        internal const uint SDL_KEYDOWN = 0x300, SDL_KEYUP = 0x301, SDL_TEXTINPUT = 0x303;
 
         /// <summary>
         /// A key event as the window system sends it (SDL_KeyboardEvent, or SDL_TextInputEvent with text).
         /// </summary>
-        private static void Push(uint type, int sdlKey, string text = "")
+        internal static void Push(uint type, int sdlKey, string text = "")
         {
             var sdlEvent = new byte[56];
             BitConverter.GetBytes(type).CopyTo(sdlEvent, 0);
@@ -78,6 +78,7 @@ namespace SOLBETIX.Tests
                 GameHarness.Frames(1);
                 GameHarness.Run(game =>
                 {
+                    Management.Activate("letterbox");
                     Frames.Helpers.Remove(label, "top_dialogs");
                     Management.Clear("letterbox");
                 });
@@ -119,8 +120,11 @@ namespace SOLBETIX.Tests
         {
             var fKeys = new List<int>();
             var typed = new List<string>();
+            string onEsc = null;
+            LinkedAction onFKey = null, onKeyChar = null;
             GameHarness.Run(game =>
             {
+                (onEsc, onFKey, onKeyChar) = (SysConfig.Scripts.OnEscOnce, SysConfig.Scripts.OnFKeyPressAlt, SysConfig.Scripts.OnKeyCharPressAlt);
                 ScriptCaller.Instance.ExecuteInMainThread("modules.dyn.set(\"pressed\", \"\");");
                 SysConfig.Scripts.OnEscOnce = "modules.dyn.set(\"pressed\", \"esc\");";
                 SysConfig.Scripts.OnFKeyPressAlt = LinkedAction.FromAction((sender, id, parameters) => fKeys.Add(parameters[0].GetAsInt()));
@@ -142,9 +146,9 @@ namespace SOLBETIX.Tests
             {
                 GameHarness.Run(game =>
                 {
-                    SysConfig.Scripts.OnEscOnce = "";
-                    SysConfig.Scripts.OnFKeyPressAlt = null;
-                    SysConfig.Scripts.OnKeyCharPressAlt = null;
+                    SysConfig.Scripts.OnEscOnce = onEsc;
+                    SysConfig.Scripts.OnFKeyPressAlt = onFKey;
+                    SysConfig.Scripts.OnKeyCharPressAlt = onKeyChar;
                 });
             }
             string pressed = null;

@@ -64,7 +64,8 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
-        /// Runs whole frames as the game's loop does: the window system's events, then an update and a draw.
+        /// Runs whole frames as the game's loop does: the window system's events, then an update and a draw, then the
+        /// work other threads left for this one (textures made while loading).
         /// </summary>
         public static void Frames(int count)
         {
@@ -72,10 +73,13 @@ namespace SOLBETIX.Tests
             {
                 var platform = typeof(Microsoft.Xna.Framework.Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
                 var pollEvents = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
+                var threadWork = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading")
+                    .GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
                 for (int i = 0; i < count; i++)
                 {
                     pollEvents.Invoke(platform, null);
                     game.RunOneFrame();
+                    threadWork.Invoke(null, null);
                 }
             });
         }
@@ -108,23 +112,32 @@ namespace SOLBETIX.Tests
             {
                 foreach (bool pressed in new[] { false, true, false })
                 {
-                    var input = GuiCommons.Singleton.Instance.UserInputState;
-                    var released = GuiCommons.Input.EButtonState.Released;
-                    input.MouseState = new GuiCommons.Input.MouseState(x, y, 0, pressed ? GuiCommons.Input.EButtonState.Pressed : released,
-                        released, released, released, released);
-                    if (!pressed)
-                    {
-                        input.MousePressControl = "";
-                    }
-                    input.MouseInputHandled = false;
-                    input.MouseWheelHandled = false;
-                    input.KeyboardInputHandled = false;
-                    var screens = (GameScreen.Screens.ScreenFlowManager)GuiControls.ScreenData.Instance.ScreenFlowManager;
-                    screens.UpdateBeforeInput();
-                    screens.ProcessInput();
-                    screens.UpdateAfterInput();
+                    Mouse(x, y, pressed, 0);
                 }
             });
+        }
+
+        /// <summary>
+        /// One input pass of the active screen with the mouse at a point of the 1920x1080 screen, its left button
+        /// pressed or not, its wheel turned by the given amount (negative: down). Runs on the game's thread.
+        /// </summary>
+        public static void Mouse(int x, int y, bool pressed, int wheel)
+        {
+            var input = GuiCommons.Singleton.Instance.UserInputState;
+            var released = GuiCommons.Input.EButtonState.Released;
+            input.MouseState = new GuiCommons.Input.MouseState(x, y, wheel, pressed ? GuiCommons.Input.EButtonState.Pressed : released,
+                released, released, released, released);
+            if (!pressed)
+            {
+                input.MousePressControl = "";
+            }
+            input.MouseInputHandled = false;
+            input.MouseWheelHandled = false;
+            input.KeyboardInputHandled = false;
+            var screens = (GameScreen.Screens.ScreenFlowManager)GuiControls.ScreenData.Instance.ScreenFlowManager;
+            screens.UpdateBeforeInput();
+            screens.ProcessInput();
+            screens.UpdateAfterInput();
         }
 
         /// <summary>

@@ -6,11 +6,14 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using BrileDexManager;
-using GameScriptHandler;
 using GameScriptHandler.Modules;
 using GuiCommons.LinkableAction;
+using GuiCommons.Types;
+using Microsoft.Xna.Framework.Audio;
 using RalveTra;
 using Xunit;
+using AdvSound = GameScriptHandler.Modules.Soundsbench.AdvSound;
+using Workbench = GameScriptHandler.Modules.Workbench;
 
 namespace SOLBETIX.Tests
 {
@@ -20,9 +23,14 @@ namespace SOLBETIX.Tests
     [Collection("Engine")]
     public class ScriptModulesTests
     {
+        private const string LAYER = "top_gui";
+
+        /// <summary>
+        /// The game registers the script modules, and its extensions after them, as it starts.
+        /// </summary>
         public ScriptModulesTests()
         {
-            ModulesMgr.Instance.RegisterModules();
+            GameHarness.Run(game => { });
         }
 
         /// <summary>
@@ -112,6 +120,7 @@ namespace SOLBETIX.Tests
         public void ScriptSignalReachesTheSignalForwarder()
         {
             List<SimpleValue> signal = null;
+            var gameForwarder = GameData.Singleton.Instance.GameData.SignalForwarder;
             GameData.Singleton.Instance.GameData.SignalForwarder = LinkedAction.FromAction((sender, id, parameters) => signal = parameters);
             try
             {
@@ -119,10 +128,201 @@ namespace SOLBETIX.Tests
             }
             finally
             {
-                GameData.Singleton.Instance.GameData.SignalForwarder = null;
+                GameData.Singleton.Instance.GameData.SignalForwarder = gameForwarder;
             }
             Assert.Equal(new[] { "12", "level", "3" }, signal.Select(value => value.GetAsString()).ToArray());
             Assert.Equal(12, signal[0].GetAsInt());
+        }
+
+        private static void ToHomeScreen()
+        {
+            GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown, 3000);
+        }
+
+        private static GuiCommons.Types.LayerTypes.IScreenLayer Layer()
+        {
+            return GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(LAYER);
+        }
+
+        /// <summary>
+        /// Clicks the middle of a control on the tests' layer.
+        /// </summary>
+        private static void ClickOn(string frameId)
+        {
+            int x = 0, y = 0;
+            GameHarness.Run(game =>
+            {
+                var frame = Layer().GetComponent(frameId);
+                x = frame.Left + frame.Width / 2;
+                y = frame.Top + frame.Height / 2;
+            });
+            GameHarness.Click(x, y);
+        }
+
+        [Fact]
+        public void TheEngineApiPlacesAWorkbenchsControlsOnALayerItsButtonActsWhenClickedAndClearEmptiesTheWorkbench()
+        {
+            ToHomeScreen();
+            int clicks = 0;
+            string label = null, text = null, button = null, previous = null;
+            GameData.Workbench.CompositeBench bench = null;
+            GameHarness.Run(game =>
+            {
+                previous = Workbench.Management.GetName();
+                Workbench.Management.Activate("WORKBENCH_ApiTest");
+                bench = GameData.Singleton.Instance.GameData.WorkbenchManager.ActiveBench;
+                label = Workbench.Frames.Label.CreateLabel(700, 400, EAnchorType.TopLeft, 400, 80, EFaceDrawingMethod.None, "ABSENT");
+                text = Workbench.Content.Text.CreateText("Built by the API", Color.White, 0, 0, 0, 0, "DisplaySubTitle_RSO");
+                Workbench.Frames.Helpers.Content(label, text);
+                Workbench.Frames.Helpers.Place(label, LAYER);
+                button = Workbench.Frames.Button.CreateButton(LinkedAction.FromAction((sender, id, parameters) => clicks++), true,
+                    700, 600, EAnchorType.TopLeft, 200, 80, "fancy_button");
+                Workbench.Frames.Helpers.Place(button, LAYER);
+            });
+            GameHarness.Frames(1);
+            ClickOn(button);
+            Assert.Equal(1, clicks);
+
+            GameHarness.Run(game =>
+            {
+                var layer = Layer();
+                Assert.Equal("Built by the API", ((GuiControls.Content.TextContent)layer.GetComponent(label).Content).Text);
+                Assert.Same(bench.ContentBench.Get(text), layer.GetComponent(label).Content);
+                Workbench.Frames.Helpers.Remove(label, LAYER);
+                Workbench.Frames.Helpers.Remove(button, LAYER);
+                Assert.False(layer.HasComponent(button));
+
+                Workbench.Management.Activate(previous);
+                Workbench.Management.Clear("WORKBENCH_ApiTest");
+                Assert.False(bench.HasContent());
+                Assert.Equal(previous, Workbench.Management.GetName());
+            });
+        }
+
+        [Fact]
+        public void QueuedSyncCallsRunOnTheGameThreadOnceTheFrameThatSawThemIsDrawn()
+        {
+            ToHomeScreen();
+            int runner = 0, gameThread = 0;
+            GameHarness.Run(game =>
+            {
+                gameThread = Environment.CurrentManagedThreadId;
+                Scripts.QueueSyncCall(LinkedAction.FromAction((sender, id, parameters) => runner = Environment.CurrentManagedThreadId));
+                Scripts.QueueSyncCall("modules.dyn.set(\"queued\", \"yes\");");
+            });
+            GameHarness.Frames(1);
+            Assert.Equal(0, runner);
+            Assert.Equal("", Run("return modules.dyn.get(\"queued\");", "string").CastToString());
+
+            GameHarness.Frames(1);
+            Assert.Equal(gameThread, runner);
+            Assert.Equal("yes", Run("return modules.dyn.get(\"queued\");", "string").CastToString());
+        }
+
+        [Fact]
+        public void ABackgroundScriptCallIsRecordedByTheGameAndAScriptWaitsForIt()
+        {
+            ToHomeScreen();
+            string task = ScriptCaller.Instance.ExecuteAsynchronuos("modules.dyn.set(\"background\", \"done\");",
+                CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD).CastToString();
+            Assert.True(GameData.Singleton.Instance.GameData.RunningTasks.ContainsKey(task));
+
+            Run("modules.script.wait(\"" + task + "\");", "void");
+            Assert.False(GameData.Singleton.Instance.GameData.RunningTasks.ContainsKey(task));
+            Assert.Equal("done", Run("return modules.dyn.get(\"background\");", "string").CastToString());
+        }
+
+        [Fact]
+        public void AScriptBuildsControlsThroughTheModulesAndItsButtonRunsItsScriptWhenClicked()
+        {
+            ToHomeScreen();
+            const string script = @"
+[public] [static] int clicks = 0;
+[public] [static] void Clicked() { clicks = clicks + 1; }
+[public] [static] int Clicks() { return clicks; }
+[public] [static] string Build() {
+  string previous = modules.workbench.management.getName();
+  modules.workbench.management.activate(""WORKBENCH_ScriptTest"");
+  string label = modules.workbench.frames.label(700, 400, ""TopLeft"", 400, 80, ""None"", ""ABSENT"", 0f);
+  modules.workbench.frames.content(label, modules.workbench.content.text(""Built by a script"", ""#FFFFFF"", 0, 0, 0, 0, ""Middle"", ""Center"", ""DisplaySubTitle_RSO""));
+  modules.workbench.frames.place(label, ""top_gui"");
+  modules.workbench.management.activate(previous);
+  return label;
+}
+[public] [static] string Press() {
+  return modules.ui.button(""Press"", """", "":uitest:Clicked();"", true, 700, 600, ""TopLeft"", ""fancy_button"", 300, 80, ""top_gui"");
+}";
+            string label = null, button = null;
+            GameHarness.Run(game =>
+            {
+                ScriptCaller.Instance.LoadFromContent("uitest", script, CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD);
+                label = ScriptCaller.Instance.Execute(":uitest:Build();", "string", CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD).CastToString();
+                button = ScriptCaller.Instance.Execute(":uitest:Press();", "string", CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD).CastToString();
+            });
+            GameHarness.Frames(1);
+            ClickOn(button);
+
+            GameHarness.Run(game =>
+            {
+                Assert.Equal(1, ScriptCaller.Instance.Execute(":uitest:Clicks();", "int", CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD).CastToInt());
+                var layer = Layer();
+                Assert.Equal("Built by a script", ((GuiControls.Content.TextContent)layer.GetComponent(label).Content).Text);
+                ScriptCaller.Instance.Execute("modules.ui.remove(\"" + button + "\", \"top_gui\");", CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD);
+                layer.RemoveComponent(label);
+                Assert.False(layer.HasComponent(button));
+                Workbench.Management.Clear("WORKBENCH_ScriptTest");
+            });
+        }
+
+        [Fact]
+        public void ASoundOfTheActiveBenchPlaysPausesResumesFollowsTheBenchVolumeAndStops()
+        {
+            ToHomeScreen();
+            const string CHANNEL = "TestChannel";
+            int stops = 0;
+            string previous = null;
+            IDictionary sounds = null;
+            Engine3DMono.Types.CgSoundEffectInstance Sound() => (Engine3DMono.Types.CgSoundEffectInstance)sounds[CHANNEL];
+
+            GameHarness.Run(game =>
+            {
+                // the engine's playing sound instances, by channel
+                sounds = (IDictionary)typeof(Engine3DMono.Content.MyContentManager).GetField("_soundInstances", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(Engine3DMono.Singleton.Instance.ContentManager);
+                var benches = GameData.Singleton.Instance.GameData.SoundsbenchManager;
+                previous = benches.ActiveBenchName;
+                benches.ActivateInstance("tests");
+                AdvSound.SetBenchVolume(0.25f);
+                AdvSound.AddSound(CHANNEL, SysConfig.Main.MainCM, SOLBETIX.Configuration.Sounds.SOUND_PUZZLE_SAVED,
+                    1f, true, 0, LinkedAction.FromAction((sender, id, parameters) => stops++), 0);
+            });
+            GameHarness.Frames(1);
+            float quiet = 0;
+            GameHarness.Run(game =>
+            {
+                Assert.Equal(SoundState.Playing, Sound().State);
+                quiet = Sound().Volume;
+                AdvSound.PauseSound(CHANNEL);
+                Assert.Equal(SoundState.Paused, Sound().State);
+                AdvSound.ResumeSound(CHANNEL);
+                Assert.Equal(SoundState.Playing, Sound().State);
+                AdvSound.SetBenchVolume(0.5f);
+            });
+            GameHarness.Frames(1);
+            GameHarness.Run(game =>
+            {
+                Assert.True(quiet > 0);
+                Assert.Equal(2 * quiet, Sound().Volume, 3);
+                AdvSound.StopSound(CHANNEL, true);
+                Assert.Equal(SoundState.Stopped, Sound().State);
+            });
+            GameHarness.Frames(2);
+            GameHarness.Run(game =>
+            {
+                Assert.Equal(1, stops);
+                Assert.False(sounds.Contains(CHANNEL));
+                GameData.Singleton.Instance.GameData.SoundsbenchManager.ActivateInstance(previous);
+            });
         }
     }
 }

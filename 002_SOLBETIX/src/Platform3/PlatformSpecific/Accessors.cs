@@ -54,6 +54,8 @@ namespace SOLBETIX.PlatformSpecific
                 case "Android":
                     return "large";
                 case "Windows":
+                case "Linux":
+                case "MacOS":
                     return "larger";
                 default:
                     throw new UnknowEnumMemberException("Unknown OS code: " + osName);

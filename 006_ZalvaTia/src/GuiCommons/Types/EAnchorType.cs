@@ -34,7 +34,7 @@ namespace GuiCommons.Types
         Center = CenterCenter,
         Middle = CenterCenter,
         AT_CENTER = CenterCenter,
-        CenterStretch = CenterCenter,
+        CenterStretch = TopLeft,
         RightCenter = CenterRight,
         LeftBottom = BottomLeft,
         RightBottom = BottomRight,

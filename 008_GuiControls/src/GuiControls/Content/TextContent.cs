@@ -89,6 +89,7 @@ namespace GuiControls.Content
                     paragraph.Lines.Clear();
                 }
                 _preparedSize = TextHelper.PrepareLines(_paragraphs, width, HAlign);
+                TextHelper.HAlign(_paragraphs, width, HAlign);
                 _preparedWidth = width;
             }
         }

@@ -425,6 +425,10 @@ namespace GuiControls.Controls
             {
                 Face.DrawBuildInColor(builtInColor, transparency, target, ParentViewport, tint);
             }
+            else if (ButtonRectangles.Instance.GetBorders(_buttonState, builtInColor) != null)
+            {
+                Face.DrawButtonFace(_buttonState, transparency, target, ParentViewport, builtInColor, tint);
+            }
             else
             {
                 Face.DrawTrueColor(builtInColor.ConvertFromHexOrName(), transparency, target, ParentViewport);

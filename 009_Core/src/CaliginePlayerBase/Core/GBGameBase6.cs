@@ -146,7 +146,7 @@ namespace CaliginePlayerBase.Core
 
             var typed = _typedCharacters.ToArray();
             _typedCharacters.Clear();
-            if (input.KeyboardInputHandled || !HandlesSystemKeys || !ProcessKeys())
+            if (input.KeyboardInputHandled || (HandlesSystemKeys && !ProcessKeys()))
             {
                 return;
             }

@@ -3,10 +3,10 @@ namespace SOLBETIX.Data.Serializable
     /// <summary>
     /// The values of SaveGameData.PuzzleItemSummary.StatusCode.
     /// </summary>
-    public enum PuzzleSolvingStatus
+    public static class PuzzleSolvingStatus
     {
-        Unsolved = 0,
-        InProgress = 1,
-        Solved = 2,
+        public const int Unsolved = 0;
+        public const int InProgress = 1;
+        public const int Solved = 2;
     }
 }

@@ -14,6 +14,10 @@ namespace SOLBETIX.Game.HomeScreen
 
         public static void LoadFirstTime(object caller, string linkedActionIdentifier, List<SimpleValue> parameters)
         {
+            // The welcome screen's click and its timeout both call this: the home screen loads once.
+            if (IsShown)
+                return;
+
             Modules.Sys.AppOrContainer.LetEngineHandleKeys(false);
             SysConfig.Scripts.OnFKeyPressAlt = LinkedAction.FromAction(Menu.Controller.OnFKey);
             

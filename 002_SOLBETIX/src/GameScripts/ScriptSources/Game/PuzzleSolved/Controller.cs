@@ -142,11 +142,11 @@ namespace SOLBETIX.Game.PuzzleSolved
             // Restore solve status of previously saved image
             if (itemSaveGameData.SolvedOnce)
             {
-                ActiveCollectionItem.SetSolvedStatus((int)PuzzleSolvingStatus.Solved);
+                ActiveCollectionItem.SetSolvedStatus(PuzzleSolvingStatus.Solved);
             }
             else
             {
-                ActiveCollectionItem.SetSolvedStatus((int)PuzzleSolvingStatus.Unsolved);
+                ActiveCollectionItem.SetSolvedStatus(PuzzleSolvingStatus.Unsolved);
             }
 
             DataManager.Instance.DeletePuzzleSolvingData();
@@ -174,7 +174,7 @@ namespace SOLBETIX.Game.PuzzleSolved
 
             // Mark puzzle as Solved!
             ActiveCollectionItem.SetIsSolvedOnce(true);
-            ActiveCollectionItem.SetSolvedStatus((int)PuzzleSolvingStatus.Solved);
+            ActiveCollectionItem.SetSolvedStatus(PuzzleSolvingStatus.Solved);
 
 
             // Get the new total count of visible puzzles.

@@ -428,12 +428,14 @@ namespace SOLBETIX.Game.Gallery.Views
                              Workbench.Frames.Helpers.GetHeight(_labelMainTextID) +
                              Workbench.Frames.Helpers.GetHeight(_labelThumbnailID) +
                              Workbench.Frames.Helpers.GetHeight(_labelImageInfoID) +
-                             72;
+                             Workbench.Frames.Helpers.GetHeight(_labelBestTimeID) +
+                             96;
 
             // Clean up current item views
             Workbench.Frames.Panel.RemoveFromPanel(_window.WindowContentContainerID, _labelMainTextID);
             Workbench.Frames.Panel.RemoveFromPanel(_window.WindowContentContainerID, _labelThumbnailID);
             Workbench.Frames.Panel.RemoveFromPanel(_window.WindowContentContainerID, _labelImageInfoID);
+            Workbench.Frames.Panel.RemoveFromPanel(_window.WindowContentContainerID, _labelBestTimeID);
 
             // Build new item views
             int fullWidth = Workbench.Frames.Helpers.GetWidth(_window.WindowContentContainerID) - SysConfig.Gui.Scrollbar.ScrollbarWidth;

@@ -101,7 +101,6 @@ namespace SOLBETIX.Game.PuzzleSolved.Views
             Workbench.Management.Activate("WORKBENCH_PuzzleSolved");
 
             Workbench.Frames.Helpers.Visisble(PanelID, false);
-            PanelID = "";
 
 
             // Reset the active workbench.

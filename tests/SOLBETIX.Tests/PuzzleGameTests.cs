@@ -1,0 +1,508 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameControls.Controls.CommonGui;
+using GameScreen.Common.Layers;
+using GuiCommons.LinkableAction;
+using GuiCommons.Types;
+using GuiControls.Content;
+using GuiControls.Controls;
+using GuiControls.Controls.AdvJigsawPuzzle;
+using Newtonsoft.Json;
+using SOLBETIX.CaligineNet.Prefabs.Windows;
+using SOLBETIX.CaligineNet.Translators;
+using SOLBETIX.Data;
+using SOLBETIX.Data.Queries;
+using SOLBETIX.Data.Serializable;
+using SOLBETIX.Game;
+using Xunit;
+
+namespace SOLBETIX.Tests
+{
+    /// <summary>
+    /// The puzzle game (002 with the puzzle control of 001 and the cutter of 003/012) as a player plays it: from the home
+    /// screen's confirm window to the board, the puzzle menu, the solved screen, saving and resuming, and the cheats window.
+    /// </summary>
+    [Collection("Engine")]
+    public class PuzzleGameTests : IDisposable
+    {
+        private const int F2 = 0x4000003B, ENTER = 13;
+        private const string MENU = "tkeys.by_components.inPuzzleGameMenu1.";
+        private const int SPREAD = 100;
+
+        [Fact]
+        public void PlayShowsTheLoadingScreenWhileThePictureIsCutThenTheScrambledBoardItsPreviewItsMenuButtonAndARunningClock()
+        {
+            FreshHome();
+            var board = Play("p01", () => GameHarness.Run(game =>
+            {
+                Assert.True(Game.LoadingScreen.Controller.IsShown);
+                Assert.False(Game.HomeScreen.Controller.IsShown);
+            }));
+            GameHarness.Run(game =>
+            {
+                Assert.Equal(12, board.GetRemainingGroups());
+                Assert.Contains(Enumerable.Range(0, 12).Select(i => Piece(board, i)), piece => (piece.Now.X, piece.Now.Y) != (piece.Solved.X, piece.Solved.Y));
+                Assert.True(GuiControls.ScreenData.Instance.AllSprites.Sprites.ContainsKey("PUZZLEBOARD_preview"));
+                Assert.Contains(Controls("gui"), c => (c as IFrameControl)?.LinkedActionAlt?.ActionCall?.Method.Name == nameof(Game.Menu.Controller.ShowPuzzlesMenu));
+            });
+            long start = Clock();
+            GameHarness.Frames(2);
+            Assert.True(Clock() > start);
+        }
+
+        [Fact]
+        public void APieceDroppedByItsNeighbourMergesWithItToTheirSoundsAndThePuzzleMenuPausesTheClock()
+        {
+            FreshHome();
+            var board = Play("p01");
+            Spread(board);
+            string pickup = Configuration.Sounds.SOUND_PUZZLE_PIECE_PICKUP, drop = Configuration.Sounds.SOUND_PUZZLE_PIECE_DROP;
+            Assert.Equal(new[] { pickup, drop }.OrderBy(id => id), Drag(board, 0, -2 * SPREAD, -SPREAD));
+            GameHarness.Run(game => Assert.Equal(12, board.GetRemainingGroups()));
+            Assert.Equal(new[] { pickup, drop, Configuration.Sounds.SOUND_PUZZLE_PIECE_JOINED }.OrderBy(id => id), Drag(board, 1, -2 * SPREAD, -SPREAD));
+            GameHarness.Run(game => Assert.Equal(11, board.GetRemainingGroups()));
+
+            ClickAction(Game.Menu.Controller.ShowPuzzlesMenu);
+            var menu = new[] { "buttons.backToMainPage.text", "buttons.showPuzzleInfo.text", "buttons.bestTimes.text", "buttons.more.text", "resumeText" };
+            Assert.Equal(menu.Select(key => Translator.Translate(MENU + key)).OrderBy(t => t), Texts("dialogs").Where(t => menu.Any(key => Translator.Translate(MENU + key) == t)).OrderBy(t => t));
+            long paused = Clock();
+            GameHarness.Frames(2);
+            Assert.Equal(paused, Clock());
+
+            ClickText(MENU + "resumeText");
+            Assert.Empty(Texts("dialogs"));
+            GameHarness.Frames(2);
+            Assert.True(Clock() > paused);
+        }
+
+        [Fact]
+        public void TheLastMergeAfterTheSolveCheatOpensTheSolvedScreenWhoseClicksRewardThePuzzleAndGoHome()
+        {
+            FreshHome();
+            var board = Play("p01");
+            Cheat("solve");
+            GameHarness.Run(game => Assert.Equal(2, board.GetRemainingGroups()));
+            Assert.Empty(Texts("dialogs"));
+
+            // the last piece, the one the cheat leaves out
+            List<string> before = null;
+            GameHarness.Run(game => before = Controls("gui").Select(c => c.Id).ToList());
+            Drag(board, 11);
+            GameHarness.Frames(1);
+            long time = 0;
+            GameHarness.Run(game =>
+            {
+                time = ActiveCollectionItem.GetPlayTime();
+                Assert.Null(Board());
+                Assert.Contains(Controls("gui"), IsAutoadvancer);
+                var banner = (SimpleControl)Controls("gui").Single(c => !before.Contains(c.Id)
+                    && Text(c).Contains(Translator.Translate("tkeys.by_frame.frame_victory.screen_textBand_01.text")));
+                Assert.Contains(TimeSpan.FromTicks(time).ToString(@"hh\:mm\:ss"), Text(banner));
+
+                // its lines in the middle of the band
+                var text = (TextContent)banner.Content;
+                var lines = ((List<GuiCommons.RichText.Paragraph>)typeof(TextContent).GetField("_paragraphs", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(text)).SelectMany(paragraph => paragraph.Lines).Where(line => line.Drawables.Count > 0);
+                int width = banner.Rectangle.Width - text.Margins.Left - text.Margins.Right;
+                Assert.All(lines, line => Assert.InRange(line.Drawables[0].Left, (width - line.DrawableWidth) / 2 - 1, (width - line.DrawableWidth) / 2 + 1));
+            });
+            Assert.True(time > 0);
+
+            var flyers = Flyers(() => ClickOn(IsAutoadvancer, "gui"));
+            Assert.Equal(new[] { string.Format(Translator.Translate("tkeys.by_window.flyerExpGained.flyerText"), 10),
+                string.Format(Translator.Translate("tkeys.by_window.flyerNewPuzzlesRevealed.flyerText_1"), 1),
+                Translator.Translate("tkeys.by_window.flyerNewRecord.flyerText") }.OrderBy(t => t), flyers);
+            GameHarness.Run(game =>
+            {
+                Assert.Equal(new[] { "p01" }, ActiveCollection.SaveGameData.GalleryEntries);
+                Assert.Equal(10, ActiveCollection.GetExperiencePoints());
+                Assert.Equal(new[] { time }, ActiveCollectionItem.GetRecords().Select(record => record.Duration));
+                Assert.Contains(Translator.Translate("tkeys.by_window.windowRecordTimes.windowTitle"), Controls("dialogs").Select(Text));
+            });
+            ClickText("tkeys.by_window.windowRecordTimes.btnOkText");
+
+            ClickOn(IsAutoadvancer, "gui");
+            Assert.Equal(new[] { "p01", "p02", "p04" }, Items());
+            GameHarness.Run(game =>
+            {
+                ActiveCollectionItem.SetKey("p01");
+                Assert.Equal(PuzzleSolvingStatus.Solved, ActiveCollectionItem.GetSolvedStatus());
+                Assert.True(ActiveCollectionItem.GetIsSolvedOnce());
+            });
+        }
+
+        [Fact]
+        public void APuzzleSolvedAgainAwardsTheRepeatPointsAndAddsItsTimeToTheRecords()
+        {
+            FreshHome();
+            for (int solve = 0; solve < 2; solve++)
+            {
+                var board = Play("p01");
+                Assert.InRange(Clock(), 0, TimeSpan.TicksPerSecond);
+                Cheat("solve");
+                Drag(board, 11);
+                GameHarness.Frames(1);
+                ClickOn(IsAutoadvancer, "gui");
+                ClickText("tkeys.by_window.windowRecordTimes.btnOkText");
+                ClickOn(IsAutoadvancer, "gui");
+            }
+            GameHarness.Run(game =>
+            {
+                Assert.Equal(10 + 2, ActiveCollection.GetExperiencePoints());
+                Assert.Equal(new[] { "p01" }, ActiveCollection.SaveGameData.GalleryEntries);
+                ActiveCollectionItem.SetKey("p01");
+                Assert.Equal(2, ActiveCollectionItem.GetRecords().Count);
+            });
+        }
+
+        [Fact]
+        public void SavingAndReturningHomeKeepsTheBoardAndItsTimeWhichPlayRestores()
+        {
+            FreshHome();
+            var board = Play("p01");
+            Spread(board);
+            Drag(board, 1, -2 * SPREAD, -SPREAD);
+            GameHarness.FramesUntil(() => Game.PuzzleBoard.Views.PuzzleBoard.GetTime() > 2 * TimeSpan.TicksPerSecond);
+
+            ClickAction(Game.Menu.Controller.ShowPuzzlesMenu);
+            long time = Clock();
+            string data = null;
+            GameHarness.Run(game => data = board.GetPuzzleData());
+            ClickText(MENU + "buttons.backToMainPage.text");
+            ClickText("tkeys.by_window.msgboxConfirmQuitPuzzleGame.btnYesText");
+            GameHarness.Run(game =>
+            {
+                Assert.True(Game.HomeScreen.Controller.IsShown);
+                Assert.Null(Board());
+                ActiveCollectionItem.SetKey("p01");
+                Assert.Equal(PuzzleSolvingStatus.InProgress, ActiveCollectionItem.GetSolvedStatus());
+                Assert.Equal(11, ActiveCollectionItem.GetGroupsRemaining());
+            });
+
+            var resumed = Play("p01");
+            GameHarness.Run(game =>
+            {
+                Assert.Equal(data, resumed.GetPuzzleData());
+                Assert.Equal(11, resumed.GetRemainingGroups());
+            });
+            Assert.InRange(Clock(), time, time + TimeSpan.TicksPerSecond);
+        }
+
+        [Fact]
+        public void TheAutosaveKeepsTheBoardAndItsTimeOnceItChanged()
+        {
+            FreshHome();
+            var board = Play("p01");
+            GameHarness.Run(game => Controls("gui").OfType<Metronome>().Single().Milliseconds = 1);
+            GameHarness.Frames(2);
+            GameHarness.Run(game => Assert.Equal(PuzzleSolvingStatus.Unsolved, ActiveCollectionItem.GetSolvedStatus()));
+
+            Drag(board, 0);
+            Assert.Equal(new[] { Translator.Translate("tkeys.by_window.flyerPuzzleGameSaved.flyerText") }, Flyers(() => GameHarness.Frames(1)));
+            GameHarness.Run(game =>
+            {
+                Assert.Equal(PuzzleSolvingStatus.InProgress, ActiveCollectionItem.GetSolvedStatus());
+                string saved = board.GetPuzzleData();
+                long time = Game.PuzzleBoard.Views.PuzzleBoard.GetTime();
+                DataManager.Instance.LoadPuzzleSolvingData();
+                Assert.Equal(saved, DataManager.Instance.PuzzleData.JsonData);
+                Assert.InRange(DataManager.Instance.PuzzleData.PlayTime, 1, time);
+            });
+        }
+
+        [Fact]
+        public void TheCheatsWindowRunsTheCodesItKnowsAndForgetsOthers()
+        {
+            FreshHome();
+            int max = Game.Menu.Views.StartCustomDifficultyGame._max;
+            string screen = GuiControls.ScreenData.Instance.ScreenName;
+            var title = Translator.Translate("tkeys.by_window.windowCheats.windowTitle");
+            try
+            {
+                Cheat("nonsense");
+                Assert.Contains(title, Texts("dialogs"));
+                Assert.Equal((0, max), (ActiveCollection.GetExperiencePoints(), Game.Menu.Views.StartCustomDifficultyGame._max));
+                GameHarness.Run(game => Assert.Contains("nonsense", GameData.Singleton.Instance.GameData.Tracer.TextLines));
+                Type("delog");
+                GameHarness.Run(game => Assert.DoesNotContain("nonsense", GameData.Singleton.Instance.GameData.Tracer.TextLines));
+                Assert.Contains(title, Texts("dialogs"));
+                Type("letitrain");
+                Assert.Empty(Texts("dialogs"));
+                Assert.Equal(50, Game.Menu.Views.StartCustomDifficultyGame._max);
+                Cheat("letitdry");
+                Assert.Equal(20, Game.Menu.Views.StartCustomDifficultyGame._max);
+
+                Cheat("addexp 15");
+                Assert.Empty(Texts("dialogs"));
+                Assert.Equal(15, ActiveCollection.GetExperiencePoints());
+                Assert.Contains("p03", Items());
+
+                var spy = (ScreensTests.GameSpy)(object)DispatchProxy.Create<GuiCommons.IStandardisedGame, ScreensTests.GameSpy>();
+                GameHarness.Run(game => (spy.Game, GuiCommons.Singleton.Instance.Game) = (game, (GuiCommons.IStandardisedGame)spy));
+                try
+                {
+                    Cheat("die");
+                    Assert.Equal(new[] { "DoExit" }, spy.Calls);
+                    Key(F2);
+                    Cheat("quit");
+                    Assert.Equal(new[] { "DoExit", "DoExit" }, spy.Calls);
+                    GameHarness.Run(game => Assert.True(GameScriptHandler.Modules.SaveAndLoad.Exists("active", "profile")));
+                }
+                finally
+                {
+                    GameHarness.Run(game => (GuiCommons.Singleton.Instance.Game, GuiControls.ScreenData.Instance.ScreenName) = (game, screen));
+                }
+                Key(F2);
+                Assert.Empty(Texts("dialogs"));
+            }
+            finally
+            {
+                Game.Menu.Views.StartCustomDifficultyGame._max = max;
+            }
+        }
+
+        /// <summary>
+        /// Each test leaves the game on the home screen.
+        /// </summary>
+        public void Dispose()
+        {
+            FreshHome();
+        }
+
+        private static IEnumerable<IGuiControl> Walk(IGuiControl control)
+        {
+            var guests = (control as IPanel)?.ApparentGuestContentDictionary?.Values ?? Enumerable.Empty<IGuiControl>();
+            return new[] { control }.Concat(guests.SelectMany(Walk));
+        }
+
+        /// <summary>
+        /// The controls of a layer of the screen and all they hold, the nearest first.
+        /// </summary>
+        private static List<IGuiControl> Controls(string layer)
+        {
+            var screen = GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen;
+            if (!screen.GetAllLayerCodes().Contains(layer))
+            {
+                return new List<IGuiControl>();
+            }
+            var components = (ConcurrentDictionary<string, IGuiControl>)typeof(BaseLayer).GetField("_components", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(screen.GetLayerByCode(layer));
+            return components.Values.OrderBy(c => c.ZIndex).SelectMany(Walk).ToList();
+        }
+
+        private static string Text(IGuiControl control)
+        {
+            var content = (control as SimpleControl)?.Content;
+            return (content as TextContent)?.Text ?? (content as IconAndText)?.Text?.Text ?? "";
+        }
+
+        private static List<string> Texts(string layer)
+        {
+            List<string> texts = null;
+            GameHarness.Run(game => texts = Controls(layer).Select(Text).Where(text => text != "").ToList());
+            return texts;
+        }
+
+        /// <summary>
+        /// Clicks the middle of the nearest control of the layer that matches, then runs a frame.
+        /// </summary>
+        private static void ClickOn(Func<IGuiControl, bool> match, string layer = "dialogs")
+        {
+            int x = 0, y = 0;
+            GameHarness.Run(game =>
+            {
+                var control = Controls(layer).First(match);
+                x = control.Rectangle.X + control.ParentViewport.XSlide + control.Rectangle.Width / 2;
+                y = control.Rectangle.Y + control.ParentViewport.YSlide + control.Rectangle.Height / 2;
+            });
+            GameHarness.Click(x, y);
+            GameHarness.Frames(1);
+        }
+
+        private static void ClickText(string key)
+        {
+            ClickOn(control => Text(control) == Translator.Translate(key));
+        }
+
+        private static void ClickAction(Action<object, string, List<SimpleValue>> action, string layer = "gui")
+        {
+            ClickOn(control => (control as IFrameControl)?.LinkedActionAlt?.ActionCall?.Method == action.Method, layer);
+        }
+
+        private static void ClickItem(string key)
+        {
+            ClickOn(control => (control as IFrameControl)?.LinkedActionAlt?.ActionParameters?.FirstOrDefault()?.GetAsString() == key, "gui");
+        }
+
+        /// <summary>
+        /// The texts of the flyers the action queued, in alphabetical order.
+        /// </summary>
+        private static List<string> Flyers(Action action)
+        {
+            List<string> before = null, flyers = null;
+            GameHarness.Run(game => before = Controls("tips_and_flyers").Select(c => c.Id).ToList());
+            action();
+            GameHarness.Run(game => flyers = Controls("tips_and_flyers").Where(c => !before.Contains(c.Id)).Select(Text).OrderBy(t => t).ToList());
+            return flyers;
+        }
+
+        /// <summary>
+        /// The puzzles listed on the home screen, by key.
+        /// </summary>
+        private static List<string> Items()
+        {
+            List<string> items = null;
+            GameHarness.Run(game => items = Controls("gui").Select(c => (c as IFrameControl)?.LinkedActionAlt)
+                .Where(action => action?.ActionCall?.Method.Name == "ButtonClicked")
+                .Select(action => action.ActionParameters[0].GetAsString()).OrderBy(key => key).ToList());
+            return items;
+        }
+
+        private static PuzzleBoard Board()
+        {
+            return Controls("gui").OfType<PuzzleBoard>().SingleOrDefault();
+        }
+
+        private static long Clock()
+        {
+            long ticks = 0;
+            GameHarness.Run(game => ticks = Game.PuzzleBoard.Views.PuzzleBoard.GetTime());
+            return ticks;
+        }
+
+        /// <summary>
+        /// A new player on the home screen, nothing else open, whatever the test before left.
+        /// </summary>
+        private static void FreshHome()
+        {
+            GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown || Board() != null || Controls("gui").Any(IsAutoadvancer), 3000);
+            GameHarness.Run(game =>
+            {
+                WindowDialog.ResetLayers();
+                if (Board() != null)
+                {
+                    Calls.CallNow(Game.PuzzleBoard.Controller.Clear);
+                }
+                if (Controls("gui").Any(IsAutoadvancer))
+                {
+                    Calls.CallNow(Game.PuzzleSolved.Controller.Clear);
+                }
+                DataManager.Instance.DeleteProfile();
+                DataManager.Instance.LoadAtStartup();
+                Calls.CallNow(Game.HomeScreen.Controller.Clear);
+                Calls.CallNow(Game.HomeScreen.Controller.Load);
+            });
+            GameHarness.Frames(1);
+        }
+
+        private static bool IsAutoadvancer(IGuiControl control)
+        {
+            return (control as IFrameControl)?.LinkedActionAlt?.ActionCall?.Method.Name == nameof(Game.PuzzleSolved.Controller.OnAutoadvance);
+        }
+
+        /// <summary>
+        /// The puzzle's button on the home screen, Play in its confirm window, and the frames the cut takes.
+        /// </summary>
+        private static PuzzleBoard Play(string key, Action whileLoading = null)
+        {
+            ClickItem(key);
+            ClickText("tkeys.by_window.msgboxConfirmPlayGame.btnYesText");
+            whileLoading?.Invoke();
+            PuzzleBoard board = null;
+            GameHarness.FramesUntil(() => !Game.LoadingScreen.Controller.IsShown && (board = Board()) != null);
+            return board;
+        }
+
+        /// <summary>
+        /// Where a piece stands and where it stands in the solved picture.
+        /// </summary>
+        private static (PuzzlePieceData Piece, Rectangle Now, Point Solved) Piece(PuzzleBoard board, int index)
+        {
+            var piece = ((List<PuzzlePieceData>)typeof(PuzzleBoard).GetField("_pieces", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(board))[index];
+            var solved = ((Point[])typeof(PuzzleBoard).GetField("_solvedPositions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(board))[index];
+            return (piece, piece.DrawingRectangle, new Point((1920 - board.SolverBoardWidth) / 2 + solved.X, (1080 - board.SolverBoardHeight) / 2 + solved.Y));
+        }
+
+        /// <summary>
+        /// Moves the pieces apart through the board's data, as a saved board is restored: each a group of its own, SPREAD
+        /// further right a column and further down a row than where it stands in the solved picture, all of them moved
+        /// 2 SPREAD left and SPREAD up. Neighbours then stand SPREAD (more than the autosnap distance) from where they fit.
+        /// </summary>
+        private static void Spread(PuzzleBoard board)
+        {
+            GameHarness.Run(game => board.SetPuzzleData(JsonConvert.SerializeObject(Enumerable.Range(0, 12).Select(i =>
+            {
+                var (piece, _, solved) = Piece(board, i);
+                return new[] { i, solved.X + piece.Col * SPREAD - 2 * SPREAD, solved.Y + piece.Row * SPREAD - SPREAD, i };
+            }))));
+        }
+
+        /// <summary>
+        /// Drags a piece by its middle so that it lands where it stands in the solved picture, moved by the given amount;
+        /// first put on top of the others, as the saved order of a board does. Returns the sounds it played, in
+        /// alphabetical order.
+        /// </summary>
+        private static List<string> Drag(PuzzleBoard board, int index, int dx = 0, int dy = 0)
+        {
+            var sounds = new List<string>();
+            GameHarness.Run(game =>
+            {
+                var data = JsonConvert.DeserializeObject<int[][]>(board.GetPuzzleData());
+                board.SetPuzzleData(JsonConvert.SerializeObject(data.Where(d => d[0] != index).Concat(data.Where(d => d[0] == index))));
+                var (_, now, solved) = Piece(board, index);
+                int x = now.X + now.Width / 2, y = now.Y + now.Height / 2;
+                int toX = x + solved.X - now.X + dx, toY = y + solved.Y - now.Y + dy;
+
+                var before = SoundsPool().Keys.ToList();
+                GameHarness.Mouse(x, y, false, 0);
+                GameHarness.Mouse(x, y, true, 0);
+                GameHarness.Mouse(toX, toY, true, 0);
+                GameHarness.Mouse(toX, toY, false, 0);
+                sounds.AddRange(SoundsPool().Values.Where(s => !before.Contains(s.Channel)).Select(s => s.ResoureId).OrderBy(id => id));
+            });
+            return sounds;
+        }
+
+        /// <summary>
+        /// The sounds of the game's sound effects bench, by channel.
+        /// </summary>
+        private static ConcurrentDictionary<string, GameData.SoundsBench.SoundData> SoundsPool()
+        {
+            var benches = (ConcurrentDictionary<string, GameData.SoundsBench.CompositeBench>)typeof(GameData.SoundsBench.SoundsbenchManager)
+                .GetField("_benches", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameData.Singleton.Instance.GameData.SoundsbenchManager);
+            return !benches.TryGetValue("soundFX", out var bench) ? new ConcurrentDictionary<string, GameData.SoundsBench.SoundData>()
+                : (ConcurrentDictionary<string, GameData.SoundsBench.SoundData>)typeof(GameData.SoundsBench.Bench)
+                    .GetField("_soundsPool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bench.Bench);
+        }
+
+        /// <summary>
+        /// Keys as the window system sends them: F keys and Enter pressed and let go, text typed.
+        /// </summary>
+        private static void Key(int sdlKey)
+        {
+            GameClassTests.Push(GameClassTests.SDL_KEYDOWN, sdlKey);
+            GameHarness.Frames(1);
+            GameClassTests.Push(GameClassTests.SDL_KEYUP, sdlKey);
+            GameHarness.Frames(1);
+        }
+
+        private static void Type(string code)
+        {
+            GameClassTests.Push(GameClassTests.SDL_TEXTINPUT, 0, code);
+            GameHarness.Frames(1);
+            Key(ENTER);
+        }
+
+        /// <summary>
+        /// F2, a code and Enter.
+        /// </summary>
+        private static void Cheat(string code)
+        {
+            Key(F2);
+            Type(code);
+        }
+    }
+}
