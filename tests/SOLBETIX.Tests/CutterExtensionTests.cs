@@ -15,7 +15,7 @@ namespace SOLBETIX.Tests
         public void TheCutterLeavesThePiecesAndShadowsTexturesAndTheCutsTheBoardReads()
         {
             // the cutter reports its steps on the loading screen, which the game shows before it starts the cutter
-            GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown, 3000);
+            GameHarness.Home();
             GameHarness.Run(game => Game.LoadingScreen.Controller.Load(null, "", null));
             GameHarness.Frames(2);
             GameHarness.Run(game =>

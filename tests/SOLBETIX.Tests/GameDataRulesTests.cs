@@ -116,7 +116,7 @@ namespace SOLBETIX.Tests
         /// </summary>
         private static void OnFreshProfile(Action body)
         {
-            GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown, 3000);
+            GameHarness.Home();
             try
             {
                 GameHarness.Run(game =>

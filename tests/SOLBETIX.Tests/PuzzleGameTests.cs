@@ -4,20 +4,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using GameControls.Controls.CommonGui;
-using GameScreen.Common.Layers;
-using GuiCommons.LinkableAction;
 using GuiCommons.Types;
 using GuiControls.Content;
 using GuiControls.Controls;
 using GuiControls.Controls.AdvJigsawPuzzle;
 using Newtonsoft.Json;
-using SOLBETIX.CaligineNet.Prefabs.Windows;
 using SOLBETIX.CaligineNet.Translators;
 using SOLBETIX.Data;
 using SOLBETIX.Data.Queries;
 using SOLBETIX.Data.Serializable;
-using SOLBETIX.Game;
 using Xunit;
+using static SOLBETIX.Tests.GameHarness;
 
 namespace SOLBETIX.Tests
 {
@@ -65,15 +62,15 @@ namespace SOLBETIX.Tests
             Assert.Equal(new[] { pickup, drop, Configuration.Sounds.SOUND_PUZZLE_PIECE_JOINED }.OrderBy(id => id), Drag(board, 1, -2 * SPREAD, -SPREAD));
             GameHarness.Run(game => Assert.Equal(11, board.GetRemainingGroups()));
 
-            ClickAction(Game.Menu.Controller.ShowPuzzlesMenu);
+            ClickButton(Game.Menu.Controller.ShowPuzzlesMenu);
             var menu = new[] { "buttons.backToMainPage.text", "buttons.showPuzzleInfo.text", "buttons.bestTimes.text", "buttons.more.text", "resumeText" };
-            Assert.Equal(menu.Select(key => Translator.Translate(MENU + key)).OrderBy(t => t), Texts("dialogs").Where(t => menu.Any(key => Translator.Translate(MENU + key) == t)).OrderBy(t => t));
+            Assert.Equal(menu.Select(key => Translator.Translate(MENU + key)).OrderBy(t => t), Texts().Where(t => menu.Any(key => Translator.Translate(MENU + key) == t)).OrderBy(t => t));
             long paused = Clock();
             GameHarness.Frames(2);
             Assert.Equal(paused, Clock());
 
-            ClickText(MENU + "resumeText");
-            Assert.Empty(Texts("dialogs"));
+            ClickText(Translator.Translate(MENU + "resumeText"));
+            Assert.Empty(Texts());
             GameHarness.Frames(2);
             Assert.True(Clock() > paused);
         }
@@ -85,7 +82,7 @@ namespace SOLBETIX.Tests
             var board = Play("p01");
             Cheat("solve");
             GameHarness.Run(game => Assert.Equal(2, board.GetRemainingGroups()));
-            Assert.Empty(Texts("dialogs"));
+            Assert.Empty(Texts());
 
             // the last piece, the one the cheat leaves out
             List<string> before = null;
@@ -122,7 +119,7 @@ namespace SOLBETIX.Tests
                 Assert.Equal(new[] { time }, ActiveCollectionItem.GetRecords().Select(record => record.Duration));
                 Assert.Contains(Translator.Translate("tkeys.by_window.windowRecordTimes.windowTitle"), Controls("dialogs").Select(Text));
             });
-            ClickText("tkeys.by_window.windowRecordTimes.btnOkText");
+            ClickText(Translator.Translate("tkeys.by_window.windowRecordTimes.btnOkText"));
 
             ClickOn(IsAutoadvancer, "gui");
             Assert.Equal(new[] { "p01", "p02", "p04" }, Items());
@@ -146,7 +143,7 @@ namespace SOLBETIX.Tests
                 Drag(board, 11);
                 GameHarness.Frames(1);
                 ClickOn(IsAutoadvancer, "gui");
-                ClickText("tkeys.by_window.windowRecordTimes.btnOkText");
+                ClickText(Translator.Translate("tkeys.by_window.windowRecordTimes.btnOkText"));
                 ClickOn(IsAutoadvancer, "gui");
             }
             GameHarness.Run(game =>
@@ -167,12 +164,12 @@ namespace SOLBETIX.Tests
             Drag(board, 1, -2 * SPREAD, -SPREAD);
             GameHarness.FramesUntil(() => Game.PuzzleBoard.Views.PuzzleBoard.GetTime() > 2 * TimeSpan.TicksPerSecond);
 
-            ClickAction(Game.Menu.Controller.ShowPuzzlesMenu);
+            ClickButton(Game.Menu.Controller.ShowPuzzlesMenu);
             long time = Clock();
             string data = null;
             GameHarness.Run(game => data = board.GetPuzzleData());
-            ClickText(MENU + "buttons.backToMainPage.text");
-            ClickText("tkeys.by_window.msgboxConfirmQuitPuzzleGame.btnYesText");
+            ClickText(Translator.Translate(MENU + "buttons.backToMainPage.text"));
+            ClickText(Translator.Translate("tkeys.by_window.msgboxConfirmQuitPuzzleGame.btnYesText"));
             GameHarness.Run(game =>
             {
                 Assert.True(Game.HomeScreen.Controller.IsShown);
@@ -223,20 +220,20 @@ namespace SOLBETIX.Tests
             try
             {
                 Cheat("nonsense");
-                Assert.Contains(title, Texts("dialogs"));
+                Assert.Contains(title, Texts());
                 Assert.Equal((0, max), (ActiveCollection.GetExperiencePoints(), Game.Menu.Views.StartCustomDifficultyGame._max));
                 GameHarness.Run(game => Assert.Contains("nonsense", GameData.Singleton.Instance.GameData.Tracer.TextLines));
                 Type("delog");
                 GameHarness.Run(game => Assert.DoesNotContain("nonsense", GameData.Singleton.Instance.GameData.Tracer.TextLines));
-                Assert.Contains(title, Texts("dialogs"));
+                Assert.Contains(title, Texts());
                 Type("letitrain");
-                Assert.Empty(Texts("dialogs"));
+                Assert.Empty(Texts());
                 Assert.Equal(50, Game.Menu.Views.StartCustomDifficultyGame._max);
                 Cheat("letitdry");
                 Assert.Equal(20, Game.Menu.Views.StartCustomDifficultyGame._max);
 
                 Cheat("addexp 15");
-                Assert.Empty(Texts("dialogs"));
+                Assert.Empty(Texts());
                 Assert.Equal(15, ActiveCollection.GetExperiencePoints());
                 Assert.Contains("p03", Items());
 
@@ -246,7 +243,7 @@ namespace SOLBETIX.Tests
                 {
                     Cheat("die");
                     Assert.Equal(new[] { "DoExit" }, spy.Calls);
-                    Key(F2);
+                    Key(F2, 1);
                     Cheat("quit");
                     Assert.Equal(new[] { "DoExit", "DoExit" }, spy.Calls);
                     GameHarness.Run(game => Assert.True(GameScriptHandler.Modules.SaveAndLoad.Exists("active", "profile")));
@@ -255,8 +252,8 @@ namespace SOLBETIX.Tests
                 {
                     GameHarness.Run(game => (GuiCommons.Singleton.Instance.Game, GuiControls.ScreenData.Instance.ScreenName) = (game, screen));
                 }
-                Key(F2);
-                Assert.Empty(Texts("dialogs"));
+                Key(F2, 1);
+                Assert.Empty(Texts());
             }
             finally
             {
@@ -272,71 +269,6 @@ namespace SOLBETIX.Tests
             FreshHome();
         }
 
-        private static IEnumerable<IGuiControl> Walk(IGuiControl control)
-        {
-            var guests = (control as IPanel)?.ApparentGuestContentDictionary?.Values ?? Enumerable.Empty<IGuiControl>();
-            return new[] { control }.Concat(guests.SelectMany(Walk));
-        }
-
-        /// <summary>
-        /// The controls of a layer of the screen and all they hold, the nearest first.
-        /// </summary>
-        private static List<IGuiControl> Controls(string layer)
-        {
-            var screen = GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen;
-            if (!screen.GetAllLayerCodes().Contains(layer))
-            {
-                return new List<IGuiControl>();
-            }
-            var components = (ConcurrentDictionary<string, IGuiControl>)typeof(BaseLayer).GetField("_components", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(screen.GetLayerByCode(layer));
-            return components.Values.OrderBy(c => c.ZIndex).SelectMany(Walk).ToList();
-        }
-
-        private static string Text(IGuiControl control)
-        {
-            var content = (control as SimpleControl)?.Content;
-            return (content as TextContent)?.Text ?? (content as IconAndText)?.Text?.Text ?? "";
-        }
-
-        private static List<string> Texts(string layer)
-        {
-            List<string> texts = null;
-            GameHarness.Run(game => texts = Controls(layer).Select(Text).Where(text => text != "").ToList());
-            return texts;
-        }
-
-        /// <summary>
-        /// Clicks the middle of the nearest control of the layer that matches, then runs a frame.
-        /// </summary>
-        private static void ClickOn(Func<IGuiControl, bool> match, string layer = "dialogs")
-        {
-            int x = 0, y = 0;
-            GameHarness.Run(game =>
-            {
-                var control = Controls(layer).First(match);
-                x = control.Rectangle.X + control.ParentViewport.XSlide + control.Rectangle.Width / 2;
-                y = control.Rectangle.Y + control.ParentViewport.YSlide + control.Rectangle.Height / 2;
-            });
-            GameHarness.Click(x, y);
-            GameHarness.Frames(1);
-        }
-
-        private static void ClickText(string key)
-        {
-            ClickOn(control => Text(control) == Translator.Translate(key));
-        }
-
-        private static void ClickAction(Action<object, string, List<SimpleValue>> action, string layer = "gui")
-        {
-            ClickOn(control => (control as IFrameControl)?.LinkedActionAlt?.ActionCall?.Method == action.Method, layer);
-        }
-
-        private static void ClickItem(string key)
-        {
-            ClickOn(control => (control as IFrameControl)?.LinkedActionAlt?.ActionParameters?.FirstOrDefault()?.GetAsString() == key, "gui");
-        }
-
         /// <summary>
         /// The texts of the flyers the action queued, in alphabetical order.
         /// </summary>
@@ -349,23 +281,6 @@ namespace SOLBETIX.Tests
             return flyers;
         }
 
-        /// <summary>
-        /// The puzzles listed on the home screen, by key.
-        /// </summary>
-        private static List<string> Items()
-        {
-            List<string> items = null;
-            GameHarness.Run(game => items = Controls("gui").Select(c => (c as IFrameControl)?.LinkedActionAlt)
-                .Where(action => action?.ActionCall?.Method.Name == "ButtonClicked")
-                .Select(action => action.ActionParameters[0].GetAsString()).OrderBy(key => key).ToList());
-            return items;
-        }
-
-        private static PuzzleBoard Board()
-        {
-            return Controls("gui").OfType<PuzzleBoard>().SingleOrDefault();
-        }
-
         private static long Clock()
         {
             long ticks = 0;
@@ -374,42 +289,12 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
-        /// A new player on the home screen, nothing else open, whatever the test before left.
-        /// </summary>
-        private static void FreshHome()
-        {
-            GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown || Board() != null || Controls("gui").Any(IsAutoadvancer), 3000);
-            GameHarness.Run(game =>
-            {
-                WindowDialog.ResetLayers();
-                if (Board() != null)
-                {
-                    Calls.CallNow(Game.PuzzleBoard.Controller.Clear);
-                }
-                if (Controls("gui").Any(IsAutoadvancer))
-                {
-                    Calls.CallNow(Game.PuzzleSolved.Controller.Clear);
-                }
-                DataManager.Instance.DeleteProfile();
-                DataManager.Instance.LoadAtStartup();
-                Calls.CallNow(Game.HomeScreen.Controller.Clear);
-                Calls.CallNow(Game.HomeScreen.Controller.Load);
-            });
-            GameHarness.Frames(1);
-        }
-
-        private static bool IsAutoadvancer(IGuiControl control)
-        {
-            return (control as IFrameControl)?.LinkedActionAlt?.ActionCall?.Method.Name == nameof(Game.PuzzleSolved.Controller.OnAutoadvance);
-        }
-
-        /// <summary>
         /// The puzzle's button on the home screen, Play in its confirm window, and the frames the cut takes.
         /// </summary>
         private static PuzzleBoard Play(string key, Action whileLoading = null)
         {
             ClickItem(key);
-            ClickText("tkeys.by_window.msgboxConfirmPlayGame.btnYesText");
+            ClickText(Translator.Translate("tkeys.by_window.msgboxConfirmPlayGame.btnYesText"));
             whileLoading?.Invoke();
             PuzzleBoard board = null;
             GameHarness.FramesUntil(() => !Game.LoadingScreen.Controller.IsShown && (board = Board()) != null);
@@ -478,22 +363,11 @@ namespace SOLBETIX.Tests
                     .GetField("_soundsPool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bench.Bench);
         }
 
-        /// <summary>
-        /// Keys as the window system sends them: F keys and Enter pressed and let go, text typed.
-        /// </summary>
-        private static void Key(int sdlKey)
-        {
-            GameClassTests.Push(GameClassTests.SDL_KEYDOWN, sdlKey);
-            GameHarness.Frames(1);
-            GameClassTests.Push(GameClassTests.SDL_KEYUP, sdlKey);
-            GameHarness.Frames(1);
-        }
-
         private static void Type(string code)
         {
             GameClassTests.Push(GameClassTests.SDL_TEXTINPUT, 0, code);
             GameHarness.Frames(1);
-            Key(ENTER);
+            Key(ENTER, 1);
         }
 
         /// <summary>
@@ -501,7 +375,7 @@ namespace SOLBETIX.Tests
         /// </summary>
         private static void Cheat(string code)
         {
-            Key(F2);
+            Key(F2, 1);
             Type(code);
         }
     }

@@ -1,21 +1,17 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using GameScreen.Common.Layers;
 using GameScriptHandler.Modules;
 using GuiCommons;
 using GuiCommons.LinkableAction;
-using GuiCommons.Types;
 using GuiControls.Content;
 using GuiControls.Controls;
-using SOLBETIX.CaligineNet.Prefabs.Windows;
 using SOLBETIX.CaligineNet.Translators;
-using SOLBETIX.Data;
 using SOLBETIX.Data.Queries;
 using SOLBETIX.Game;
 using Xunit;
+using static SOLBETIX.Tests.GameHarness;
 
 namespace SOLBETIX.Tests
 {
@@ -62,89 +58,6 @@ namespace SOLBETIX.Tests
             GameHarness.Run(game => Singleton.Instance.Game = game);
         }
 
-        private static IEnumerable<(IGuiControl Control, int Z)> Walk(IGuiControl control, int z)
-        {
-            yield return (control, z);
-            var guests = (control as IPanel)?.ApparentGuestContentDictionary?.Values ?? Enumerable.Empty<IGuiControl>();
-            foreach (var found in guests.SelectMany(guest => Walk(guest, z)))
-            {
-                yield return found;
-            }
-        }
-
-        /// <summary>
-        /// The controls of a layer of the screen and all they hold, the nearest window's first.
-        /// </summary>
-        private static IEnumerable<IGuiControl> Controls(string layer)
-        {
-            var screenLayer = GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layer);
-            var components = (ConcurrentDictionary<string, IGuiControl>)typeof(BaseLayer)
-                .GetField("_components", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screenLayer);
-            return components.Values.SelectMany(c => Walk(c, c.ZIndex)).OrderBy(found => found.Z).Select(found => found.Control);
-        }
-
-        private static string Text(IGuiControl control)
-        {
-            return ((control as SimpleControl)?.Content as TextContent)?.Text ?? "";
-        }
-
-        /// <summary>
-        /// The texts of the open windows.
-        /// </summary>
-        private static List<string> Texts()
-        {
-            List<string> texts = null;
-            GameHarness.Run(game => texts = Controls("dialogs").Select(Text).Where(text => text != "").ToList());
-            return texts;
-        }
-
-        /// <summary>
-        /// Clicks the middle of the nearest control of the layer that matches and can be seen there.
-        /// </summary>
-        private static void ClickOn(Func<IGuiControl, bool> match, string layer = "dialogs")
-        {
-            int x = 0, y = 0;
-            GameHarness.Run(game => Assert.Contains(Controls(layer).Where(match), control =>
-            {
-                var viewport = control.ParentViewport;
-                x = control.Rectangle.X + viewport.XSlide + control.Rectangle.Width / 2;
-                y = control.Rectangle.Y + viewport.YSlide + control.Rectangle.Height / 2;
-                return viewport.Viewport.Contains(x, y);
-            }));
-            GameHarness.Click(x, y);
-            GameHarness.Frames(1);
-        }
-
-        private static void ClickText(string text)
-        {
-            ClickOn(control => Text(control) == text);
-        }
-
-        /// <summary>
-        /// A button of the home screen's toolbars, by what it does.
-        /// </summary>
-        private static void ClickButton(Action<object, string, List<SimpleValue>> action)
-        {
-            ClickOn(control => (control as IFrameControl)?.LinkedActionAlt?.ActionCall?.Method == action.Method, "gui");
-        }
-
-        /// <summary>
-        /// The puzzles listed on the home screen, by key.
-        /// </summary>
-        private static List<string> Items()
-        {
-            List<string> items = null;
-            GameHarness.Run(game => items = Controls("gui").Select(c => (c as IFrameControl)?.LinkedActionAlt)
-                .Where(action => action?.ActionCall?.Method.Name == "ButtonClicked")
-                .Select(action => action.ActionParameters[0].GetAsString()).OrderBy(key => key).ToList());
-            return items;
-        }
-
-        private static void ClickItem(string key)
-        {
-            ClickOn(control => (control as IFrameControl)?.LinkedActionAlt?.ActionParameters?.FirstOrDefault()?.GetAsString() == key, "gui");
-        }
-
         /// <summary>
         /// Clicks the link of an open window's rich text whose script forwards the signal, where it is drawn.
         /// </summary>
@@ -174,23 +87,6 @@ namespace SOLBETIX.Tests
             });
             Assert.True(x >= 0, "no link forwarding " + signal);
             GameHarness.Click(x + 1, y + 1);
-            GameHarness.Frames(1);
-        }
-
-        /// <summary>
-        /// The home screen of a fresh profile with no window open, as the reset of the profile leaves it.
-        /// </summary>
-        private static void FreshHome()
-        {
-            GameHarness.FramesUntil(() => SOLBETIX.Game.HomeScreen.Controller.IsShown, 3000);
-            GameHarness.Run(game =>
-            {
-                WindowDialog.ResetLayers();
-                DataManager.Instance.DeleteProfile();
-                DataManager.Instance.LoadAtStartup();
-                Calls.CallNow(SOLBETIX.Game.HomeScreen.Controller.Clear);
-                Calls.CallNow(SOLBETIX.Game.HomeScreen.Controller.Load);
-            });
             GameHarness.Frames(1);
         }
 

@@ -134,11 +134,6 @@ namespace SOLBETIX.Tests
             Assert.Equal(12, signal[0].GetAsInt());
         }
 
-        private static void ToHomeScreen()
-        {
-            GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown, 3000);
-        }
-
         private static GuiCommons.Types.LayerTypes.IScreenLayer Layer()
         {
             return GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(LAYER);
@@ -162,7 +157,7 @@ namespace SOLBETIX.Tests
         [Fact]
         public void TheEngineApiPlacesAWorkbenchsControlsOnALayerItsButtonActsWhenClickedAndClearEmptiesTheWorkbench()
         {
-            ToHomeScreen();
+            GameHarness.Home();
             int clicks = 0;
             string label = null, text = null, button = null, previous = null;
             GameData.Workbench.CompositeBench bench = null;
@@ -202,7 +197,7 @@ namespace SOLBETIX.Tests
         [Fact]
         public void QueuedSyncCallsRunOnTheGameThreadOnceTheFrameThatSawThemIsDrawn()
         {
-            ToHomeScreen();
+            GameHarness.Home();
             int runner = 0, gameThread = 0;
             GameHarness.Run(game =>
             {
@@ -222,7 +217,7 @@ namespace SOLBETIX.Tests
         [Fact]
         public void ABackgroundScriptCallIsRecordedByTheGameAndAScriptWaitsForIt()
         {
-            ToHomeScreen();
+            GameHarness.Home();
             string task = ScriptCaller.Instance.ExecuteAsynchronuos("modules.dyn.set(\"background\", \"done\");",
                 CancellationToken.None, ScriptCaller.NAME_OF_MAIN_THREAD).CastToString();
             Assert.True(GameData.Singleton.Instance.GameData.RunningTasks.ContainsKey(task));
@@ -235,7 +230,7 @@ namespace SOLBETIX.Tests
         [Fact]
         public void AScriptBuildsControlsThroughTheModulesAndItsButtonRunsItsScriptWhenClicked()
         {
-            ToHomeScreen();
+            GameHarness.Home();
             const string script = @"
 [public] [static] int clicks = 0;
 [public] [static] void Clicked() { clicks = clicks + 1; }
@@ -277,7 +272,7 @@ namespace SOLBETIX.Tests
         [Fact]
         public void ASoundOfTheActiveBenchPlaysPausesResumesFollowsTheBenchVolumeAndStops()
         {
-            ToHomeScreen();
+            GameHarness.Home();
             const string CHANNEL = "TestChannel";
             int stops = 0;
             string previous = null;

@@ -4,11 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using GuiCommons.LinkableAction;
-using GuiCommons.Types;
 using GuiControls.Controls;
 using SOLBETIX.Data;
 using Xunit;
-using static SOLBETIX.Tests.GameClassTests;
+using static SOLBETIX.Tests.GameHarness;
 using SoundAndMusic = SOLBETIX.Game.SoundAndMusic.Controller;
 
 namespace SOLBETIX.Tests
@@ -20,42 +19,6 @@ namespace SOLBETIX.Tests
     public class SettingsTests
     {
         private const int F1 = 0x4000003A, F9 = 0x40000042, F11 = 0x40000044, F12 = 0x40000045, ESC = 27;
-
-        /// <summary>
-        /// Runs frames until the home screen shows, from wherever the game is (loading, welcome screen).
-        /// </summary>
-        internal static void Home()
-        {
-            GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown, 3000);
-        }
-
-        /// <summary>
-        /// A key pressed and let go, as the window system tells the game.
-        /// </summary>
-        internal static void Key(int sdlKey)
-        {
-            Push(SDL_KEYDOWN, sdlKey);
-            GameHarness.Frames(2);
-            Push(SDL_KEYUP, sdlKey);
-            GameHarness.Frames(2);
-        }
-
-        /// <summary>
-        /// The controls of a layer of the screen, topmost (smallest ZIndex) first, each with all controls inside it.
-        /// </summary>
-        private static IEnumerable<IEnumerable<IGuiControl>> Layer(string layerName)
-        {
-            var layer = GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName);
-            var components = (ConcurrentDictionary<string, IGuiControl>)typeof(GameScreen.Common.Layers.BaseLayer)
-                .GetField("_components", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(layer);
-            return components.Values.OrderBy(c => c.ZIndex).Select(Within);
-        }
-
-        private static IEnumerable<IGuiControl> Within(IGuiControl control)
-        {
-            var inside = control is IPanel panel ? panel.ApparentGuestContentDictionary.Values.SelectMany(Within) : Enumerable.Empty<IGuiControl>();
-            return new[] { control }.Concat(inside);
-        }
 
         private static bool Calls(LinkedAction action, string method, string parameter)
         {
@@ -73,44 +36,12 @@ namespace SOLBETIX.Tests
             SimpleControl found = null;
             GameHarness.Run(game =>
             {
-                var controls = Layer(layerName);
-                found = (layerName == "dialogs" ? controls.Take(1) : controls).SelectMany(c => c).OfType<SimpleControl>()
+                var controls = Components(layerName);
+                found = (layerName == "dialogs" ? controls.Take(1) : controls).SelectMany(Walk).OfType<SimpleControl>()
                     .FirstOrDefault(c => Calls(c.LinkedActionAlt, method, parameter));
             });
             Assert.True(found != null, "no control calls " + method);
             return found;
-        }
-
-        /// <summary>
-        /// Where the control is on the screen, its container's wheel turned first until it is all in sight.
-        /// </summary>
-        private static Rectangle InSight(IGuiControl control)
-        {
-            for (int turns = 0; ; turns++)
-            {
-                Rectangle place = default, sight = default;
-                GameHarness.Run(game =>
-                {
-                    var view = control.ParentViewport;
-                    place = new Rectangle(control.Rectangle.X + view.XSlide, control.Rectangle.Y + view.YSlide, control.Rectangle.Width, control.Rectangle.Height);
-                    sight = view.Viewport;
-                });
-                if (sight.Contains(place.X, place.Y) && sight.Contains(place.X + place.Width - 1, place.Y + place.Height - 1))
-                {
-                    return place;
-                }
-                Assert.True(turns < 50, "out of sight: " + place);
-                int x = sight.X + sight.Width / 2, y = sight.Y + sight.Height / 2;
-                GameHarness.Run(game => GameHarness.Mouse(x, y, false, place.Y < sight.Y ? 1000 : -1000));
-                GameHarness.Frames(1);
-            }
-        }
-
-        internal static void Click(IGuiControl control)
-        {
-            var place = InSight(control);
-            GameHarness.Click(place.X + place.Width / 2, place.Y + place.Height / 2);
-            GameHarness.Frames(2);
         }
 
         /// <summary>
@@ -229,7 +160,7 @@ namespace SOLBETIX.Tests
                 GameHarness.Run(game =>
                 {
                     Assert.True(Game.HomeScreen.Controller.IsShown);
-                    Assert.Empty(Layer("dialogs"));
+                    Assert.Empty(Components("dialogs"));
                     Assert.Equal(level, Data.Serializable.ActiveDifficultyData.AllData.Read("").ActiveDifficultyKey);
                     Assert.Equal(rows, Data.Queries.ItemInActiveCollection.GetDesignersData("p01").Rows);
                 });
@@ -262,7 +193,7 @@ namespace SOLBETIX.Tests
                 GameHarness.FramesUntil(() => Math.Round(columns.GetViewportSlide()) == 5 - 2);
                 Click(Control("dialogs", "OnSaveUserInput"));
                 GuiControls.Controls.AdvJigsawPuzzle.PuzzleBoard board = null;
-                GameHarness.FramesUntil(() => (board = Layer("gui").SelectMany(c => c).OfType<GuiControls.Controls.AdvJigsawPuzzle.PuzzleBoard>().FirstOrDefault()) != null);
+                GameHarness.FramesUntil(() => (board = Board()) != null);
                 GameHarness.Run(game =>
                 {
                     Assert.Equal(25, board.GetRemainingGroups());
@@ -357,7 +288,7 @@ namespace SOLBETIX.Tests
             GameHarness.Run(game =>
             {
                 Assert.True(Game.HomeScreen.Controller.IsShown);
-                Assert.Empty(Layer("dialogs"));
+                Assert.Empty(Components("dialogs"));
             });
         }
     }

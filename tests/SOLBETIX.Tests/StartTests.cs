@@ -1,9 +1,5 @@
-using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using GameScreen.Common.Layers;
 using GuiCommons.LinkableAction;
 using GuiCommons.Types;
 using GuiControls.Content;
@@ -13,6 +9,7 @@ using SOLBETIX.Data;
 using SOLBETIX.Data.Queries;
 using SkiaSharp;
 using Xunit;
+using static SOLBETIX.Tests.GameHarness;
 using ActiveDifficultyData = SOLBETIX.Data.Serializable.ActiveDifficultyData;
 using Button = GuiControls.Controls.Button;
 
@@ -39,7 +36,7 @@ namespace SOLBETIX.Tests
             GameHarness.Run(game =>
             {
                 Assert.False(Sprite("BACKGROUND") || Sprite("SWIPING_BAR"));
-                Assert.Contains(Translator.Translate("tkeys.WelcomeScreen.HintText.Text"), Texts(Controls("gui")));
+                Assert.Contains(Translator.Translate("tkeys.WelcomeScreen.HintText.Text"), Texts(Components("gui")));
             });
 
             GameHarness.Click(960, 540);
@@ -47,7 +44,7 @@ namespace SOLBETIX.Tests
             GameHarness.Run(game =>
             {
                 Assert.Equal(new[] { "p02", "p01" }, PuzzleButtons().Select(Key));
-                Assert.Contains("Points: 0", Texts(Controls("gui")));
+                Assert.Contains("Points: 0", Texts(Components("gui")));
             });
         }
 
@@ -64,7 +61,7 @@ namespace SOLBETIX.Tests
             GameHarness.Run(game =>
             {
                 Assert.False(WelcomeShown());
-                Assert.Single(Controls("gui"), control => control.Name == LIST);
+                Assert.Single(Components("gui"), control => control.Name == LIST);
             });
         }
 
@@ -84,18 +81,18 @@ namespace SOLBETIX.Tests
             {
                 // the window's face is the dialog skin's middle, left of its content
                 var middle = skin.GetPixel(skin.Width / 2, skin.Height / 2);
-                GameHarness.Run(game => EngineDrawingTests.AssertColor(EngineDrawingTests.Draw(1920, 1080, Controls("dialogs").OfType<Panel>().Single().Draw)
+                GameHarness.Run(game => EngineDrawingTests.AssertColor(EngineDrawingTests.Draw(1920, 1080, Components("dialogs").OfType<Panel>().Single().Draw)
                     .At(248, 600), middle.Red, middle.Green, middle.Blue));
             }
 
             Click(WindowButton(CONFIRM + "btnNoText"));
-            GameHarness.Run(game => Assert.Null(Controls("dialogs").OfType<Panel>().FirstOrDefault()));
+            GameHarness.Run(game => Assert.Null(Components("dialogs").OfType<Panel>().FirstOrDefault()));
 
             // the place a third puzzle would have: p03 needs 15 points, p04 a solved p01
             Click(p01, p01.Rectangle.Width);
             GameHarness.Run(game =>
             {
-                Assert.Null(Controls("dialogs").OfType<Panel>().FirstOrDefault());
+                Assert.Null(Components("dialogs").OfType<Panel>().FirstOrDefault());
                 Assert.True(Game.HomeScreen.Controller.IsShown);
             });
         }
@@ -138,7 +135,7 @@ namespace SOLBETIX.Tests
         /// </summary>
         private static void BeginAgain()
         {
-            GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown, 3000);
+            Home();
             GameHarness.Run(game =>
             {
                 Game.HomeScreen.Controller.Clear(null, "", null);
@@ -159,17 +156,6 @@ namespace SOLBETIX.Tests
             GameHarness.FramesUntil(() => Game.HomeScreen.Controller.IsShown && !WelcomeShown());
         }
 
-        /// <summary>
-        /// A click in the middle of the control, or as far to its right as given, and the frames that follow it.
-        /// </summary>
-        private static void Click(SimpleControl control, int right = 0)
-        {
-            Rectangle place = default;
-            GameHarness.Run(game => place = control.Rectangle);
-            GameHarness.Click(place.X + place.Width / 2 + right, place.Y + place.Height / 2);
-            GameHarness.Frames(2);
-        }
-
         private static bool Sprite(string id)
         {
             return GuiControls.ScreenData.Instance.AllSprites.Sprites.ContainsKey(id);
@@ -177,42 +163,12 @@ namespace SOLBETIX.Tests
 
         private static bool WelcomeShown()
         {
-            return Sprite("WELCOME_SCREEN") && Controls("gui").Any(control => control.Name == "zone");
-        }
-
-        /// <summary>
-        /// The controls a layer of the active screen shows (none before the game defines its layers).
-        /// </summary>
-        private static IGuiControl[] Controls(string layerCode)
-        {
-            var screen = GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen;
-            if (!screen.GetAllLayerCodes().Contains(layerCode))
-            {
-                return new IGuiControl[0];
-            }
-            var components = typeof(BaseLayer).GetField("_components", BindingFlags.NonPublic | BindingFlags.Instance);
-            return ((ConcurrentDictionary<string, IGuiControl>)components.GetValue(screen.GetLayerByCode(layerCode))).Values.ToArray();
-        }
-
-        /// <summary>
-        /// The controls and all they hold.
-        /// </summary>
-        private static IEnumerable<IGuiControl> All(IEnumerable<IGuiControl> controls)
-        {
-            foreach (var control in controls)
-            {
-                yield return control;
-                var guests = (control as ScrollablePanel)?.ApparentGuestContentDictionary ?? (control as Panel)?.GuestContentDictionary;
-                foreach (var guest in All(guests?.Values ?? Enumerable.Empty<IGuiControl>()))
-                {
-                    yield return guest;
-                }
-            }
+            return Sprite("WELCOME_SCREEN") && Components("gui").Any(control => control.Name == "zone");
         }
 
         private static string[] Texts(params IGuiControl[] controls)
         {
-            return All(controls).Select(control => ((control as SimpleControl)?.Content as TextContent)?.Text).Where(text => text != null).ToArray();
+            return controls.SelectMany(Walk).Select(control => ((control as SimpleControl)?.Content as TextContent)?.Text).Where(text => text != null).ToArray();
         }
 
         /// <summary>
@@ -220,7 +176,7 @@ namespace SOLBETIX.Tests
         /// </summary>
         private static Button[] PuzzleButtons()
         {
-            var list = (ScrollablePanel)Controls("gui").Single(control => control.Name == LIST);
+            var list = (ScrollablePanel)Components("gui").Single(control => control.Name == LIST);
             return list.ApparentGuestContentDictionary.Values.Cast<Button>().OrderBy(button => button.Rectangle.Y).ThenBy(button => button.Rectangle.X).ToArray();
         }
 
@@ -235,14 +191,14 @@ namespace SOLBETIX.Tests
         private static string[] WindowTexts()
         {
             string[] texts = null;
-            GameHarness.Run(game => texts = Texts(Controls("dialogs").OfType<Panel>().Single()).Where(text => !text.StartsWith("<")).OrderBy(text => text).ToArray());
+            GameHarness.Run(game => texts = Texts(Components("dialogs").OfType<Panel>().Single()).Where(text => !text.StartsWith("<")).OrderBy(text => text).ToArray());
             return texts;
         }
 
         private static Button WindowButton(string key)
         {
             Button found = null;
-            GameHarness.Run(game => found = All(Controls("dialogs")).OfType<Button>()
+            GameHarness.Run(game => found = Controls("dialogs").OfType<Button>()
                 .Single(button => (button.Content as TextContent)?.Text == Translator.Translate(key)));
             return found;
         }
