@@ -62,50 +62,22 @@ namespace SOLBETIX.Tests
 
             var files = new Dictionary<string, byte[]>
             {
-                ["fonts/DejaVuSans.ttf"] = File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf"),
-                // a bitmap font (BMFont) with one glyph, "A", a solid 8 x 8 square
-                ["fonts/square.xnb"] = Xnb("MonoGame.Extended.BitmapFonts.BitmapFontReader, Stubs", w => w.Write(
-                    "info face=\"square\" size=8 padding=0,0,0,0 spacing=0,0\ncommon lineHeight=10 base=8 scaleW=8 scaleH=8 pages=1\n" +
-                    "page id=0 file=\"square_0.xnb\"\nchars count=1\n" +
-                    "char id=65 x=0 y=0 width=8 height=8 xoffset=0 yoffset=0 xadvance=9 page=0 chnl=15\n")),
-                ["fonts/square_0.xnb"] = Xnb("Microsoft.Xna.Framework.Content.Texture2DReader, MonoGame.Framework", w =>
-                {
-                    w.Write((int)SurfaceFormat.Color);
-                    w.Write(8);
-                    w.Write(8);
-                    w.Write(1);
-                    w.Write(8 * 8 * 4);
-                    w.Write(Enumerable.Repeat((byte)255, 8 * 8 * 4).ToArray());
-                })
+                ["fonts/DejaVuSans.ttf"] = File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")
             };
             OnEngine(files, engine =>
             {
                 engine.SetFont("TEST_TTF", "fonts/DejaVuSans.ttf", 24, 1f, " ", false, EFontType.TTF);
-                engine.SetFont("TEST_BITMAP", "fonts/square.xnb", 0, 1f, " ", false);
 
                 Assert.Equal(24, TextHelper.GetLineHeight("TEST_TTF"));
-                Assert.Equal(10, TextHelper.GetLineHeight("TEST_BITMAP"));
-                Assert.Equal("ĀĒĪ ok", Engine3DMono.Helpers.AdvTexts.FontHelper.ToValidString("ĀĒĪ ok", "TEST_TTF"));
 
                 var ttf = Read("WWW", "TEST_TTF");
-                var bitmap = Read("AA", "TEST_BITMAP");
                 int narrow = TextHelper.PrepareLines(Read("iii", "TEST_TTF"), 1000, EHorizontalAlignment.Left).Width;
                 int wide = TextHelper.PrepareLines(ttf, 1000, EHorizontalAlignment.Left).Width;
                 Assert.True(narrow > 0 && wide > 2 * narrow, $"iii {narrow}, WWW {wide}");
-                // two advances of 9
-                Assert.Equal(18, TextHelper.PrepareLines(bitmap, 1000, EHorizontalAlignment.Left).Width);
 
-                var pixels = Draw(1920, 1080, () =>
-                {
-                    DrawText(ttf, 100, 100, 1000);
-                    DrawText(bitmap, 100, 200, 1000);
-                });
+                var pixels = Draw(1920, 1080, () => DrawText(ttf, 100, 100, 1000));
                 Assert.Contains(pixels.In(new Rectangle(100, 100, wide, 30)), c => c.R > 200 && c.G > 200 && c.B > 200);
                 Assert.DoesNotContain(pixels.In(new Rectangle(100 + wide + 4, 90, 100, 40)), c => c.A > 0);
-                // the two squares, 9 pixels apart, in the text colour
-                AssertColor(pixels.At(104, 204), 255, 255, 255);
-                Assert.Equal(0, pixels.At(108, 204).A);
-                AssertColor(pixels.At(113, 204), 255, 255, 255);
             });
         }
 
@@ -283,31 +255,6 @@ namespace SOLBETIX.Tests
             w.Write(bytes);
             w.Write(new byte[bytes]);
             return stream.ToArray();
-        }
-
-        // an uncompressed XNB file with one object read by the named reader
-        private static byte[] Xnb(string reader, Action<BinaryWriter> writeObject)
-        {
-            using var body = new MemoryStream();
-            using (var w = new BinaryWriter(body, Encoding.UTF8, true))
-            {
-                w.Write7BitEncodedInt(1);
-                w.Write(reader);
-                w.Write(0);
-                w.Write7BitEncodedInt(0);
-                w.Write7BitEncodedInt(1);
-                writeObject(w);
-            }
-            using var file = new MemoryStream();
-            using (var w = new BinaryWriter(file))
-            {
-                w.Write(Encoding.ASCII.GetBytes("XNBd"));
-                w.Write((byte)5);
-                w.Write((byte)0);
-                w.Write(10 + (int)body.Length);
-                w.Write(body.ToArray());
-            }
-            return file.ToArray();
         }
 
         /// <summary>

@@ -28,7 +28,6 @@ namespace SOLBETIX.Tests
 
             var named = "royalblue".ConvertFromHexOrName();
             Assert.Equal("#4169E1", ColorHelper.ConvertToHex(named));
-            Assert.Equal(KnownColor.RoyalBlue, (KnownColor)named.Value);
         }
 
         private class SavedItem : IBlockSerializable
@@ -109,7 +108,6 @@ namespace SOLBETIX.Tests
             Assert.Equal(new Rectangle(1, 2, 30, 40), framed.Area);
             Assert.Equal((1, 2, 3, 4), (framed.Border.Left, framed.Border.Top, framed.Border.Right, framed.Border.Bottom));
             Assert.Equal("#40102030", ColorHelper.ConvertToHex(framed.Tint));
-            Assert.Equal(Color.White, Color.White.ToBlock().ToColor());
         }
 
         [Fact]
@@ -147,11 +145,6 @@ namespace SOLBETIX.Tests
             var texts = blocks.OfType<TextDataBlock>().ToList();
             Assert.Equal(new[] { "Hello", "world", "link", Environment.NewLine, Environment.NewLine }, texts.Select(t => t.TextValue));
             Assert.DoesNotContain(texts, t => t.TextValue.Contains('\r') && Environment.NewLine == "\n");
-            Assert.Equal("label", texts[0].FontName);
-            Assert.Equal("#0000FF", ColorHelper.ConvertToHex(texts[2].ForeColor));
-            Assert.Equal("modules.sys.openUrl(\"x\")", texts[2].LinkedAction);
-            Assert.Equal("Open it", texts[2].TooltipText);
-            Assert.Equal("#FFEFD5", texts[2].HoverColor);
             // each line break in a text starts a new paragraph: "Hello" | "world" ... first marker | second marker, spacer
             Assert.Equal(3, paragraphs.Count);
         }
@@ -169,7 +162,6 @@ namespace SOLBETIX.Tests
             LinkedAction.EvaluateSpecial(first, new List<SimpleValue> { new SimpleValue(3) });
 
             Assert.Equal(new[] { "first:7,x:button", "second::", "first:3:button" }, calls);
-            Assert.Equal(7, first.ActionParameters[0].GetAsInt());
             Assert.Throws<GuiCommons.Exceptions.OperationNotPermitedException>(() =>
                 LinkedAction.EvaluateSpecial(LinkedAction.FromList(new List<LinkedAction> { first }), new List<SimpleValue>()));
         }

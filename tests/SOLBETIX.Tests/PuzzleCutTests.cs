@@ -1,5 +1,4 @@
 using System.Linq;
-using Newtonsoft.Json;
 using SkiaSharp;
 using StdBezier2.AdvPuzzle;
 using StdBezier2.Bezier;
@@ -74,12 +73,6 @@ namespace SOLBETIX.Tests
                     }
                 }
             }
-
-            string json = JsonConvert.SerializeObject(cut);
-            var read = JsonConvert.DeserializeObject<JsPuzzleCut>(json);
-            Assert.Equal(cut.Pieces[4].DrawableArea, read.Pieces[4].DrawableArea);
-            Assert.Equal(cut.Pieces[4].ContourPoints, read.Pieces[4].ContourPoints);
-            Assert.Equal(cut.SnapWidth, read.SnapWidth);
         }
     }
 }

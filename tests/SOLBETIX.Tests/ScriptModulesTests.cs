@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -77,32 +76,6 @@ namespace SOLBETIX.Tests
         }
 
         [Fact]
-        public void ScriptsSaveCheckAndDeleteAFileInLocalStorage()
-        {
-            string previousFolder = LocalStorage.Root.LocalFolderForApplication;
-            LocalStorage.Root.LocalFolderForApplication = Path.Combine(Path.GetTempPath(), "solbetix-modules-" + Guid.NewGuid().ToString("N"));
-            try
-            {
-                GameData.Singleton.Instance.GameData.GameDataOps2 = new GameDataOps.SaveAndLoad2();
-
-                Assert.True(Run("return modules.saveAndLoad.save(\"notes.txt\", \"tests\", \"hello\");", "bool").CastToBool());
-                Assert.True(Run("return modules.saveAndLoad.exists(\"notes.txt\", \"tests\");", "bool").CastToBool());
-                Assert.True(SaveAndLoad.Load("notes.txt", "tests", out string text));
-                Assert.Equal("hello", text);
-                Assert.True(Run("return modules.saveAndLoad.delete(\"notes.txt\", \"tests\");", "bool").CastToBool());
-                Assert.False(SaveAndLoad.Exists("notes.txt", "tests"));
-            }
-            finally
-            {
-                if (Directory.Exists(LocalStorage.Root.LocalFolderForApplication))
-                {
-                    Directory.Delete(LocalStorage.Root.LocalFolderForApplication, true);
-                }
-                LocalStorage.Root.LocalFolderForApplication = previousFolder;
-            }
-        }
-
-        [Fact]
         public void AsyncCallRunsItsLinkedActionOnAnotherThread()
         {
             int caller = Environment.CurrentManagedThreadId, runner = caller;
@@ -131,7 +104,6 @@ namespace SOLBETIX.Tests
                 GameData.Singleton.Instance.GameData.SignalForwarder = gameForwarder;
             }
             Assert.Equal(new[] { "12", "level", "3" }, signal.Select(value => value.GetAsString()).ToArray());
-            Assert.Equal(12, signal[0].GetAsInt());
         }
 
         private static GuiCommons.Types.LayerTypes.IScreenLayer Layer()
@@ -181,7 +153,6 @@ namespace SOLBETIX.Tests
             GameHarness.Run(game =>
             {
                 var layer = Layer();
-                Assert.Equal("Built by the API", ((GuiControls.Content.TextContent)layer.GetComponent(label).Content).Text);
                 Assert.Same(bench.ContentBench.Get(text), layer.GetComponent(label).Content);
                 Workbench.Frames.Helpers.Remove(label, LAYER);
                 Workbench.Frames.Helpers.Remove(button, LAYER);

@@ -151,24 +151,24 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons
                         VariableValue item = ((RalveTra.CCTypes.CCArray)parameters[i].GetInnerVariable()).ValueAsArray[j];
                         switch (item.TypeDef.InnerDataType)
                         {
-                            case EEngineDataType.@void:
+                            case EEngineDataType.Void:
                                 throw new UnexpectedConditionException("Invalid use of 'void'");
-                            case EEngineDataType.@string:
+                            case EEngineDataType.String:
                                 parsedParameters.Add(item.CastToString());
                                 break;
-                            case EEngineDataType.@int:
+                            case EEngineDataType.Int:
                                 parsedParameters.Add(item.CastToInt());
                                 break;
-                            case EEngineDataType.@float:
+                            case EEngineDataType.Float:
                                 parsedParameters.Add(item.CastToFloat());
                                 break;
-                            case EEngineDataType.@bool:
+                            case EEngineDataType.Bool:
                                 parsedParameters.Add(item.CastToBool());
                                 break;
-                            case EEngineDataType.@double:
+                            case EEngineDataType.Double:
                                 parsedParameters.Add(item.CastToDouble());
                                 break;
-                            case EEngineDataType.Reference:
+                            case EEngineDataType.Ref:
                                 throw new UnexpectedConditionException("\"format\" method doesn not accept reference values as parameters!");
                             default:
                                 throw UnknowEnumMemberException.Create<EEngineDataType>(item.TypeDef.InnerDataType);
@@ -184,24 +184,24 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons
                     }
                     switch (parameters[i].TypeDef.InnerDataType)
                     {
-                        case EEngineDataType.@void:
+                        case EEngineDataType.Void:
                             throw new UnexpectedConditionException("Invalid use of 'void'");
-                        case EEngineDataType.@string:
+                        case EEngineDataType.String:
                             parsedParameters.Add(parameters[i].CastToString());
                             break;
-                        case EEngineDataType.@int:
+                        case EEngineDataType.Int:
                             parsedParameters.Add(parameters[i].CastToInt());
                             break;
-                        case EEngineDataType.@float:
+                        case EEngineDataType.Float:
                             parsedParameters.Add(parameters[i].CastToFloat());
                             break;
-                        case EEngineDataType.@bool:
+                        case EEngineDataType.Bool:
                             parsedParameters.Add(parameters[i].CastToBool());
                             break;
-                        case EEngineDataType.@double:
+                        case EEngineDataType.Double:
                             parsedParameters.Add(parameters[i].CastToDouble());
                             break;
-                        case EEngineDataType.Reference:
+                        case EEngineDataType.Ref:
                             throw new UnexpectedConditionException("\"format\" method doesn't not accept reference values as parameters!");
                         default:
                             throw UnknowEnumMemberException.Create<EEngineDataType>(parameters[i].TypeDef.InnerDataType);

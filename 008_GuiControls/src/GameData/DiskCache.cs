@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using AlvavioReader;
 
 namespace GameData
 {
@@ -59,25 +58,13 @@ namespace GameData
             {
                 path = i == 0 ? parts[i] : path + "/" + parts[i];
 
-                if (parts[i].EndsWith(ALVAVIO_EXTENSION) && !IsFolder(path))
+                if (parts[i].EndsWith(ALVAVIO_EXTENSION) && !AlvavioReader.AlvavioReader.AdvFolderExists(path))
                 {
                     return path;
                 }
             }
 
             return key;
-        }
-
-        private static bool IsFolder(string path)
-        {
-            ESchema schema = AlvavioReader.AlvavioReader.GetSchema(path, out string resolvedPath);
-
-            if (schema == ESchema.LSchema)
-            {
-                return LocalStorage.TempStorage.FolderExists(resolvedPath);
-            }
-
-            return AlvavioReader.AlvavioReader.IOHelper.FolderExists(resolvedPath);
         }
     }
 }

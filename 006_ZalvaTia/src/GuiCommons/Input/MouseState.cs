@@ -14,10 +14,7 @@ namespace GuiCommons.Input
             Y = y;
             ScrollWheel = scrollWheel;
             LeftButton = leftButton;
-            MiddleButton = middleButton;
             RightButton = rightButton;
-            XButton1 = xButton1;
-            XButton2 = xButton2;
         }
 
         public int X { get; }
@@ -25,9 +22,6 @@ namespace GuiCommons.Input
         public Point Position => new Point(X, Y);
         public int ScrollWheel { get; }
         public EButtonState LeftButton { get; set; }
-        public EButtonState MiddleButton { get; }
         public EButtonState RightButton { get; set; }
-        public EButtonState XButton1 { get; }
-        public EButtonState XButton2 { get; }
     }
 }

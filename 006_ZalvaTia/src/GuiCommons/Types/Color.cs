@@ -48,26 +48,5 @@ namespace GuiCommons.Types
         public static Color Green => new Color(KnownColor.Green);
         public static Color DimGray => new Color(KnownColor.DimGray);
         public static Color Brown => new Color(KnownColor.Brown);
-        public static Color Transparent => new Color(KnownColor.Transparent);
-
-        public static bool operator ==(Color a, Color b)
-        {
-            return a._argb == b._argb;
-        }
-
-        public static bool operator !=(Color a, Color b)
-        {
-            return a._argb != b._argb;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Color other && other._argb == _argb;
-        }
-
-        public override int GetHashCode()
-        {
-            return (int)_argb;
-        }
     }
 }

@@ -4,7 +4,6 @@ namespace GuiCommons.Types
     {
         int Top { get; }
         int Left { get; }
-        int Width { get; }
         int Height { get; }
     }
 }

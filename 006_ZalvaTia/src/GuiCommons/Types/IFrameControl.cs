@@ -21,7 +21,6 @@ namespace GuiCommons.Types
         Sides Border { get; set; }
         Sides Padding { get; set; }
         EFaceDrawingMethod FaceDrawingMethod { get; set; }
-        EFrameDrawingMethod FrameDrawingMethod { get; set; }
         float Transparency { get; set; }
         bool Enabled { get; set; }
         Color FaceTintColor { get; set; }

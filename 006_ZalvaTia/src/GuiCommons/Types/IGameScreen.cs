@@ -14,7 +14,6 @@ namespace GuiCommons.Types
         IScreenLayer GetLayerByCode(string layerCode);
         string[] GetAllLayerCodes();
         void CallScript(string linkedAction);
-        string GetScriptResult(string linkedAction);
         ICursorAndTooltipLayer GetCursorAndTooltipLayer();
         void AddLayer(ELayerCapability capabilities, string layerCode, int inputOrder);
         void RemoveAllLayers();

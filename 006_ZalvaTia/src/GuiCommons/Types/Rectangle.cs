@@ -57,30 +57,5 @@ namespace GuiCommons.Types
             X += dx;
             Y += dy;
         }
-
-        public static bool operator ==(Rectangle a, Rectangle b)
-        {
-            return a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height;
-        }
-
-        public static bool operator !=(Rectangle a, Rectangle b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Rectangle other && this == other;
-        }
-
-        public override int GetHashCode()
-        {
-            return System.HashCode.Combine(X, Y, Width, Height);
-        }
-
-        public override string ToString()
-        {
-            return $"{X}, {Y}, {Width}, {Height}";
-        }
     }
 }

@@ -261,7 +261,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
             frame.Refresh();
         }
 
-        public static void UnlockWidth(string frameId, int min = 0, int max = int.MaxValue)
+        public static void UnlockWidth(string frameId, int min, int max)
         {
             var frame = GameData.Singleton.Instance.GameData.WorkbenchManager.ActiveBench.FrameBench.Get(frameId);
             if (frame == null) return;

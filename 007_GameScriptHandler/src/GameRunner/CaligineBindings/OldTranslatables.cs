@@ -9,6 +9,8 @@ using Specialized = SysConfig.Specialized;
 
 namespace GameScriptHandler.Modules.Sys
 {
+    using Scripts = SysConfig.Scripts;
+
     public static class OldTranslatables
     {
         
@@ -350,11 +352,11 @@ namespace GameScriptHandler.Modules.Sys
                         break;
 
                     case EOldTextCodes.Scripts_OnEscOnce:
-                        SysConfig.Scripts.OnEscOnce = translation;
+                        Scripts.OnEscOnce = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnEscTwice:
-                        SysConfig.Scripts.OnEscTwice = translation;
+                        Scripts.OnEscTwice = translation;
                         break;
 
                     case EOldTextCodes.Maul_KeybindingName_InvalidKeyName:
@@ -376,35 +378,35 @@ namespace GameScriptHandler.Modules.Sys
                         break;
 
                     case EOldTextCodes.Scripts_OnMouseWheelUp:
-                        SysConfig.Scripts.OnMouseWheelUp = translation;
+                        Scripts.OnMouseWheelUp = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnMouseWheelDown:
-                        SysConfig.Scripts.OnMouseWheelDown = translation;
+                        Scripts.OnMouseWheelDown = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnKeyPress:
-                        SysConfig.Scripts.OnKeyPress = translation;
+                        Scripts.OnKeyPress = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnKeyCharPress:
-                        SysConfig.Scripts.OnKeyCharPress = translation;
+                        Scripts.OnKeyCharPress = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnFKeyPress:
-                        SysConfig.Scripts.OnFKeyPress = translation;
+                        Scripts.OnFKeyPress = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnKeyNonCharSpecialPress:
-                        SysConfig.Scripts.OnKeyNonCharSpecialPress = translation;
+                        Scripts.OnKeyNonCharSpecialPress = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnScreenshotSaved:
-                        SysConfig.Scripts.OnScreenshotSaved = translation;
+                        Scripts.OnScreenshotSaved = translation;
                         break;
 
                     case EOldTextCodes.Scripts_OnFullscreenToggled:
-                        SysConfig.Scripts.OnFullscreenToggled = translation;
+                        Scripts.OnFullscreenToggled = translation;
                         break;
 
                     case EOldTextCodes.FilesNFolders_ScreenshotFilenameTemplate:
@@ -736,10 +738,10 @@ namespace GameScriptHandler.Modules.Sys
                         return String.Empty;
 
                     case EOldTextCodes.Scripts_OnEscOnce:
-                        return SysConfig.Scripts.OnEscOnce;
+                        return Scripts.OnEscOnce;
 
                     case EOldTextCodes.Scripts_OnEscTwice:
-                        return SysConfig.Scripts.OnEscTwice;
+                        return Scripts.OnEscTwice;
 
                     case EOldTextCodes.Maul_KeybindingName_InvalidKeyName:
                         return String.Empty;
@@ -760,28 +762,28 @@ namespace GameScriptHandler.Modules.Sys
                         return String.Empty;
 
                     case EOldTextCodes.Scripts_OnMouseWheelUp:
-                        return SysConfig.Scripts.OnMouseWheelUp;
+                        return Scripts.OnMouseWheelUp;
 
                     case EOldTextCodes.Scripts_OnMouseWheelDown:
-                        return SysConfig.Scripts.OnMouseWheelDown;
+                        return Scripts.OnMouseWheelDown;
 
                     case EOldTextCodes.Scripts_OnKeyPress:
-                        return SysConfig.Scripts.OnKeyPress;
+                        return Scripts.OnKeyPress;
 
                     case EOldTextCodes.Scripts_OnKeyCharPress:
-                        return SysConfig.Scripts.OnKeyCharPress;
+                        return Scripts.OnKeyCharPress;
 
                     case EOldTextCodes.Scripts_OnFKeyPress:
-                        return SysConfig.Scripts.OnFKeyPress;
+                        return Scripts.OnFKeyPress;
 
                     case EOldTextCodes.Scripts_OnKeyNonCharSpecialPress:
-                        return SysConfig.Scripts.OnKeyNonCharSpecialPress;
+                        return Scripts.OnKeyNonCharSpecialPress;
 
                     case EOldTextCodes.Scripts_OnScreenshotSaved:
-                        return SysConfig.Scripts.OnScreenshotSaved;
+                        return Scripts.OnScreenshotSaved;
 
                     case EOldTextCodes.Scripts_OnFullscreenToggled:
-                        return SysConfig.Scripts.OnFullscreenToggled;
+                        return Scripts.OnFullscreenToggled;
 
                     case EOldTextCodes.FilesNFolders_ScreenshotFilenameTemplate:
                         return FilesNFolders.ScreenshotFilenameTemplate;

@@ -59,7 +59,7 @@ namespace GameControls.Controls.CommonGui
             Invisible,
             Blind,
             Regular,
-            Sand
+            Sand = Regular
         }
 
         public CountdownClock()
@@ -88,7 +88,6 @@ namespace GameControls.Controls.CommonGui
                     ((TextContent)Content).Text = FormatTime(TimeSpanLeft, ClockStyle);
                     break;
                 case EClockStyle.Regular:
-                case EClockStyle.Sand:
                     ((TextContent)Content).Text = FormatTime(TimeSpanLeft, ClockStyle);
                     break;
                 default: throw UnknowEnumMemberException.Create(ClockStyle);
@@ -141,7 +140,6 @@ namespace GameControls.Controls.CommonGui
                     s = (millisecondsPassed%1000 > 500) ? "??:??" : "?? ??";
                     break;
                 case EClockStyle.Regular:
-                case EClockStyle.Sand:
 
                     var ms = cache1%1000;
                     var cache2 = cache1 - ms;

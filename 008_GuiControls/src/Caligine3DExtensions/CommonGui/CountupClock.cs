@@ -82,7 +82,6 @@ namespace GameControls.Controls.CommonGui
                     ((TextContent)Content).Text = FormatTime(TimeSpanPassed, TimeSpanLeft, ClockStyle);
                     break;
                 case CountdownClock.EClockStyle.Regular:
-                case CountdownClock.EClockStyle.Sand:
                     ((TextContent)Content).Text = FormatTime(TimeSpanPassed, TimeSpanLeft, ClockStyle);
                     break;
                 default: throw UnknowEnumMemberException.Create(ClockStyle);
@@ -135,7 +134,6 @@ namespace GameControls.Controls.CommonGui
                     s = (millisecondsPassed%1000 > 500) ? "??:??" : "?? ??";
                     break;
                 case CountdownClock.EClockStyle.Regular:
-                case CountdownClock.EClockStyle.Sand:
 
                     var ms = cache1%1000;
                     var cache2 = cache1 - ms;

@@ -251,16 +251,11 @@ namespace GuiControls.Controls
             var parent = ParentViewport ?? FullScreenViewport();
             var onScreen = new Rectangle(_clientRectangle.X + parent.XSlide, _clientRectangle.Y + parent.YSlide,
                 _clientRectangle.Width, _clientRectangle.Height);
-            Viewport.Viewport = Intersect(onScreen, parent.Viewport);
+            var ignored = new Rectangle();
+            General.AdjustDrawingRectangles(ref onScreen, ref ignored, parent);
+            Viewport.Viewport = onScreen;
             Viewport.XSlide = parent.XSlide;
             Viewport.YSlide = parent.YSlide;
-        }
-
-        protected static Rectangle Intersect(Rectangle a, Rectangle b)
-        {
-            int left = Math.Max(a.Left, b.Left), top = Math.Max(a.Top, b.Top);
-            int right = Math.Min(a.Right, b.Right), bottom = Math.Min(a.Bottom, b.Bottom);
-            return right <= left || bottom <= top ? new Rectangle(left, top, 0, 0) : new Rectangle(left, top, right - left, bottom - top);
         }
 
         public void MarkChanged()
@@ -343,10 +338,9 @@ namespace GuiControls.Controls
             {
                 return;
             }
-            var transparency = GetTransparency();
-            DrawFace(transparency);
-            DrawBorder(transparency);
-            DrawConent(transparency);
+            DrawFace();
+            DrawBorder();
+            DrawConent();
         }
 
         public virtual void DrawToTexture()

@@ -49,8 +49,6 @@ namespace CaliginePlayerBase.Core
             Exit();
         }
 
-        public override bool IsFullScreen => Window.IsBorderless;
-
         public override void ToggleFullScreen()
         {
             Window.IsBorderless = !Window.IsBorderless;

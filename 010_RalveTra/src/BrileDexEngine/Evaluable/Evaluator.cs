@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
+using EDataType = RalveTra.EEngineDataType;
 
 namespace BrileDex.Evaluable
 {
@@ -545,7 +546,7 @@ namespace BrileDex.Evaluable
                 }
             }
 
-            if (mf.ReturnType.InnerDataType == EEngineDataType.@void)
+            if (mf.ReturnType.InnerDataType == EDataType.Void)
             {
                 return VariableValue.Void;
             }

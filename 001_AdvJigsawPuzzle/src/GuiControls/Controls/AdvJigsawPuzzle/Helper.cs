@@ -1,5 +1,6 @@
 using System;
 using GuiCommons.Types;
+using GuiControls.ControlsEx;
 
 namespace GuiControls.Controls.AdvJigsawPuzzle
 {
@@ -30,17 +31,7 @@ namespace GuiControls.Controls.AdvJigsawPuzzle
             {
                 return false;
             }
-            bool inside = false;
-            for (int i = 0, j = polygon.Length - 1; i < polygon.Length; j = i++)
-            {
-                var a = polygon[i];
-                var b = polygon[j];
-                if ((a.Y > y) != (b.Y > y) && x < a.X + (y - a.Y) * (b.X - a.X) / (b.Y - a.Y))
-                {
-                    inside = !inside;
-                }
-            }
-            return inside;
+            return ScreenRegion.IsPointInPolygon(polygon, new PointF(x, y));
         }
     }
 }

@@ -446,11 +446,7 @@ namespace GuiControls.Controls.AdvJigsawPuzzle
 
             if (merged && GetRemainingGroups() == 1)
             {
-                if (!string.IsNullOrEmpty(LinkedAction))
-                {
-                    Pipeline.Instance.FireLinkedAction(this, EventArgs.Empty);
-                }
-                GuiCommons.LinkableAction.LinkedAction.Evaluate(LinkedActionAlt);
+                FireClick();
             }
         }
 

@@ -19,7 +19,6 @@ namespace GuiCommons.RichText.Drawables
         string TooltipText { get; set; }
         string TooltipFont { get; set; }
         Color TooltipTextColor { get; set; }
-        string HoverColor { get; set; }
         bool Hovered { get; set; }
     }
 }

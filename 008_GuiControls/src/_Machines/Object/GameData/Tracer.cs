@@ -76,6 +76,8 @@ namespace GameData
             ErrorInfo = 8,
             Noise = DebugWrite,
             Diag = DebugInfo,
+            Verbose = Info,
+            Error = ErrorInfo,
         }
 
         public bool IsRunningSlowly { get; set; }

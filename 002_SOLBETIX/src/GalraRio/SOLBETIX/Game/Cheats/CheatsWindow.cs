@@ -380,7 +380,7 @@ namespace SOLBETIX.Game.Cheats.Views
         {
             if (string.Equals(_typedText, "solve", StringComparison.InvariantCultureIgnoreCase))
             {
-                Debugger.LogLine("Cheat code accepted: \"" + _typedText + "\"", EMessageType.Info);
+                Debugger.LogLine("Cheat code accepted: \"" + _typedText + "\"", EMessageType.Verbose);
                 CloseCheatsWindow();
                 Calls.CallNow(PuzzleBoard.Controller.AlmostSolve, null);
                 return;
@@ -419,7 +419,7 @@ namespace SOLBETIX.Game.Cheats.Views
                 && Int32.TryParse(_typedText.Substring("addexp ".Length), out int intVal)
                 && (!string.IsNullOrEmpty(ActiveCollectionSet.GetKey()) && !string.IsNullOrEmpty(ActiveCollection.GetKey())))
             {
-                Debugger.LogLine("Cheat code accepted: \"" + _typedText + "\"", EMessageType.Info);
+                Debugger.LogLine("Cheat code accepted: \"" + _typedText + "\"", EMessageType.Verbose);
                 PuzzleSolved.Controller.AddExp(intVal);
                 if (HomeScreen.Controller.IsShown)
                 {
@@ -431,7 +431,7 @@ namespace SOLBETIX.Game.Cheats.Views
             }
             else
             {
-                Debugger.LogLine("Invalid cheat code: \"" + _typedText + "\"", EMessageType.ErrorInfo);
+                Debugger.LogLine("Invalid cheat code: \"" + _typedText + "\"", EMessageType.Error);
 
                 _caretPos = 0;
                 _typedText = "";

@@ -37,7 +37,7 @@ namespace SOLBETIX.Game.Preloader.Helpers
             Initialization.RegisterTexture("icons", "Icon:Check", (64 * 1), (64 * 2), 64, 64);
 
             Initialization.RegisterTexturesSheet("icons2", Configuration.Graphics.TEXTURE_GUI_ICONS_2);
-            Initialization.RegisterTexture("icons2", "Icon:PUZZLE", 0, 0, 64, 64);
+            Initialization.RegisterTexture("icons2", "Icon:Puzzle", 0, 0, 64, 64);
             Initialization.RegisterTexture("icons2", "Icon:Music", 64, 0, 64, 64);
             Initialization.RegisterTexture("icons2", "Icon:NoMusic", (64 * 2), 0, 64, 64);
             Initialization.RegisterTexture("icons2", "Icon:SoundFx", 0, (64 * 1), 64, 64);

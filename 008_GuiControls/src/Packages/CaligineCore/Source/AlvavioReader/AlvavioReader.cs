@@ -473,7 +473,7 @@ namespace AlvavioReader
             }
         }
 
-        private static bool AdvFolderExists(string resourceId)
+        internal static bool AdvFolderExists(string resourceId)
         {
             ESchema schema = GetSchema(resourceId, out string resolvedId);
             switch (schema)

@@ -19,6 +19,13 @@ namespace RalveTra
     timespan,
     Serialized,
     Reference,
-    Builtin
+    Builtin,
+    Void = @void,
+    String = @string,
+    Int = @int,
+    Float = @float,
+    Bool = @bool,
+    Double = @double,
+    Ref = Reference
   }
 }

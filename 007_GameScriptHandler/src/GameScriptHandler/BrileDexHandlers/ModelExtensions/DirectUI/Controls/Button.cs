@@ -9,6 +9,8 @@ using GuiControls.Controls;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
 {
+    using Helpers = GameScriptHandler.BrileDexHandlers.Helpers;
+
     public static class Button
     {
         public static void RegisterModules()
@@ -47,10 +49,10 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var layerName = parameters[9].CastToString();
 
 
-            GuiCommons.Types.EAnchorType alignment_ENUM = BrileDexHandlers.Helpers.Enums.Parse_EAnchorType(alignment);
+            GuiCommons.Types.EAnchorType alignment_ENUM = Helpers.Enums.Parse_EAnchorType(alignment);
             var button = new GuiControls.Controls.Button();
             button.Anchor(x, y, alignment_ENUM);
-            BrileDexHandlers.Helpers.Control.SetWidthAndHeight(button, width, -1, true);
+            Helpers.Control.SetWidthAndHeight(button, width, -1, true);
             button.ColorSetName = colorset;
             button.Content = GameControls.UFactory.Content.FctText.ForButtonText(text);
             if (!string.IsNullOrEmpty(tooltip))
@@ -62,8 +64,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             button.Name = "experimental!";
             button.FaceDrawingMethod = GuiCommons.Types.EFaceDrawingMethod.UseColor;
             button.FrameDrawingMethod = GuiCommons.Types.EFrameDrawingMethod.UseColor;
-            BrileDexHandlers.Helpers.Control.SetDefaultBorders(button);
-            BrileDexHandlers.Helpers.Control.SetDefaultPaddings(button);
+            Helpers.Control.SetDefaultBorders(button);
+            Helpers.Control.SetDefaultPaddings(button);
             GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName).AddComponent(button.Id, button);
             button.Refresh();
             var toReturnX = new RalveTra.VariableValue(new RalveTra.ValueTypeDef("string"));
@@ -85,10 +87,10 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var layerName = parameters[10].CastToString();
 
 
-            GuiCommons.Types.EAnchorType alignment_ENUM = BrileDexHandlers.Helpers.Enums.Parse_EAnchorType(alignment);
+            GuiCommons.Types.EAnchorType alignment_ENUM = Helpers.Enums.Parse_EAnchorType(alignment);
             var button = new GuiControls.Controls.Button();
             button.Anchor(x, y, alignment_ENUM);
-            BrileDexHandlers.Helpers.Control.SetWidthAndHeight(button, width, height, true);
+            Helpers.Control.SetWidthAndHeight(button, width, height, true);
             button.ColorSetName = colorset;
             button.Content = GameControls.UFactory.Content.FctText.ForButtonText(text);
             if (!string.IsNullOrEmpty(tooltip))
@@ -100,8 +102,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             button.Name = "experimental!";
             button.FaceDrawingMethod = GuiCommons.Types.EFaceDrawingMethod.UseColor;
             button.FrameDrawingMethod = GuiCommons.Types.EFrameDrawingMethod.UseColor;
-            BrileDexHandlers.Helpers.Control.SetDefaultBorders(button);
-            BrileDexHandlers.Helpers.Control.SetDefaultPaddings(button);
+            Helpers.Control.SetDefaultBorders(button);
+            Helpers.Control.SetDefaultPaddings(button);
             GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName).AddComponent(button.Id, button);
             button.Refresh();
             var toReturnX = new RalveTra.VariableValue(new RalveTra.ValueTypeDef("string"));

@@ -9,6 +9,8 @@ using GuiControls.Controls;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
 {
+    using Helpers = GameScriptHandler.BrileDexHandlers.Helpers;
+
     public static class CountDown
     {
         public static void RegisterModules()
@@ -79,8 +81,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var layername = parameters[9].CastToString();
 
 
-            GameControls.Controls.CommonGui.CountdownClock.EClockStyle style_ENUM = BrileDexHandlers.Helpers.Enums.Parse_EClockStyle(style);
-            GuiCommons.Types.Color fontColor_ENUM = BrileDexHandlers.Helpers.Enums.Parse_Color(fontColor);
+            GameControls.Controls.CommonGui.CountdownClock.EClockStyle style_ENUM = Helpers.Enums.Parse_EClockStyle(style);
+            GuiCommons.Types.Color fontColor_ENUM = Helpers.Enums.Parse_Color(fontColor);
             var clock = new GameControls.Controls.CommonGui.CountdownClock
             {
                 Enabled = true,
@@ -93,9 +95,9 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
                 AnchorX = x,
                 AnchorY = y
             };
-            BrileDexHandlers.Helpers.Control.SetWidthAndHeight(clock, width, -1, true);
-            BrileDexHandlers.Helpers.Control.SetZeroBorders(clock);
-            BrileDexHandlers.Helpers.Control.SetDefaultPaddings(clock);
+            Helpers.Control.SetWidthAndHeight(clock, width, -1, true);
+            Helpers.Control.SetZeroBorders(clock);
+            Helpers.Control.SetDefaultPaddings(clock);
             clock.Visible = true;
             clock.LinkedAction = linkedAction;
             clock.TimeSpanLeft = milliseconds;
@@ -125,8 +127,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var layername = parameters[9].CastToString();
 
 
-            GameControls.Controls.CommonGui.CountdownClock.EClockStyle style_ENUM = BrileDexHandlers.Helpers.Enums.Parse_EClockStyle(style);
-            GuiCommons.Types.Color fontColor_ENUM = BrileDexHandlers.Helpers.Enums.Parse_Color(fontColor);
+            GameControls.Controls.CommonGui.CountdownClock.EClockStyle style_ENUM = Helpers.Enums.Parse_EClockStyle(style);
+            GuiCommons.Types.Color fontColor_ENUM = Helpers.Enums.Parse_Color(fontColor);
             var clock = new GameControls.Controls.CommonGui.CountupClock
             {
                 Enabled = true,
@@ -139,9 +141,9 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
                 AnchorX = x,
                 AnchorY = y
             };
-            BrileDexHandlers.Helpers.Control.SetWidthAndHeight(clock, width, -1, true);
-            BrileDexHandlers.Helpers.Control.SetZeroBorders(clock);
-            BrileDexHandlers.Helpers.Control.SetDefaultPaddings(clock);
+            Helpers.Control.SetWidthAndHeight(clock, width, -1, true);
+            Helpers.Control.SetZeroBorders(clock);
+            Helpers.Control.SetDefaultPaddings(clock);
             clock.Visible = true;
             clock.LinkedAction = linkedAction;
             clock.TimeSpanLeft = milliseconds;

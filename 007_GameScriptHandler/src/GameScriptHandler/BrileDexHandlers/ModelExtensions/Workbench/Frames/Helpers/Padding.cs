@@ -7,6 +7,7 @@ using BrileDexManager;
 using GameData;
 using GuiCommons;
 using GuiCommons.Types;
+using Singleton = GameData.Singleton;
 
 namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench.Frames.Helpers
 {
@@ -60,7 +61,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench.Frames.He
             string colorSetName = parameters[1].CastToString();
             float multiplier = parameters[2].CastToFloat();
 
-            var allData = GameData.Singleton.Instance.GameData;
+            var allData = Singleton.Instance.GameData;
             var control = allData.WorkbenchManager.ActiveBench.FrameBench.Get(id);
             Sides colorSetPadding = ButtonRectangles.Instance.GetColorSetBorderPaddings(colorSetName);
 
@@ -83,7 +84,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench.Frames.He
             string id = parameters[0].CastToString();
             int value = parameters[1].CastToInt();
 
-            var allData = GameData.Singleton.Instance.GameData;
+            var allData = Singleton.Instance.GameData;
             var control = allData.WorkbenchManager.ActiveBench.FrameBench.Get(id);
             if (control == null)
                 return null;
@@ -101,7 +102,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench.Frames.He
             int right = parameters[3].CastToInt();
             int bottom = parameters[4].CastToInt();
 
-            var allData = GameData.Singleton.Instance.GameData;
+            var allData = Singleton.Instance.GameData;
             var control = allData.WorkbenchManager.ActiveBench.FrameBench.Get(id);
             if (control == null)
                 return null;
