@@ -171,7 +171,8 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
-        /// A new player on the home screen, nothing else open, whatever the test before left (a board, the solved screen).
+        /// A new player on the home screen, nothing else open, whatever the test before left (a board, the solved screen,
+        /// flyers).
         /// </summary>
         public static void FreshHome()
         {
@@ -179,6 +180,7 @@ namespace SOLBETIX.Tests
             Run(game =>
             {
                 WindowDialog.ResetLayers();
+                GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode("tips_and_flyers").ClearComponents();
                 if (Board() != null)
                 {
                     Calls.CallNow(SOLBETIX.Game.PuzzleBoard.Controller.Clear);

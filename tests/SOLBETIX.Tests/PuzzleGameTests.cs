@@ -211,6 +211,50 @@ namespace SOLBETIX.Tests
         }
 
         [Fact]
+        public void AHiddenClockCountsEveryUpdateTheGameRunsDrawnOrNot()
+        {
+            FreshHome();
+            Play("p01");
+            GameHarness.Run(game => Game.PuzzleBoard.Settings.ToggleHideTimerOnOff());
+            try
+            {
+                GameHarness.Run(game =>
+                {
+                    Assert.True(Game.PuzzleBoard.Settings.IsHideTimerOn());
+                    long before = Game.PuzzleBoard.Views.PuzzleBoard.GetTime();
+                    var update = typeof(Microsoft.Xna.Framework.Game).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance);
+                    for (int i = 0; i < 3; i++)
+                    {
+                        update.Invoke(game, new object[] { new Microsoft.Xna.Framework.GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1)) });
+                    }
+                    Assert.Equal(before + 3 * TimeSpan.TicksPerSecond, Game.PuzzleBoard.Views.PuzzleBoard.GetTime());
+                });
+            }
+            finally
+            {
+                GameHarness.Run(game => Game.PuzzleBoard.Settings.ToggleHideTimerOnOff());
+            }
+        }
+
+        [Fact]
+        public void TheFlyersOfAddedPointsRiseFromTheBottomEdgeAcrossTheScreen()
+        {
+            FreshHome();
+            Cheat("addexp 20");
+            Flyer flyer = null;
+            GameHarness.FramesUntil(() => (flyer = Controls("tips_and_flyers").OfType<Flyer>().FirstOrDefault(f => f.Placed)) != null);
+            int first = 0;
+            GameHarness.Run(game => first = flyer.Rectangle.Top);
+            GameHarness.Frames(2);
+            GameHarness.Run(game =>
+            {
+                Assert.InRange(first, 1, 1080);
+                Assert.False(flyer.IsExpired);
+                Assert.InRange(flyer.Rectangle.Top, 0, first - 1);
+            });
+        }
+
+        [Fact]
         public void TheCheatsWindowRunsTheCodesItKnowsAndForgetsOthers()
         {
             FreshHome();

@@ -271,6 +271,18 @@ namespace SOLBETIX.Tests
         }
 
         [Fact]
+        public void AboutTellsTheVersionOfTheProgramAndThePlatformItRunsOn()
+        {
+            FreshHome();
+            ClickButton(SOLBETIX.Game.Menu.Controller.Begin);
+            ClickText("About");
+            Assert.Contains(Texts(), text => text.Contains("Version " + typeof(Program).Assembly.GetName().Version + " (Linux)"));
+            ClickText("OK");
+            ClickText("Resume");
+            Assert.Empty(Texts());
+        }
+
+        [Fact]
         public void MoreOptionsShowTheDesktopHelpAndResetTheProfileOnlyWhenConfirmed()
         {
             FreshHome();

@@ -149,6 +149,48 @@ namespace SOLBETIX.Tests
         }
 
         [Fact]
+        public void ASliderKnobIsDrawnOnItsScrolledTrackAndLetGoOffItStopsFollowingTheMouse()
+        {
+            Home();
+            int volume = SoundAndMusic.GetMusicVolumePercentage();
+            Key(F9);
+            try
+            {
+                var slider = (HScrollBar)Control("dialogs", "AdjustMusicVolumeRequested");
+                var top = InSight(slider);
+                GameHarness.Run(game => GameHarness.Mouse(top.X + top.Width / 2, top.Y + top.Height, false, -120));
+                GameHarness.Frames(1);
+                var track = InSight(slider);
+                Assert.True(track.Y < top.Y, "the list did not scroll " + top + track);
+                var knob = slider.Slider.Rectangle;
+                GameHarness.Run(game =>
+                {
+                    var view = slider.Slider.ParentViewport;
+                    var drawn = new GuiCommons.Types.Rectangle(knob.X + view.XSlide, knob.Y + view.YSlide, knob.Width, knob.Height);
+                    Assert.Equal(track.Y + knob.Y - slider.Rectangle.Y, drawn.Y);
+                    Assert.True(view.Viewport.Contains(drawn.X, drawn.Y + drawn.Height - 1), "knob clipped away: " + drawn + " in " + view.Viewport);
+                });
+                int y = track.Y + track.Height / 2, from = track.X + (knob.X - slider.Rectangle.X) + knob.Width / 2;
+                GameHarness.Run(game =>
+                {
+                    GameHarness.Mouse(from, y, false, 0);
+                    GameHarness.Mouse(from, y, true, 0);
+                    GameHarness.Mouse(10, y, true, 0);
+                    GameHarness.Mouse(10, y, false, 0);
+                    Assert.Equal(0, slider.GetSliderPercentage());
+                    GameHarness.Mouse(track.X + track.Width / 2, y, false, 0);
+                    Assert.Equal(0, slider.GetSliderPercentage());
+                });
+                GameHarness.FramesUntil(() => SoundAndMusic.GetMusicVolumePercentage() == 0);
+            }
+            finally
+            {
+                Click(Control("dialogs", "OnCloseFancyWindow"));
+                GameHarness.Run(game => SoundAndMusic.SetMusicVolumePercentage(volume));
+            }
+        }
+
+        [Fact]
         public void ChoosingAnotherDifficultyLevelSavesItAndShowsTheCollectionsOfThatLevel()
         {
             Home();

@@ -31,6 +31,9 @@ namespace SOLBETIX.Tests
         {
             BeginAgain();
             GameHarness.FramesUntil(() => Sprite("BACKGROUND"), 3000);
+            // the loading screen's title: the game's name, its version and the platform it runs on
+            string title = "SOLBETIX " + typeof(Program).Assembly.GetName().Version + " (Linux)";
+            GameHarness.FramesUntil(() => Texts(Components("gui")).Contains(title), 3000);
 
             GameHarness.FramesUntil(WelcomeShown, 3000);
             GameHarness.Run(game =>

@@ -26,7 +26,8 @@ namespace SOLBETIX
 
         /// <summary>
         /// The game as the engine expects it: the data folder and its archives, the window title, the main content
-        /// manager, Begin as the start of the first screen, the cutter, and the puzzle and clock extensions.
+        /// manager, Begin as the start of the first screen, the version, platform and loading title, the cutter, and the
+        /// puzzle and clock extensions.
         /// </summary>
         public static GBGameGL CreateGame()
         {
@@ -34,6 +35,8 @@ namespace SOLBETIX
             SysConfig.Main.WindowTitle = "SOLBETIX";
             SysConfig.Main.MainCM = "main";
             SysConfig.Main.ScreenStartLinkedActionAlt = LinkedAction.FromAction(Begin);
+            Configuration.Strings.EXE_VERSION_NUMBER = typeof(Program).Assembly.GetName().Version.ToString();
+            Configuration.Strings.WHILE_LOADING_AT_STARTUP__MAIN_TEXT_TEMPLATE = SysConfig.Main.WindowTitle + " {0} ({1})";
 
             AlvavioReader.AlvavioReader.IOHelper = new CaligineBase.IOBase.FileSystemIOHelper();
             var streamAccessor = new SmartStreamAccessor.SmartStreamAccessor();
@@ -43,6 +46,7 @@ namespace SOLBETIX
             Extension.Accessor.PuzzleCutterExtension = new SOLBETIXAndroidEx.PuzzleCutterExtension();
 
             var game = new GBGameGL { Settings = new UserSettings() };
+            Configuration.Strings.EXE_PLATFORM = game.GetOSName();
             game.AddBrileDexExtension(new AdvJigsawPuzzle.Registar());
             game.AddBrileDexExtension(new ClockContent.CountUpClock.Registar());
             return game;

@@ -68,7 +68,7 @@ namespace GuiControls.Content
         }
 
         /// <summary>
-        /// Called once a frame, before the text is drawn.
+        /// Called once an update by the host control, drawn or not.
         /// </summary>
         public virtual void UpdateContent()
         {
@@ -102,7 +102,6 @@ namespace GuiControls.Content
 
         public virtual void Draw(Rectangle rectangle, float transparency)
         {
-            UpdateContent();
             var inner = new Rectangle(rectangle.X + Margins.Left, rectangle.Y + Margins.Top,
                 Math.Max(0, rectangle.Width - Margins.Left - Margins.Right), Math.Max(0, rectangle.Height - Margins.Top - Margins.Bottom));
             Prepare(inner.Width);

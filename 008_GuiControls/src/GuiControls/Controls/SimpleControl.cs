@@ -40,6 +40,8 @@ namespace GuiControls.Controls
         private Rectangle _rectangle;
         private bool _widthLocked;
         private bool _heightLocked;
+        private int _anchorX;
+        private int _anchorY;
         private int _width;
         private int _height;
         private int _minWidth;
@@ -91,9 +93,25 @@ namespace GuiControls.Controls
             }
         }
 
-        public int AnchorX { get; set; }
+        public int AnchorX
+        {
+            get => _anchorX;
+            set
+            {
+                _anchorX = value;
+                MarkChanged();
+            }
+        }
 
-        public int AnchorY { get; set; }
+        public int AnchorY
+        {
+            get => _anchorY;
+            set
+            {
+                _anchorY = value;
+                MarkChanged();
+            }
+        }
 
         public EAnchorType AnchorType
         {
@@ -105,7 +123,6 @@ namespace GuiControls.Controls
         {
             AnchorX = x;
             AnchorY = y;
-            MarkChanged();
         }
 
         public void Anchor(int x, int y, EAnchorType anchorType)
@@ -337,6 +354,10 @@ namespace GuiControls.Controls
             if (!Visible)
             {
                 return;
+            }
+            if (_changed)
+            {
+                UpdateRectangles();
             }
             DrawFace();
             DrawBorder();
@@ -690,6 +711,7 @@ namespace GuiControls.Controls
                 {
                     _mouseWasPressed = false;
                     FireTrueMouseUp();
+                    FireMouseUp();
                 }
             }
 
@@ -836,11 +858,12 @@ namespace GuiControls.Controls
         }
 
         /// <summary>
-        /// Once a frame: the rectangles, then the viewport handed to the guests (after Init and Refresh have set up
-        /// what the viewport of a derived control reads).
+        /// Once an update, drawn or not: the content's own update (a clock counts), the rectangles, then the viewport
+        /// handed to the guests (after Init and Refresh have set up what the viewport of a derived control reads).
         /// </summary>
         public virtual void UpdateBeforeInput()
         {
+            (_content as TextContent)?.UpdateContent();
             UpdateRectangles();
             UpdateMyViewport();
         }

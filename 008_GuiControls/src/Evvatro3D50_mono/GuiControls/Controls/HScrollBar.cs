@@ -605,6 +605,7 @@ namespace GuiControls.Controls
          Viewport.Viewport = unclipped;
 
          Slider.ParentViewport.XSlide = ParentViewport.XSlide;
+         Slider.ParentViewport.YSlide = ParentViewport.YSlide;
          Slider.ParentViewport.Viewport = unclipped;
       }
 

@@ -50,6 +50,13 @@ namespace GameScreen.Common.Layers
             base.UpdateBeforeInput();
         }
 
+        /// <summary>
+        /// Tips and flyers only tell: the mouse goes through them to the layers below.
+        /// </summary>
+        public override void ProcessInput()
+        {
+        }
+
         private static bool IsExpired(IFrameControl control)
         {
             return control is Flyer flyer ? flyer.IsExpired : control is Tip tip && tip.IsExpired;
