@@ -23,6 +23,9 @@ namespace SOLBETIX.Tests
     {
         private const string CM = "enginetest";
 
+        // The DejaVu Sans that content/ ships under each font name the game loads.
+        private static readonly string DejaVuSans = Path.Combine(AppContext.BaseDirectory, "content", "load_xxx.alvavio", "fonts", "NotoSans-SemiBold.ttf");
+
         [Fact]
         public void TextureAndSoundLoadThroughTheContentManagersAndTheTextureDrawsScaled()
         {
@@ -62,7 +65,7 @@ namespace SOLBETIX.Tests
 
             var files = new Dictionary<string, byte[]>
             {
-                ["fonts/DejaVuSans.ttf"] = File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")
+                ["fonts/DejaVuSans.ttf"] = File.ReadAllBytes(DejaVuSans)
             };
             OnEngine(files, engine =>
             {
@@ -130,7 +133,7 @@ namespace SOLBETIX.Tests
         {
             var files = new Dictionary<string, byte[]>
             {
-                ["fonts/DejaVuSans.ttf"] = File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")
+                ["fonts/DejaVuSans.ttf"] = File.ReadAllBytes(DejaVuSans)
             };
             OnEngine(files, engine =>
             {

@@ -163,32 +163,41 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
-        /// Runs frames until the home screen shows, from wherever the game is (loading, welcome screen).
+        /// The home screen with nothing else open, whatever the game was at or the test before left: loading, the welcome
+        /// screen, a board, the solved screen, windows, flyers.
         /// </summary>
         public static void Home()
-        {
-            FramesUntil(() => SOLBETIX.Game.HomeScreen.Controller.IsShown, 3000);
-        }
-
-        /// <summary>
-        /// A new player on the home screen, nothing else open, whatever the test before left (a board, the solved screen,
-        /// flyers).
-        /// </summary>
-        public static void FreshHome()
         {
             FramesUntil(() => SOLBETIX.Game.HomeScreen.Controller.IsShown || Board() != null || Controls("gui").Any(IsAutoadvancer), 3000);
             Run(game =>
             {
                 WindowDialog.ResetLayers();
                 GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode("tips_and_flyers").ClearComponents();
-                if (Board() != null)
+                if (!SOLBETIX.Game.HomeScreen.Controller.IsShown)
                 {
-                    Calls.CallNow(SOLBETIX.Game.PuzzleBoard.Controller.Clear);
+                    if (Board() != null)
+                    {
+                        Calls.CallNow(SOLBETIX.Game.PuzzleBoard.Controller.Clear);
+                    }
+                    if (Controls("gui").Any(IsAutoadvancer))
+                    {
+                        Calls.CallNow(SOLBETIX.Game.PuzzleSolved.Controller.Clear);
+                    }
+                    Calls.CallNow(SOLBETIX.Game.HomeScreen.Controller.Clear);
+                    Calls.CallNow(SOLBETIX.Game.HomeScreen.Controller.Load);
                 }
-                if (Controls("gui").Any(IsAutoadvancer))
-                {
-                    Calls.CallNow(SOLBETIX.Game.PuzzleSolved.Controller.Clear);
-                }
+            });
+            Frames(1);
+        }
+
+        /// <summary>
+        /// A new player on the home screen, nothing else open.
+        /// </summary>
+        public static void FreshHome()
+        {
+            Home();
+            Run(game =>
+            {
                 DataManager.Instance.DeleteProfile();
                 DataManager.Instance.LoadAtStartup();
                 Calls.CallNow(SOLBETIX.Game.HomeScreen.Controller.Clear);

@@ -396,15 +396,24 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
-        /// The sounds of the game's sound effects bench, by channel.
+        /// The game's sound effects bench, if it has been made.
         /// </summary>
-        private static ConcurrentDictionary<string, GameData.SoundsBench.SoundData> SoundsPool()
+        internal static GameData.SoundsBench.Bench EffectsBench()
         {
             var benches = (ConcurrentDictionary<string, GameData.SoundsBench.CompositeBench>)typeof(GameData.SoundsBench.SoundsbenchManager)
                 .GetField("_benches", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameData.Singleton.Instance.GameData.SoundsbenchManager);
-            return !benches.TryGetValue("soundFX", out var bench) ? new ConcurrentDictionary<string, GameData.SoundsBench.SoundData>()
+            return benches.TryGetValue("soundFX", out var bench) ? bench.Bench : null;
+        }
+
+        /// <summary>
+        /// The sounds of the game's sound effects bench, by channel.
+        /// </summary>
+        internal static ConcurrentDictionary<string, GameData.SoundsBench.SoundData> SoundsPool()
+        {
+            var bench = EffectsBench();
+            return bench == null ? new ConcurrentDictionary<string, GameData.SoundsBench.SoundData>()
                 : (ConcurrentDictionary<string, GameData.SoundsBench.SoundData>)typeof(GameData.SoundsBench.Bench)
-                    .GetField("_soundsPool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bench.Bench);
+                    .GetField("_soundsPool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bench);
         }
 
         private static void Type(string code)

@@ -86,11 +86,28 @@ namespace SOLBETIX.Tests
         }
 
         /// <summary>
-        /// The sound effects the game plays, each on a channel of its own.
+        /// The sound effects the game queued on its effects bench from the action on until the condition holds (frames
+        /// running), with the volume the bench then plays them at; a frame has run since the last was queued.
         /// </summary>
-        private static List<Engine3DMono.Types.CgSoundEffectInstance> SoundEffects()
+        private static List<(GameData.SoundsBench.SoundData Effect, float Volume)> Effects(Action action, Func<bool> until)
         {
-            return Sounds(out _).Where(s => s.Key.StartsWith("BackgroundSoundFXChannel")).Select(s => s.Value).ToList();
+            List<string> before = null;
+            var queued = new Dictionary<string, GameData.SoundsBench.SoundData>();
+            GameHarness.Run(game => before = PuzzleGameTests.SoundsPool().Keys.ToList());
+            action();
+            GameHarness.FramesUntil(() =>
+            {
+                foreach (var effect in PuzzleGameTests.SoundsPool().Values.Where(effect => !before.Contains(effect.Channel)))
+                {
+                    queued[effect.Channel] = effect;
+                }
+                return queued.Count > 0 && until();
+            });
+            GameHarness.Frames(1);
+            float bench = 0;
+            GameHarness.Run(game => bench = (float)typeof(GameData.SoundsBench.Bench).GetField("_benchVolume", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(PuzzleGameTests.EffectsBench()));
+            return queued.Values.Select(effect => (effect, bench * effect.VolumeSetDirectly)).ToList();
         }
 
         [Fact]
@@ -240,11 +257,13 @@ namespace SOLBETIX.Tests
                 {
                     Assert.Equal(25, board.GetRemainingGroups());
                     Assert.True(Data.Queries.ActiveCollectionItem.SaveGameData.IsCustomGame);
-                    // a piece lifted plays its sound effect
-                    LinkedAction.Evaluate(board.CallbackOnPieceLiftedAlt);
                 });
-                GameHarness.Frames(1);
-                GameHarness.Run(game => Assert.Contains(SoundEffects(), sound => sound.State == Microsoft.Xna.Framework.Audio.SoundState.Playing));
+                // a piece lifted starts its sound effect on a channel of its own, at the effects' volume
+                var (lifted, volume) = Assert.Single(Effects(() => GameHarness.Run(game => LinkedAction.Evaluate(board.CallbackOnPieceLiftedAlt)), () => true));
+                Assert.True(lifted.IsStarted);
+                Assert.StartsWith("BackgroundSoundFXChannel", lifted.Channel);
+                Assert.Equal(Configuration.Sounds.SOUND_PUZZLE_PIECE_PICKUP, lifted.ResoureId);
+                Assert.Equal(0.01f * SoundAndMusic.GetSoundFXVolumePercentage(), volume, 3);
 
                 // the last pieces joined: solved
                 GameHarness.Run(game => LinkedAction.Evaluate(board.LinkedActionAlt));
@@ -300,10 +319,10 @@ namespace SOLBETIX.Tests
                 if (on)
                 {
                     int percent = SoundAndMusic.GetSoundFXVolumePercentage() == 40 ? 60 : 40;
-                    Slide(slider, percent / 100.0);
-                    GameHarness.FramesUntil(() => SoundAndMusic.GetSoundFXVolumePercentage() == percent);
-                    GameHarness.Frames(1);
-                    GameHarness.Run(game => Assert.Contains(SoundEffects(), sound => sound.State == Microsoft.Xna.Framework.Audio.SoundState.Playing));
+                    var (effect, volume) = Assert.Single(Effects(() => Slide(slider, percent / 100.0), () => SoundAndMusic.GetSoundFXVolumePercentage() == percent));
+                    Assert.True(effect.IsStarted);
+                    Assert.StartsWith("BackgroundSoundFXChannel", effect.Channel);
+                    Assert.Equal(percent / 100f, volume, 3);
                 }
                 Click(Control("dialogs", "OnCloseFancyWindow"));
             }
