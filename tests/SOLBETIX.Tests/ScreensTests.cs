@@ -5,6 +5,7 @@ using System.Reflection;
 using GameScriptHandler.Modules;
 using GuiCommons;
 using GuiCommons.LinkableAction;
+using GuiCommons.Types;
 using GuiControls.Content;
 using GuiControls.Controls;
 using SOLBETIX.CaligineNet.Translators;
@@ -159,6 +160,50 @@ namespace SOLBETIX.Tests
             ClickText("OK");
             Assert.Empty(Texts());
             FreshHome();
+        }
+
+        [Fact]
+        public void GalleryBottomPageBarStaysRightUnderThePageTextOnPagesOfDifferentHeights()
+        {
+            FreshHome();
+            Solve("p01", 103);
+            Solve("p02", 223);
+            var translations = (Dictionary<string, string>)typeof(Translator).GetField("_translations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            string info = translations["tkeys.puzzles.p02.info"];
+            translations["tkeys.puzzles.p02.info"] = info + string.Concat(Enumerable.Repeat("<BreakLine/>More", 4));
+            try
+            {
+                ClickButton(SOLBETIX.Game.Gallery.Controller.Begin);
+                int gap = BottomBarGap(null);
+                Assert.InRange(gap, 0, 100);
+                Assert.Equal(gap, BottomBarGap("Next"));
+                Assert.Equal(gap, BottomBarGap("Previous"));
+            }
+            finally
+            {
+                translations["tkeys.puzzles.p02.info"] = info;
+            }
+            ClickText("OK");
+            FreshHome();
+        }
+
+        /// <summary>
+        /// Clicks the gallery's page bar button that shows the text, if any, and gives the distance from the bottom of
+        /// the picture's info text to the bottom page bar.
+        /// </summary>
+        private static int BottomBarGap(string button)
+        {
+            if (button != null)
+            {
+                ClickText(button);
+            }
+            IGuiControl bar = null, text = null;
+            GameHarness.Run(game =>
+            {
+                text = Assert.Single(Controls("dialogs"), control => Text(control).Contains("Placeholder picture number"));
+                bar = Controls("dialogs").Where(control => Text(control) == "Next").OrderBy(control => control.Rectangle.Y).Last();
+            });
+            return bar.Rectangle.Y - text.Rectangle.Bottom;
         }
 
         [Fact]

@@ -444,7 +444,7 @@ namespace SOLBETIX.Game.Gallery.Views
             // Restore right place of the second paginator
             if (top != prevHeight)
             {
-                int shift = prevHeight - top;
+                int shift = top - prevHeight;
                 _paginator2.VShift(shift);
                 Workbench.Frames.Helpers.Refresh(_window.WindowContentContainerID);
 
