@@ -199,12 +199,16 @@ namespace SOLBETIX.Tests
                     Assert.Equal(0, slider.GetSliderPercentage());
                 });
                 GameHarness.FramesUntil(() => SoundAndMusic.GetMusicVolumePercentage() == 0);
+                // closed right after a move: the volume the game takes a moment later finds no window
+                Slide(slider, 0.5);
             }
             finally
             {
                 Click(Control("dialogs", "OnCloseFancyWindow"));
                 GameHarness.Run(game => SoundAndMusic.SetMusicVolumePercentage(volume));
             }
+            System.Threading.Thread.Sleep(200);
+            GameHarness.Frames(2);
         }
 
         [Fact]

@@ -795,6 +795,11 @@ namespace SOLBETIX.Game.Menu.Views
 
         public static void AdjustMusicVolume(object caller, string linkedActionIdentifier, List<SimpleValue> parameters)
         {
+            if (_window == null)
+            {
+                return;
+            }
+
             var currentWorkBenchName = GameScriptHandler.Modules.Workbench.Management.GetName();
             GameScriptHandler.Modules.Workbench.Management.Activate(_window.WorkbenchName);
 
@@ -921,6 +926,11 @@ namespace SOLBETIX.Game.Menu.Views
 
         public static void AdjustSoundFXVolume(object caller, string linkedActionIdentifier, List<SimpleValue> parameters)
         {
+            if (_window == null)
+            {
+                return;
+            }
+
             var currentWorkBenchName = GameScriptHandler.Modules.Workbench.Management.GetName();
             GameScriptHandler.Modules.Workbench.Management.Activate(_window.WorkbenchName);
 
@@ -1061,6 +1071,11 @@ namespace SOLBETIX.Game.Menu.Views
 
         public static void AdjustPuzzlePreviewTransparency(object caller, string linkedActionIdentifier, List<SimpleValue> parameters)
         {
+            if (_window == null)
+            {
+                return;
+            }
+
             var currentWorkBenchName = GameScriptHandler.Modules.Workbench.Management.GetName();
             GameScriptHandler.Modules.Workbench.Management.Activate(_window.WorkbenchName);
 
