@@ -121,8 +121,8 @@ namespace SOLBETIX.Game.Preloader.Helpers
     LoadFancyCheckbox()
     {
       Initialization.RegisterColorsetSheet("fancy_checkbox", Configuration.Game.LOAD_ALVAVIO + "/fancy/checkbox/normal"); 
-      Initialization.RegisterColorsetSheet("fancy_checkboxH", Configuration.Game.LOAD_ALVAVIO + "/fancy/checkbox/disable"); 
-      Initialization.RegisterColorsetSheet("fancy_checkboxD", Configuration.Game.LOAD_ALVAVIO + "/fancy/checkbox/hover"); 
+      Initialization.RegisterColorsetSheet("fancy_checkboxH", Configuration.Game.LOAD_ALVAVIO + "/fancy/checkbox/hover"); 
+      Initialization.RegisterColorsetSheet("fancy_checkboxD", Configuration.Game.LOAD_ALVAVIO + "/fancy/checkbox/disable"); 
       Initialization.RegisterColorsetSheet("fancy_checkboxP", Configuration.Game.LOAD_ALVAVIO + "/fancy/checkbox/press"); 
 
       Initialization.RegisterColorsetPart("fancy_checkbox", "fancy_checkbox", "normalunpressed", 2, 2, 60, 64, 8, 8);
