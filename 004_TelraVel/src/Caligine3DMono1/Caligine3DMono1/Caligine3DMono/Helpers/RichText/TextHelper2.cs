@@ -1039,22 +1039,20 @@ namespace Engine3DMono.Helpers.AdvTexts
                 {
                     string txtToAdd = null;
 
-                    for (int i = 1; i < word.Length; i++)
+                    for (int i = 1; i <= word.Length; i++)
                     {
                         string tmpLeft = word.Substring(0, i);
 
-                        Vector2 size = MeasureString(font, tmpLeft);
+                        Vector2 size = MeasureString(font, tmpLeft, textBlockFontScale);
 
-                        if (indent + (int)size.X > maxTextWidth)
+                        if (indent + size.X > maxTextWidth)
                         {
                             tmpLeft = word.Substring(0, i - 1);
                             txtToAdd = (i > 1 || indent > 0) ? word.Substring(i - 1) : word.Substring(i);
 
-                            size = MeasureString(font, tmpLeft);
+                            size = MeasureString(font, tmpLeft, textBlockFontScale);
 
                             activeLine.DrawableWidth = indent + (int)size.X;
-
-                            indent = 0;
 
                             DrawableText textDrawable = new DrawableText()
                                                             {
@@ -1082,13 +1080,9 @@ namespace Engine3DMono.Helpers.AdvTexts
 
                             textDrawable.Width = (int)size.X;
 
-                            lcLine = new DrawableLine();
-                            lcLine.Drawables.Add(textDrawable);
+                            activeLine.Drawables.Add(textDrawable);
 
-                            indent = indent + textDrawable.Width;
-                            activeLine.DrawableWidth = indent;
-
-                            paragraph.Lines.Add(lcLine);
+                            indent = 0;
 
                             break;
                         }
@@ -1111,7 +1105,7 @@ namespace Engine3DMono.Helpers.AdvTexts
                                                             txtToAdd,
                                                             font,
                                                             space,
-                                                            (int)((lineHeight * textBlock.Scale) + (0 * textBlock.VShift)),
+                                                            lineHeight,
                                                             paragraph.Lines[paragraph.Lines.Count - 1]);
                 }
             }
@@ -1197,7 +1191,7 @@ namespace Engine3DMono.Helpers.AdvTexts
                         paraRecWidth = line.Drawables[0].Left;
                     }
 
-                    var lineRectangle = new GuiCommons.Types.Rectangle(left + line.DrawableLeft, top + line.DrawableTop - offsetY, paraRecWidth + line.DrawableWidth, line.DrawableHeight);
+                    var lineRectangle = new GuiCommons.Types.Rectangle(left + line.DrawableLeft, top + line.DrawableTop - offsetY + vShift, paraRecWidth + line.DrawableWidth, line.DrawableHeight);
                     if (lineRectangle.Intersects(drawClippingRectangle))
                     {
                         line.IsDrawable = true;
