@@ -50,7 +50,7 @@ namespace Engine3DMono.Helpers.Drawing
                 rotationRadians,
                 rotationCenterX,
                 rotationCenterY,
-                Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                (Microsoft.Xna.Framework.Graphics.SpriteEffects)spriteEffects, layerDepth);
         }
 
         internal static void DrawSprite(Texture2D texture,
