@@ -30,7 +30,7 @@ namespace Engine3DMono.Helpers.Drawing
                 tintColor * (1f - transparency),
                 rotationRadians, 
                 rotationCenter, 
-                SpriteEffects.None, layerDepth);
+                spriteEffects, layerDepth);
         }
 
         public static void DrawSprite(Microsoft.Xna.Framework.Graphics.Texture2D texture,
