@@ -283,7 +283,7 @@ namespace Engine3DMono.Content
             MediaPlayer.IsRepeating = true;
             MediaPlayer.Volume = volume * _masterMusicVolume;
             if (_muted) {
-                MediaPlayer.Volume = 0.0f;
+                MediaPlayer.IsMuted = true;
             }
 
             MediaPlayer.MediaStateChanged += MediaPlayer_MediaStateChanged;
