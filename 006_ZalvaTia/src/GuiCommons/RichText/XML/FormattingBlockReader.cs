@@ -167,7 +167,9 @@ namespace GuiCommons.RichText.XML
         {
             var result = new List<IDataBlock>();
             string nodeType = sourceContent.Name;
-            if (string.Equals(nodeType, "#whitespace", StringComparison.InvariantCultureIgnoreCase))
+            if (string.Equals(nodeType, "#whitespace", StringComparison.InvariantCultureIgnoreCase)
+                || sourceContent.NodeType == XmlNodeType.CDATA
+                || sourceContent.NodeType == XmlNodeType.SignificantWhitespace)
             {
                 var textDataBlock = new TextDataBlock
                 {
