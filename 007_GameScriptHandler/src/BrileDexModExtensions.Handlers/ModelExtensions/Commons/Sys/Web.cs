@@ -234,6 +234,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons.Sys
                 client.DefaultRequestHeaders.ExpectContinue = false;
                 using (var response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, cancellationToken).ConfigureAwait(false))
                 {
+                    response.EnsureSuccessStatusCode();
                     long? totalBytes = response.Content.Headers.ContentLength;
                     stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
                     var ms = new MemoryStream();
