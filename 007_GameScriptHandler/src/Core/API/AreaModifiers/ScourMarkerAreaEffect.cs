@@ -32,8 +32,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench.Frames.Co
 
         public static RalveTra.VariableValue Hnd_metronome(string method, List<RalveTra.VariableValue> parameters, System.Threading.CancellationToken ct, string threadId)
         {
-            var linkedAction = parameters[2].CastToString();
-            int milliseconds = parameters[3].CastToInt();
+            var linkedAction = parameters[0].CastToString();
+            int milliseconds = parameters[1].CastToInt();
 
             string ret = GameScriptHandler.Modules.Workbench.Frames.Metronome.CreateMetronome(linkedAction, milliseconds);
             var toReturn = new RalveTra.VariableValue(new RalveTra.ValueTypeDef("string"));
@@ -43,8 +43,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Workbench.Frames.Co
 
         public static RalveTra.VariableValue Hnd_changeInterval(string method, List<RalveTra.VariableValue> parameters, System.Threading.CancellationToken ct, string threadId)
         {
-            var metronomeId = parameters[2].CastToString();
-            int milliseconds = parameters[3].CastToInt();
+            var metronomeId = parameters[0].CastToString();
+            int milliseconds = parameters[1].CastToInt();
 
             GameScriptHandler.Modules.Workbench.Frames.Metronome.ChangeInterval(metronomeId, milliseconds);
 
