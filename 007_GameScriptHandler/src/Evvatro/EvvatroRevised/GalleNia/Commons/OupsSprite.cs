@@ -1355,7 +1355,7 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.Commons
 
             (
                           (GuiCommons.Types.LayerTypes.IOupsDialogLayer)GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen
-                          .GetLayerByCode(parameters[1].CastToString())
+                          .GetLayerByCode(parameters[0].CastToString())
                           ).CloseOupsWindow();
 
             return null;
