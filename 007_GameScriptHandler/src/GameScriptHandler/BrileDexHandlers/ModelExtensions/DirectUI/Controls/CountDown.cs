@@ -183,7 +183,17 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var timerId = parameters[0].CastToString();
             var layerName = parameters[1].CastToString();
 
-            ((GameControls.Controls.CommonGui.CountdownClock)GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName).GetComponent(timerId)).StartTimer();
+            GuiCommons.Types.IFrameControl control = GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName).GetComponent(timerId);
+            var countDownClock = control as GameControls.Controls.CommonGui.CountdownClock;
+            if (countDownClock != null)
+            {
+                countDownClock.StartTimer();
+            }
+            var countUpClock = control as GameControls.Controls.CommonGui.CountupClock;
+            if (countUpClock != null)
+            {
+                countUpClock.StartTimer();
+            }
             return null;
         }
 
@@ -192,7 +202,8 @@ namespace GameScriptHandler.BrileDexHandlers.ModelExtensions.DirectUI.Controls
             var timerId = parameters[0].CastToString();
             var layerName = parameters[1].CastToString();
 
-            var ret = ((GameControls.Controls.CommonGui.CountdownClock)GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName).GetComponentByName(timerId)).IsPaused();
+            GuiCommons.Types.IFrameControl control = GuiControls.ScreenData.Instance.ScreenFlowManager.ActiveScreen.GetLayerByCode(layerName).GetComponent(timerId);
+            var ret = control is GameControls.Controls.CommonGui.CountupClock countUpClock ? countUpClock.IsPaused() : ((GameControls.Controls.CommonGui.CountdownClock)control).IsPaused();
             var toReturnX = new RalveTra.VariableValue(new RalveTra.ValueTypeDef("bool"));
             toReturnX.SetValue(ret);
             return toReturnX;
