@@ -161,7 +161,7 @@ namespace GameScriptHandler.Modules.Workbench.Frames
         )
         {
             var gameData = GameData.Singleton.Instance.GameData;
-            var frame = new GhostButton() { Enabled = true, };
+            var frame = new CountupClock { Enabled = true, };
             frame.Anchor(x, y, anchorType);
             frame.SetWidthAndHeight(width, height, false);
             frame.ApplyDrawingMethods(drawingMethod, drawingMethodParameter,
@@ -179,6 +179,10 @@ namespace GameScriptHandler.Modules.Workbench.Frames
 
             frame.Visible = true;
             frame.LinkedActionAlt = linkedAction;
+            frame.TimeSpanLeft = milliseconds;
+            frame.ClockStyle = style;
+            frame.StartTimer();
+
             gameData.WorkbenchManager.ActiveBench.FrameBench.Set(frame.Id, frame);
 
             frame.Init();
