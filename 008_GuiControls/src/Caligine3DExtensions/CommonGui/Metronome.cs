@@ -42,7 +42,7 @@ namespace GameControls.Controls.CommonGui
             get { return (int) (_targetTicks/10000); }
             set
             {
-                _targetTicks = 10000*value;
+                _targetTicks = 10000L*value;
             }
         }
 
