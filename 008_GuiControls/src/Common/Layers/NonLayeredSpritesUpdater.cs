@@ -77,6 +77,8 @@ namespace GameScreen.Common
                                 {
                                     LinkedAction.Evaluate(crtSprite.SlideShow.CrtSlideShow.LinkedActionAlt);
                                 }
+
+                                processedSprites.Add(ky);
                             }
 
                             break;
