@@ -112,6 +112,7 @@ namespace GuiControls.SpriteStructures.SlideShowSprite {
             CrtSlideShow = new SlideShowData() {
                     ExtraFrames = extraFrames, FullLoops = fullLoops, LinkedAction = linkedAction, SlideShowId = slideShowId, Speed = speed, HideWhenDone = hideWhenDone, CrtPainter = AllFrames[SlideShows[slideShowId][0]].Painter
             };
+            SetCrtFrame(0);
         }
 
         public void PlaySlideShow(string slideShowId, GuiCommons.LinkableAction.LinkedAction linkedAction, int fullLoops, int extraFrames, int speed, bool hideWhenDone) {
@@ -130,6 +131,7 @@ namespace GuiControls.SpriteStructures.SlideShowSprite {
             CrtSlideShow = new SlideShowData() {
                     ExtraFrames = extraFrames, FullLoops = fullLoops, LinkedActionAlt = linkedAction, SlideShowId = slideShowId, Speed = speed, HideWhenDone = hideWhenDone, CrtPainter = AllFrames[SlideShows[slideShowId][0]].Painter
             };
+            SetCrtFrame(0);
         }
 
         private void UpdateFrame() {
