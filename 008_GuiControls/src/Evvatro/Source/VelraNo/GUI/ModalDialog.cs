@@ -27,7 +27,7 @@ namespace GuiControls.Controls
         public override int Deserialize(SaveBlock block)
         {
             var x = base.Deserialize(block);
-            LayerName = block.Childs[x].ToString();
+            LayerName = block.Childs[x].ToStr();
             _diloagId = block.Childs[x + 1].ToStr();
 
             return x + 1 + 1;
