@@ -301,7 +301,7 @@ namespace GuiControls.Controls
 
       private void UpdateSliderShift()
       {
-         if (Slider.AnchorXExact == 0)
+         if ((int)Math.Round(Slider.AnchorXExact, 0) == Slider.AnchorX)
          {
             _sliderShift = Slider.AnchorXExact - _clientRectangle.X;
          }
@@ -529,6 +529,7 @@ namespace GuiControls.Controls
          {
             Slider.AnchorX = _clientRectangle.X;
             UpdateSliderShift();
+            Slider.Enabled = enabled;
             return;
          }
 
@@ -538,6 +539,7 @@ namespace GuiControls.Controls
          {
             Slider.AnchorX = _clientRectangle.X;
             UpdateSliderShift();
+            Slider.Enabled = enabled;
             return;
          }
 
@@ -560,6 +562,7 @@ namespace GuiControls.Controls
          {
             Slider.AnchorX = _clientRectangle.X;
             UpdateSliderShift();
+            Slider.Enabled = enabled;
             return;
          }
                   
