@@ -145,7 +145,7 @@ namespace GuiControls.Controls
 
          _vScroll.TrySetScroll(prevPosition);
 
-         _nextCellTop -= dH;
+         _nextCellTop += dH;
       }
 
       public void DeleteCell(string originalControlId)
