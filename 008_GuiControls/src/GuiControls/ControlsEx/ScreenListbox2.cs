@@ -8,6 +8,7 @@ using GuiCommons.Types;
 using GuiControls.Content;
 using GuiControls.Controls;
 using System;
+using System.Collections.Generic;
 using Drawing = Engine3DProxy.Helpers.Drawing;
 
 namespace GuiControls.ControlsEx
@@ -28,6 +29,7 @@ namespace GuiControls.ControlsEx
         protected int _nextCellTop;
         private int _leftPadding;
         private int _topPadding;
+        private readonly HashSet<string> _cellsWithoutSpacing = new HashSet<string>();
         public override SaveBlock Serialize()
         {
             var block = base.Serialize();
@@ -357,6 +359,7 @@ namespace GuiControls.ControlsEx
 
             _nextCellLeft = 0;
             _nextCellTop += cellContent.Height + (spacing ? 8 : 0);
+            if (!spacing) _cellsWithoutSpacing.Add(cellContent.Id);
         }
 
         public void UpdateCell(string originalControlId, IFrameControl control)
@@ -389,10 +392,11 @@ namespace GuiControls.ControlsEx
                 }
             }
             GuestContentDictionary.TryAdd(control.Id, control);
+            if (_cellsWithoutSpacing.Remove(originalControlId)) _cellsWithoutSpacing.Add(control.Id);
             var setScroll = _vScroll.GetScroll();
             Refresh();
             _vScroll.TrySetScroll(setScroll);
-            _nextCellTop -= offsetHeight;
+            _nextCellTop += offsetHeight;
         }
 
         public void DeleteCell(string originalControlId)
@@ -400,6 +404,7 @@ namespace GuiControls.ControlsEx
             var originalControlBasic = (IBasicControl)GuestContentDictionary[originalControlId];
             var originalTop = originalControlBasic.Top;
             var originalHeight = originalControlBasic.Height;
+            var cellSpacing = _cellsWithoutSpacing.Remove(originalControlId) ? 0 : 8;
 
             GuestContentDictionary.TryRemove(originalControlId, out IGuiControl originalControl);
 
@@ -407,14 +412,14 @@ namespace GuiControls.ControlsEx
             {
                 if (item.Top > originalTop)
                 {
-                    item.Offset(0, -originalHeight - 8);
+                    item.Offset(0, -originalHeight - cellSpacing);
                 }
             }
             var setScroll = _vScroll.GetScroll();
             _innerPanel.Refresh();
             Refresh();
             _vScroll.TrySetScroll(setScroll);
-            _nextCellTop -= originalHeight + 8;
+            _nextCellTop -= originalHeight + cellSpacing;
         }
 
         public void Clear()
