@@ -18,7 +18,7 @@ namespace GuiControls.ContentV2
         {
             int i = base.Deserialize(block);
 
-            PercentSet = block.Childs[i].ToInt();
+            PercentSet = block.Childs[i].ToFloat();
             return i + 1;
         }
     }
