@@ -404,7 +404,7 @@ namespace AlvavioReader
             //Load directly
             if (vrodsChain.Count == 1)
             {
-                return IOHelper.ResourceExists(vrodsChain[0]);
+                return AdvResourceExists(vrodsChain[0]);
             }
             var lastAlvavioIdx = 1;
             var startPos = 0L;
