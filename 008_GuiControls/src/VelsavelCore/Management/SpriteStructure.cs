@@ -99,7 +99,7 @@ namespace GuiControls.SpriteStructures
                 val = 100;
 
             if (hue < 0)
-                hue = ((-(hue)) % 360);
+                hue = ((hue % 360) + 360) % 360;
             if (sat < 0)
                 sat = 0;
             if (val < 0)
