@@ -99,6 +99,11 @@ namespace GuiControls.SpriteStructures
             lock (syncRoot)
             {
                 Cumulative = new SpriteContinuousTransformation();
+                foreach (var que in _queueSets.Values)
+                {
+                    que.Cumulative = new SpriteContinuousTransformation();
+                    que.History = new SpriteContinuousTransformation();
+                }
             }
         }
 
