@@ -162,7 +162,7 @@ namespace LocalStorage
 
         public static Stream CreateAsWritableStream(string filename, string subfolderName)
         {
-            return File.Open(Path.Combine(Directory.CreateDirectory(Path.Combine(_pathToLocalApplicationData, LocalFolderForApplication, subfolderName)).FullName, filename), FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            return File.Open(Path.Combine(Directory.CreateDirectory(Path.Combine(_pathToLocalApplicationData, LocalFolderForApplication, subfolderName)).FullName, filename), FileMode.Create, FileAccess.ReadWrite);
         }
     }
 }
