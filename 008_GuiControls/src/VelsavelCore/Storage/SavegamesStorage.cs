@@ -52,7 +52,7 @@ namespace LocalStorage
 
         public static string EnsureWorkingFolder()
         {
-            var result = Directory.CreateDirectory(GetAsSavegameFolder("")).FullName;
+            var result = Directory.CreateDirectory(Path.Combine(Root.PathToLocalApplicationData, Root.LocalFolderForApplication, GetAsSavegameFolder(""))).FullName;
             return result;
         }
     }
