@@ -207,7 +207,7 @@ namespace GameData.SoundsBench {
             SoundData data = _soundsPool[channel];
             data.IsEnded = true;
 
-            if (!data.IsStarted) {
+            if (!data.IsStarted && fireLinkedAction) {
                 data.IsStarted = true;
                 return;
             }
