@@ -101,10 +101,10 @@ namespace GameControls.Common.Factory {
 			switch (framemethod) {
 				case EFrameDrawingMethod.BuiltIn:
 					c.FrameColor = SysConfig.Gui.Tooltip.FrameDrawingMethodParameter;
-					break;
+					goto case EFrameDrawingMethod.NoFrame;
 				case EFrameDrawingMethod.TrueColor:
 					c.FaceTrueColor = GuiCommons.Types.ColorHelper.ConvertFromHexOrName(SysConfig.Gui.Tooltip.FrameDrawingMethodParameter);
-					break;
+					goto case EFrameDrawingMethod.NoFrame;
 				default:
 					throw GuiCommons.Exceptions.UnknowEnumMemberException.Create(framemethod);
 				case EFrameDrawingMethod.NoFrame:
