@@ -130,7 +130,7 @@ namespace BrileDex.Extensions
 
                 if (ret == null) throw new Exception("Specified parameter is null or not a string!");
 
-                return VariableValue.FromString(Path.GetFileName(ret.StringValue));
+                return VariableValue.FromString(Path.GetFileName(TrimSemicolons(ret.StringValue)));
             }
             else if (signature.StartsWith("file_name_extension("))
             {
