@@ -17,13 +17,14 @@ namespace BrileDex.TextParsers.SyntaxSugar
             {
                 var cpp = lineParts[i];
                 if(cpp.CodePartType != CodePartType.NamedParamterEnd) continue;
-                if(lineParts[i - 2].CodePartType == CodePartType.GroupSeparator ||
+                if(i < 1) continue;
+                if(i >= 2 && (lineParts[i - 2].CodePartType == CodePartType.GroupSeparator ||
                     lineParts[i - 2].CodePartType == CodePartType.GroupStart ||
-                    lineParts[i - 2].CodePartType == CodePartType.NamedParamterEnd) continue;
+                    lineParts[i - 2].CodePartType == CodePartType.NamedParamterEnd)) continue;
                 cpp.CodePartType = CodePartType.GroupStart;
                 cpp.String = "" + Language.Deffinitions.NON_OPERATORS.GOUPING.GROUP_START;
 
-                for (int n = i; n < lineParts.Count - 1; n++)
+                for (int n = i; n < lineParts.Count; n++)
                 {
                     if (lineParts[n].CodePartType == CodePartType.LineStop)
                     {
