@@ -78,6 +78,7 @@ namespace BrileDex.CodeStructure.SelfParsers
                 ePos = pos;
 
                 expr.AddOperator(opperator);
+                useNextEvaluable = true;
 
                 if (opperator == Language.Deffinitions.OPERATORS.ASSIGN.INCREMENT_1 || opperator == Language.Deffinitions.OPERATORS.ASSIGN.DECREMENT_1)
                 {
@@ -162,12 +163,12 @@ namespace BrileDex.CodeStructure.SelfParsers
                     cpt = codeFlow.Get(pos).CodePartType;
                 }
 
-                if (dmp != null)
+                if (dmp != null && one == dmp)
                 {
                     list.Add(dmp);
                 }
 
-                if (dmpT != null)
+                if (dmpT != null && one == dmpT)
                 {
                     list.Add(dmpT);
                 }
