@@ -301,7 +301,10 @@ namespace BrileDex.Evaluable
 				return VariableValue.Void;
 
 			var bType = ValueTypeDef.TypeOfBool;
-			x1.SO_TryCastImplicit(bType, out VariableValue vv);
+			if (!x1.SO_TryCastImplicit(bType, out VariableValue vv) || !(vv?.GetInnerVariable() is CCBool))
+			{
+				throw new BrileDex.Exceptions.CCEvaluationException("Cannot implicitly cast from type \"" + x1.TypeDef.TypeName + "\" to type \"bool\"");
+			}
 			if (((CCBool)vv.GetInnerVariable()).BoolValue == false)
 			{
 				// jump over right hand side
@@ -327,7 +330,10 @@ namespace BrileDex.Evaluable
 				return VariableValue.Void;
 
 			var bType = ValueTypeDef.TypeOfBool;
-			x1.SO_TryCastImplicit(bType, out VariableValue vv);
+			if (!x1.SO_TryCastImplicit(bType, out VariableValue vv) || !(vv?.GetInnerVariable() is CCBool))
+			{
+				throw new BrileDex.Exceptions.CCEvaluationException("Cannot implicitly cast from type \"" + x1.TypeDef.TypeName + "\" to type \"bool\"");
+			}
 			if (((CCBool)vv.GetInnerVariable()).BoolValue == true)
 			{
 				// jump over right hand side
@@ -613,13 +619,13 @@ namespace BrileDex.Evaluable
 					expr.AddOperator(_expressionParts[i].OperatorString);
 
 					var restOfTheExpr = new EvExpression();
-					for (int j = 2; j < _expressionParts.Count; j++)
+					for (int j = i + 1; j < _expressionParts.Count; j++)
 						restOfTheExpr._expressionParts.Add(_expressionParts[j]);
 					restOfTheExpr.AutoBind();
 
 					expr.AddTerm(restOfTheExpr);
 					var exPart = new ExpressionPart { Term = expr };
-					_expressionParts.Clear();
+					_expressionParts.RemoveRange(i - 1, _expressionParts.Count - i + 1);
 					_expressionParts.Insert(i - 1, exPart);
 					i--;
 				}
