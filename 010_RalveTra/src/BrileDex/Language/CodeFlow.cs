@@ -223,7 +223,7 @@ namespace BrileDex
                     LineParts[C + 1].CodePartType = CodePartType.GenericsEnumStop;
                 }
                 else if (
-                    LineParts[C].CodePartType == CodePartType.SquareStop &&
+                    (LineParts[C].CodePartType == CodePartType.SquareStop || LineParts[C].CodePartType == CodePartType.GenericsEnumStop) &&
                     C + 1 < LineParts.Count &&
                     LineParts[C + 1].CodePartType == CodePartType.Operator_Compare &&
                     LineParts[C + 1].String == OPERATORS.COMPARISON.IS_GREATER)
