@@ -33,7 +33,7 @@ namespace BrileDex.WordsRecognition
                 }
                 else if (LineBreak.Read(ref wordsList, content, contentLength, c, ref i, col, row, out output_lines, out output_cols))
                 {
-                    if (output_lines != 0)
+                    if (output_lines == 0)
                     {
                         row += output_cols;
                     }
@@ -45,7 +45,7 @@ namespace BrileDex.WordsRecognition
                 }
                 else if (LineComment.Read(ref wordsList, content, contentLength, c, ref i, col, row, out output_lines, out output_cols))
                 {
-                    if (output_lines != 0)
+                    if (output_lines == 0)
                     {
                         row += output_cols;
                     }
@@ -57,7 +57,7 @@ namespace BrileDex.WordsRecognition
                 }
                 else if (BlockComment.Read(ref wordsList, content, contentLength, c, ref i, col, row, out output_lines, out output_cols))
                 {
-                    if (output_lines != 0)
+                    if (output_lines == 0)
                     {
                         row += output_cols;
                     }
@@ -69,7 +69,7 @@ namespace BrileDex.WordsRecognition
                 }
                 else if (Directive.Read(ref wordsList, content, contentLength, c, ref i, col, row, out output_lines, out output_cols))
                 {
-                    if (output_lines != 0)
+                    if (output_lines == 0)
                     {
                         row += output_cols;
                     }
@@ -81,7 +81,7 @@ namespace BrileDex.WordsRecognition
                 }
                 else if (StringLiteral.Read(ref wordsList, content, contentLength, c, ref i, col, row, out output_lines, out output_cols))
                 {
-                    if (output_lines != 0)
+                    if (output_lines == 0)
                     {
                         row += output_cols;
                     }
@@ -93,7 +93,7 @@ namespace BrileDex.WordsRecognition
                 }
                 else if (NumericValue.Read(ref wordsList, content, contentLength, c, ref i, col, row, out output_lines, out output_cols))
                 {
-                    if (output_lines != 0)
+                    if (output_lines == 0)
                     {
                         row += output_cols;
                     }
@@ -105,7 +105,7 @@ namespace BrileDex.WordsRecognition
                 }
                 else if (FileAddress.Read(ref wordsList, content, contentLength, c, ref i, col, row, out output_lines, out output_cols))
                 {
-                    if (output_lines != 0)
+                    if (output_lines == 0)
                     {
                         row += output_cols;
                     }
@@ -117,7 +117,7 @@ namespace BrileDex.WordsRecognition
                 }
                 else if (Name.Read(ref wordsList, content, contentLength, c, ref i, col, row, out output_lines, out output_cols))
                 {
-                    if (output_lines != 0)
+                    if (output_lines == 0)
                     {
                         row += output_cols;
                     }
