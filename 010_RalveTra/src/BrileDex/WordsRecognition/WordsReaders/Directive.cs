@@ -16,13 +16,13 @@ namespace BrileDex.WordsRecognition.WordsReaders
                     c = content[i];
                     if (c == '\r' || c == '\n')
                     {
-                        if (c == '\r' && startPos + 1 < contentLength && content[startPos + 1] == '\n')
+                        output = content.Substring(startPos + 1, i - startPos - 1);
+                        if (c == '\r' && i + 1 < contentLength && content[i + 1] == '\n')
                         {
                             i++;
                         }
-
-                        output = content.Substring(startPos + 2, i - startPos - 2);
                         wrodsList.Add(WordData.Define(output, EWordType.Directive, startPos, lineNo, colNo));
+                        startPos = i;
                         linesAdvanced++;
                         colsAdvanced = 0;
                         return true;
