@@ -20,11 +20,11 @@ namespace BrileDex.WordsRecognition.WordsReaders
                             c = content[i];
                             if (c == '\r' || c == '\n')
                             {
-                                if (c == '\r' && startPos + 1 < contentLength && content[startPos + 1] == '\n')
+                                output = content.Substring(startPos + 2, i - startPos - 2);
+                                if (c == '\r' && i + 1 < contentLength && content[i + 1] == '\n')
                                 {
                                     i++;
                                 }
-                                output = content.Substring(startPos + 2, i - startPos - 2);
                                 wrodsList.Add(WordData.Define(output, EWordType.Comment, startPos, lineNo, colNo));
                                 linesAdvanced++;
                                 colsAdvanced = 0;
@@ -32,6 +32,11 @@ namespace BrileDex.WordsRecognition.WordsReaders
                                 return true;
                             }
                         }
+                        output = content.Substring(startPos + 2, contentLength - startPos - 2);
+                        wrodsList.Add(WordData.Define(output, EWordType.Comment, startPos, lineNo, colNo));
+                        colsAdvanced = contentLength - startPos;
+                        startPos = contentLength - 1;
+                        return true;
                     }
                 }
             }
