@@ -14,7 +14,6 @@ namespace BrileDex.WordsRecognition.WordsReaders
 
             for (int i = startPos + 1; i < contentLength; i++)
             {
-                length++;
                 c = content[i];
                 if (char.IsLetterOrDigit(c) || c == '_' || c == '@')
                 {
@@ -33,6 +32,8 @@ namespace BrileDex.WordsRecognition.WordsReaders
 
             output = content.Substring(startPos);
             wrodsList.Add(WordData.Define(output, EWordType.Word, startPos, lineNo, colNo));
+            colsAdvanced = length + 1;
+            startPos = contentLength - 1;
 
             return true;
         }
