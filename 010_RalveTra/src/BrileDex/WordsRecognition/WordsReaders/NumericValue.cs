@@ -27,7 +27,6 @@ namespace BrileDex.WordsRecognition.WordsReaders
                 c = content[i];
                 if (char.IsDigit(c))
                 {
-                    length++;
                     digit_counter++;
                     continue;
                 }
@@ -36,7 +35,6 @@ namespace BrileDex.WordsRecognition.WordsReaders
                     if (decimals_separ_counter > 0)
                         return false;
                     decimals_separ_counter++;
-                    length++;
                 }
                 else if (c == 'n' || c == 'f' || c == 'd')
                 {
@@ -46,7 +44,6 @@ namespace BrileDex.WordsRecognition.WordsReaders
                     if (number_suffix > 0)
                         throw new Exception("Malformatted numeric value");
                     number_suffix++;
-                    length++;
                 }
                 else
                 {
@@ -59,6 +56,15 @@ namespace BrileDex.WordsRecognition.WordsReaders
                     startPos = i - 1;
                     return true;
                 }
+            }
+
+            if (digit_counter > 0)
+            {
+                output = content.Substring(startPos, contentLength - startPos);
+                wrodsList.Add(WordData.Define(output, EWordType.NumericValue, startPos, lineNo, colNo));
+                colsAdvanced = length;
+                startPos = contentLength - 1;
+                return true;
             }
 
             throw new Exception("Malformatted numeric value (unexpected and of steem)");
