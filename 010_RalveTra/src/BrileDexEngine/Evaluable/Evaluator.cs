@@ -718,13 +718,13 @@ namespace BrileDex.Evaluable
 
             int auxInt;
             var fl = FlowParsers.FunctionLevel.Accoladed.Read(0, cf.Count() - 1, cf, out auxInt);
-            var fcl = fl.PrepareEval(0, cf.Count() - 1, cf, this, ct, threadId);
+            var fcl = fl.PrepareEval(0, cf.Count() - 1, cf, evaluator, ct, threadId);
 
             VariableValue ans = null;
             for (int i = 0; i < fcl.Count; i++)
             {
                 var fll = fcl[i];
-                ans = fll.Evaluate(this, ct, threadId);
+                ans = fll.Evaluate(evaluator, ct, threadId);
             }
 
             return ans;
