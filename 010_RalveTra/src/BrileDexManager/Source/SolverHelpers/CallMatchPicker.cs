@@ -103,7 +103,7 @@ namespace BrileDexManager
             paramsListStopper = afterParamsStarter;
             continue;
           }
-          if (i1 >= parameters.Count) return 0;
+          if (afterParamsStarter < paramsListStarter) return 0;
           if (signature.Parameters[paramsSignatureParameterStarter].ElementType == parameters[afterParamsStarter].TypeDef.TypeName
             || signature.Parameters[paramsSignatureParameterStarter].ElementType == "any")
             actualCount++;
