@@ -26,17 +26,17 @@ namespace RalveTra.CCTypes
 
             if (float.TryParse(StringValue, out var resF))
             {
-                return resF == 0.0f;
+                return resF != 0.0f;
             }
 
             if (double.TryParse(StringValue, out var resD))
             {
-                return resD == 0.0d;
+                return resD != 0.0d;
             }
 
             if (int.TryParse(StringValue, out var resI))
             {
-                return resI == 0;
+                return resI != 0;
             }
 
             return false;
