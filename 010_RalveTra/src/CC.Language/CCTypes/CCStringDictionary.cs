@@ -141,7 +141,11 @@ namespace RalveTra.CCTypes
                     foreach (var str in keysFrom)
                     {
                         var curValue = new VariableValue(new CCString(new ValueTypeDef("string")){StringValue = deserialized[str]});
-                        _values.TryAdd(str, curValue);
+                        if (!curValue.SO_TryCastExplicit(_elementTypeDef, out var castedValue))
+                        {
+                            throw new CCEvaluationException("Unable to cast from type \"" + curValue.TypeDef.TypeName + "\" to type \"" + _elementTypeDef.TypeName + "\"");
+                        }
+                        _values.TryAdd(str, castedValue);
                     }
                     
                     return null;
