@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading;
 using BrileDex.Evaluable;
 using BrileDex.Exceptions;
@@ -65,7 +66,7 @@ namespace RalveTra.CCTypes
                 v= value.Substring(0, value.Length -1);
             }
 
-            DoubleValue = double.Parse(v);
+            DoubleValue = double.Parse(v, CultureInfo.InvariantCulture);
         }
 
         public override bool Equals(IInnerVariableValue other)
@@ -370,7 +371,7 @@ namespace RalveTra.CCTypes
 
             if (typeDef.TypeName == "string")
             {
-                var str = new CCString(typeDef) { StringValue = DoubleValue.ToString(DOUBLE_FIXED_POINT) };
+                var str = new CCString(typeDef) { StringValue = DoubleValue.ToString(DOUBLE_FIXED_POINT, CultureInfo.InvariantCulture) };
                 castedValue = new VariableValue(str);
                 return true;
             }
@@ -409,7 +410,7 @@ namespace RalveTra.CCTypes
 
             if (typeDef.TypeName == "string")
             {
-                var str = new CCString(typeDef) { StringValue = DoubleValue.ToString(DOUBLE_FIXED_POINT) };
+                var str = new CCString(typeDef) { StringValue = DoubleValue.ToString(DOUBLE_FIXED_POINT, CultureInfo.InvariantCulture) };
                 castedValue = new VariableValue(str);
                 return true;
             }
@@ -433,7 +434,7 @@ namespace RalveTra.CCTypes
 
         public override string CastToString()
         {
-            return  DoubleValue.ToString();
+            return  DoubleValue.ToString(CultureInfo.InvariantCulture);
         }
 
         public override void FromBool(bool value)

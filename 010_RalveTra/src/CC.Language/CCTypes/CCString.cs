@@ -44,7 +44,7 @@ namespace RalveTra.CCTypes
 
         public override double CastToDouble()
         {
-            return double.Parse(StringValue);
+            return double.Parse(StringValue, CultureInfo.InvariantCulture);
         }
 
         public override DateTime CastToDatetime()
@@ -59,12 +59,12 @@ namespace RalveTra.CCTypes
 
         public override float CastToFloat()
         {
-            return float.Parse(StringValue);
+            return float.Parse(StringValue, CultureInfo.InvariantCulture);
         }
 
         public override int CastToInt()
         {
-            return (int)double.Parse(StringValue);
+            return (int)double.Parse(StringValue, CultureInfo.InvariantCulture);
         }
 
         public override long CastToLong()
