@@ -67,6 +67,7 @@ namespace BrileDex.Evaluable.Helper
             {
                 throw new Exception("Ambigous mathc!");
             }
+            orderedCallParameters = structures[pos];
             return matches[pos];
         }
 
@@ -152,6 +153,10 @@ namespace BrileDex.Evaluable.Helper
                         positionOfCandidatesInCall[c] = c;
                         positionOfCallInCandidates[c] = c;
                     }
+                    else
+                    {
+                        return false;
+                    }
                 }
             }
 
@@ -199,6 +204,7 @@ namespace BrileDex.Evaluable.Helper
                         {//Params are of different type
                             return false;
                         }
+                        numExpands++;
                     }
                 }
             }
