@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using BrileDex.Evaluable;
 using BrileDex.Exceptions;
 using Newtonsoft.Json;
@@ -81,7 +82,7 @@ namespace RalveTra.CCTypes
                 // remove last char
                 copyVal = value.Substring(0, value.Length - 1);
             }
-            FloatValue = float.Parse(copyVal);
+            FloatValue = float.Parse(copyVal, CultureInfo.InvariantCulture);
         }
 
         public override bool Equals(IInnerVariableValue other)
@@ -381,7 +382,7 @@ namespace RalveTra.CCTypes
             {
                 var objVal = new CCString(typeDef)
                 {
-                    StringValue = this.FloatValue.ToString(),
+                    StringValue = this.FloatValue.ToString(CultureInfo.InvariantCulture),
                 };
                 castedValue = new VariableValue(objVal);
                 return true;
@@ -424,7 +425,7 @@ namespace RalveTra.CCTypes
             {
                 var objVal = new CCString(typeDef)
                 {
-                    StringValue = this.FloatValue.ToString(),
+                    StringValue = this.FloatValue.ToString(CultureInfo.InvariantCulture),
                 };
                 castedValue = new VariableValue(objVal);
                 return true;
@@ -445,7 +446,7 @@ namespace RalveTra.CCTypes
         #region [ - - - Convertion functions - - - ]
         public override string CastToString()
         {
-            return FloatValue.ToString();
+            return FloatValue.ToString(CultureInfo.InvariantCulture);
         }
 
         public override void FromBool(bool value)
