@@ -187,7 +187,7 @@ namespace RalveTra.CCTypes
         {
             var boolRes = new CCBool(new ValueTypeDef("bool"));
 
-            if (_memoryAddress == "*0" && "*0" == right.GetInnerVariable().MemoryAddress)
+            if (_memoryAddress == right.GetInnerVariable().MemoryAddress)
             {
                 boolRes.BoolValue = true;
                 return new VariableValue(boolRes);
@@ -200,7 +200,7 @@ namespace RalveTra.CCTypes
         public override VariableValue SO_Get_IsNotEqual_Result(VariableValue right)
         {
             var boolRes = new CCBool(new ValueTypeDef("bool"));
-            if (_memoryAddress == "*0" && "*0" == right.GetInnerVariable().MemoryAddress)
+            if (_memoryAddress == right.GetInnerVariable().MemoryAddress)
             {
                 boolRes.BoolValue = false;
                 return new VariableValue(boolRes);
