@@ -81,6 +81,7 @@ namespace BrileDex.FlowParsers.FlowParserHelpers
                     {
                         List<VariableValue> vV;
                         Read(codeBlock, codeFlow, evaluator, ct, threadId, ref idx, out vV);
+                        idx--;
                         allDimensions[currentDimension] = VVListToVV(vV);
                     }
                     else
