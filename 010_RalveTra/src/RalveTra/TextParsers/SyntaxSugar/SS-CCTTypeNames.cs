@@ -165,7 +165,7 @@ namespace BrileDex.TextParsers.SyntaxSugar
 
                                 if (part.CodePartType == CodePartType.GroupStart)
                                 {
-                                    part2 = lineParts[start - 1];
+                                    part2 = start > 0 ? lineParts[start - 1] : part;
 
                                     if (part2.CodePartType == CodePartType.Name_Of_Function && part2.String == KEYWORDS.KEYW_NEW)
                                     {
