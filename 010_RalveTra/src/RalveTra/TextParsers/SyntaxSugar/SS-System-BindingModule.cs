@@ -32,9 +32,9 @@ namespace BrileDex.TextParsers.SyntaxSugar
                         //Find whole name
                         for (int j = i + 1; j < lineParts.Count; j += 2)
                         {
-                            CodePart pp = lineParts[j + 1];
+                            CodePart pp = j + 1 < lineParts.Count ? lineParts[j + 1] : null;
 
-                            if (pp.CodePartType == CodePartType.DotSeparator)
+                            if (pp != null && pp.CodePartType == CodePartType.DotSeparator)
                             {
                                 part = lineParts[j];
 
@@ -45,7 +45,7 @@ namespace BrileDex.TextParsers.SyntaxSugar
                             {
                                 part = lineParts[j];
 
-                                if (pp.CodePartType == CodePartType.Name_Of_Attribute
+                                if (pp != null && pp.CodePartType == CodePartType.Name_Of_Attribute
                                     && part.CodePartType == CodePartType.AttributeStart)
                                 {
                                     newName += pp.String;
@@ -71,9 +71,9 @@ namespace BrileDex.TextParsers.SyntaxSugar
                         lineParts.RemoveRange(i,
                                               lastPointPosition - i + 1);
 
-                        part = lineParts[i];
+                        part = i < lineParts.Count ? lineParts[i] : null;
 
-                        if (part.CodePartType == CodePartType.GroupStart)
+                        if (part != null && part.CodePartType == CodePartType.GroupStart)
                         {
                             lineParts[i - 1].CodePartType = CodePartType.Name_Of_Function;
                         }
