@@ -589,8 +589,8 @@ namespace RalveTra.CCTypes
             }
             else if (functionName == "Compare")
             {
-                var arg1 = parameters[0].Value.CastToInt();
-                var arg2 = parameters[1].Value.CastToInt();
+                var arg1 = parameters[0].Value.CastToLong();
+                var arg2 = parameters[1].Value.CastToLong();
 
                 var retVal = arg1.CompareTo(arg2);
                 return VariableValue.FromInt(retVal);
