@@ -49,7 +49,7 @@ namespace BrileDex.TextParsers
                         column = 1;
                         CallsStack.Instance.LogCompletedAndUpdate(finger, "Reading comment line: //" + buffer, ct, threadId);
 
-                        return i == lastEntry ? i + 1 : i;
+                        return i + 1;
                     }
                 }
             }
