@@ -43,7 +43,7 @@ namespace BrileDex.Evaluable
             bool flagBreak = false;
             var onlyStatics = evaluator.OnlyStatics;
             //die init sachen machen
-            InitDeclare.Evaluate(evaluator, ct, threadId);
+            InitDeclare?.Evaluate(evaluator, ct, threadId);
             InitAssign.Evaluate(evaluator, ct, threadId);
             if (ct.IsCancellationRequested)
                 return null;
@@ -97,16 +97,16 @@ namespace BrileDex.Evaluable
                     }
                 }
 
+                if (flagReturn)
+                    return VariableValue.Void;
+                if (flagBreak)
+                    return VariableValue.Void;
                 //increment nach statement block
                 var incrementStatics = evaluator.OnlyStatics;
                 Increment.Evaluate(evaluator, ct, threadId);
                 if (ct.IsCancellationRequested)
                     return null;
                 evaluator.OnlyStatics = incrementStatics;
-                if (flagReturn)
-                    return VariableValue.Void;
-                if (flagBreak)
-                    return VariableValue.Void;
 
                 //condition ist jetzt evtl. falsch: erneut prüfen 
                 var conditionStatics = evaluator.OnlyStatics;
