@@ -85,7 +85,7 @@ namespace BrileDex.Evaluable
 
                         case EEngineDataType.@long:
                             var longRes = new CCLong(new ValueTypeDef("long"));
-                            longRes.LongValue = -1 * valueToConvert.CastToInt();
+                            longRes.LongValue = -1L * valueToConvert.CastToLong();
                             return new VariableValue(longRes); 
                         case EEngineDataType.@float:
                             var floatRes = new CCFloat(new ValueTypeDef("float"));
