@@ -111,6 +111,11 @@ namespace BrileDex.Evaluable
             return _returnSet;
         }
 
+        public VariableValue GetReturnValue()
+        {
+            return _returnValue;
+        }
+
         public void SetBreak(bool value)
         {
             _breakSet = value;

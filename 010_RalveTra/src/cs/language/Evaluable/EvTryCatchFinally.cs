@@ -150,6 +150,9 @@ namespace BrileDex.Evaluable
                 if (Finally.Count > 0)
                 {
                     ls = CallsStack.Instance.Log("EV Evaluate try-catch-finally FINALLY: " + DebugInfo, ct, threadId);
+                    bool returnPending = evaluator.IsReturnSet();
+                    var pendingReturn = evaluator.GetReturnValue();
+                    evaluator.ClearReturn();
                     foreach (var item in Finally)
                     {
                         if (evaluator.HasRuntimeErrors)
@@ -170,6 +173,8 @@ namespace BrileDex.Evaluable
                             break;
                         }
                     }
+                    if (returnPending)
+                        evaluator.SetReturn(pendingReturn);
                     CallsStack.Instance.LogCompleted(ls, ct, threadId);
                 }
             }
