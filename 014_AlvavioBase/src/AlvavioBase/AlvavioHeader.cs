@@ -37,7 +37,14 @@ namespace AlvavioBase
 		public List<AlvavioTocItem> TOC
 		{
 			get{return _toc;}
-			set{_toc=value;}
+			set
+			{
+				_toc=value;
+				_tocDictionary = new Dictionary<string, AlvavioTocItem>();
+				if (value != null)
+					foreach (AlvavioTocItem item in value)
+						_tocDictionary[item.FileName] = item;
+			}
 		}
 
 		public List<AlvavioTocItem> TOCToList()
