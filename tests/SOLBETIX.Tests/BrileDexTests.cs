@@ -32,6 +32,11 @@ namespace SOLBETIX.Tests
   return Value + Twice(1);
 }",
             ["bdx_store"] = "[public] [static] int stored = 0; [public] [static] void Store(int v) { stored = v; } [public] [static] int Get() { return stored; }",
+            ["bdx_flow"] = @"[public] [static] int Pick(int a) { return a; }
+[public] [static] int Pick(int a, int b = 3) { return a + b; }
+[public] [static] int Finally() { int x = 1; try { return 5; } finally { x = 2; } return 7; }
+[public] [static] int Step() { int i = 0; if (i++ < 5) { return i; } return 0; }
+[public] [static] int Nested() { List<List<int>> rows = new List<List<int>>(); rows.Add(new List<int>()); return rows.Count(); }",
             ["bdx_bad"] = "[public] [static] int Add(int a, int b) { return (a + b; }",
         };
 
@@ -90,6 +95,16 @@ namespace SOLBETIX.Tests
         {
             // counter 10 (constructor) + 0+2+4 (even items) + 100 (caught exception) + Twice(1) from the included script
             Assert.Equal(118, Run("return :bdx_prog:Run();").CastToInt());
+        }
+
+        [Fact]
+        public void OverloadsReturnFromTryIncrementInAConditionAndNestedGenerics()
+        {
+            // the overload with fewest parameters gets its argument; a return in try outlives finally
+            Assert.Equal(1, Run("return :bdx_flow:Pick(1);").CastToInt());
+            Assert.Equal(5, Run("return :bdx_flow:Finally();").CastToInt());
+            Assert.Equal(1, Run("return :bdx_flow:Step();").CastToInt());
+            Assert.Equal(1, Run("return :bdx_flow:Nested();").CastToInt());
         }
 
         [Fact]
