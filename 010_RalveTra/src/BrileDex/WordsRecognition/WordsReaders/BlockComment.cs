@@ -5,7 +5,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
 {
     internal class BlockComment
     {
-        internal static bool Read(ref List<WordData> wrodsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
+        internal static bool Read(ref List<WordData> wordsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
         {
             var output = "";
             linesAdvanced = 0;
@@ -37,7 +37,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
                                 if (i > startPos + 2)
                                 {
                                     output = content.Substring(startPos + 2, i - startPos -2 -1);
-                                    wrodsList.Add(WordData.Define(output, EWordType.Comment, startPos, lineNo, colNo));
+                                    wordsList.Add(WordData.Define(output, EWordType.Comment, startPos, lineNo, colNo));
                                     colsAdvanced += 2 + counter + 2;
                                     startPos = i;
                                     return true;

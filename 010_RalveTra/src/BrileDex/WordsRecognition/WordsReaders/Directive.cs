@@ -4,7 +4,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
 {
     internal class Directive
     {
-        internal static bool Read(ref List<WordData> wrodsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
+        internal static bool Read(ref List<WordData> wordsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
         {
             var output = "";
             linesAdvanced = 0;
@@ -21,7 +21,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
                         {
                             i++;
                         }
-                        wrodsList.Add(WordData.Define(output, EWordType.Directive, startPos, lineNo, colNo));
+                        wordsList.Add(WordData.Define(output, EWordType.Directive, startPos, lineNo, colNo));
                         startPos = i;
                         linesAdvanced++;
                         colsAdvanced = 0;

@@ -5,7 +5,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
 {
     internal class FileAddress
     {
-        internal static bool Read(ref List<WordData> wrodsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
+        internal static bool Read(ref List<WordData> wordsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
         {
             var output = "";
             linesAdvanced = 0;
@@ -55,7 +55,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
                                 length_out = output.Length;
                             }
                     }
-                    wrodsList.Add(WordData.Define(output, EWordType.StringLiteral, startPos, lineNo, colNo));
+                    wordsList.Add(WordData.Define(output, EWordType.StringLiteral, startPos, lineNo, colNo));
                     colsAdvanced = length + 1;
                     startPos = i;
                     return true;

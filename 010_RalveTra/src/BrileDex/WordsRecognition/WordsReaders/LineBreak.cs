@@ -4,7 +4,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
 {
     internal class LineBreak
     {
-        internal static bool Read(ref List<WordData> wrodsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
+        internal static bool Read(ref List<WordData> wordsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
         {
             linesAdvanced = 0;
             colsAdvanced = 0;
@@ -15,7 +15,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
                     startPos++;
                 }
 
-                wrodsList.Add(WordData.Define("\r", EWordType.LineBreak, startPos, lineNo, colNo));
+                wordsList.Add(WordData.Define("\r", EWordType.LineBreak, startPos, lineNo, colNo));
                 linesAdvanced++;
                 colsAdvanced = 0;
                 return true;

@@ -4,7 +4,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
 {
     internal class LineComment
     {
-        internal static bool Read(ref List<WordData> wrodsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
+        internal static bool Read(ref List<WordData> wordsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
         {
             var output = "";
             linesAdvanced = 0; 
@@ -25,7 +25,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
                                 {
                                     i++;
                                 }
-                                wrodsList.Add(WordData.Define(output, EWordType.Comment, startPos, lineNo, colNo));
+                                wordsList.Add(WordData.Define(output, EWordType.Comment, startPos, lineNo, colNo));
                                 linesAdvanced++;
                                 colsAdvanced = 0;
                                 startPos = i;
@@ -33,7 +33,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
                             }
                         }
                         output = content.Substring(startPos + 2, contentLength - startPos - 2);
-                        wrodsList.Add(WordData.Define(output, EWordType.Comment, startPos, lineNo, colNo));
+                        wordsList.Add(WordData.Define(output, EWordType.Comment, startPos, lineNo, colNo));
                         colsAdvanced = contentLength - startPos;
                         startPos = contentLength - 1;
                         return true;

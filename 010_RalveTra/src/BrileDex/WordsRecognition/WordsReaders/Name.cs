@@ -4,7 +4,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
 {
     internal class Name
     {
-        internal static bool Read(ref List<WordData> wrodsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
+        internal static bool Read(ref List<WordData> wordsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
         {
             var output = "";
             linesAdvanced = 0;
@@ -23,7 +23,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
                 else
                 {
                     output = content.Substring(startPos, i - startPos);
-                    wrodsList.Add(WordData.Define(output, EWordType.Word, startPos, lineNo, colNo));
+                    wordsList.Add(WordData.Define(output, EWordType.Word, startPos, lineNo, colNo));
                     colsAdvanced = length + 1;
                     startPos = i - 1;
                     return true;
@@ -31,7 +31,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
             }
 
             output = content.Substring(startPos);
-            wrodsList.Add(WordData.Define(output, EWordType.Word, startPos, lineNo, colNo));
+            wordsList.Add(WordData.Define(output, EWordType.Word, startPos, lineNo, colNo));
             colsAdvanced = length + 1;
             startPos = contentLength - 1;
 

@@ -7,7 +7,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
 {
     internal class NumericValue
     {
-        internal static bool Read(ref List<WordData> wrodsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
+        internal static bool Read(ref List<WordData> wordsList, string content, int contentLength, char c, ref int startPos, int lineNo, int colNo, out int linesAdvanced, out int colsAdvanced)
         {
             var output = "";
             linesAdvanced = 0;
@@ -51,7 +51,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
                         return false;
 
                     output = content.Substring(startPos, i - startPos);
-                    wrodsList.Add(WordData.Define(output, EWordType.NumericValue, startPos, lineNo, colNo));
+                    wordsList.Add(WordData.Define(output, EWordType.NumericValue, startPos, lineNo, colNo));
                     colsAdvanced = length - 1;
                     startPos = i - 1;
                     return true;
@@ -61,7 +61,7 @@ namespace BrileDex.WordsRecognition.WordsReaders
             if (digit_counter > 0)
             {
                 output = content.Substring(startPos, contentLength - startPos);
-                wrodsList.Add(WordData.Define(output, EWordType.NumericValue, startPos, lineNo, colNo));
+                wordsList.Add(WordData.Define(output, EWordType.NumericValue, startPos, lineNo, colNo));
                 colsAdvanced = length;
                 startPos = contentLength - 1;
                 return true;
