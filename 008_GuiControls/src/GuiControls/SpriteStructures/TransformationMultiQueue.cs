@@ -99,10 +99,9 @@ namespace GuiControls.SpriteStructures
             lock (syncRoot)
             {
                 Cumulative = new SpriteContinuousTransformation();
-                foreach (var que in _queueSets.Values)
+                foreach (var queueKey in _queueSets.Keys.ToArray())
                 {
-                    que.Cumulative = new SpriteContinuousTransformation();
-                    que.History = new SpriteContinuousTransformation();
+                    ClearQueueEffects(queueKey);
                 }
             }
         }
