@@ -26,12 +26,6 @@ namespace StdBezier2.Helpers
                         case SKPathVerb.Line:
                             pathOut.LineTo(transform(points[1]));
                             break;
-                        case SKPathVerb.Quad:
-                            AddFlattenedConic(pathOut, points, 1f, flatness, transform);
-                            break;
-                        case SKPathVerb.Conic:
-                            AddFlattenedConic(pathOut, points, iterator.ConicWeight(), flatness, transform);
-                            break;
                         case SKPathVerb.Cubic:
                             AddFlattenedCubic(pathOut, points, flatness, transform);
                             break;
@@ -42,21 +36,6 @@ namespace StdBezier2.Helpers
                 }
             }
             return pathOut;
-        }
-
-        private static void AddFlattenedConic(SKPath pathOut, SKPoint[] p, float w, float flatness, Func<SKPoint, SKPoint> transform)
-        {
-            float dd = (p[0] - p[1] - p[1] + p[2]).Length;
-            int segments = Math.Max(1, (int)Math.Ceiling(Math.Sqrt(0.25 * dd / Math.Max(flatness, 0.01f))));
-            for (int i = 1; i <= segments; i++)
-            {
-                float t = (float)i / segments;
-                float u = 1 - t;
-                float a = u * u, b = 2 * w * u * t, c = t * t, d = a + b + c;
-                float x = (a * p[0].X + b * p[1].X + c * p[2].X) / d;
-                float y = (a * p[0].Y + b * p[1].Y + c * p[2].Y) / d;
-                pathOut.LineTo(transform(new SKPoint(x, y)));
-            }
         }
 
         private static void AddFlattenedCubic(SKPath pathOut, SKPoint[] p, float flatness, Func<SKPoint, SKPoint> transform)
