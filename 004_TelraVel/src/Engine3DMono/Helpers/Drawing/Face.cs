@@ -21,7 +21,7 @@ namespace Engine3DMono.Helpers.Drawing
         public static void DrawBuildInColor(String guiColor, float transparency, Rectangle target,
            ContainerViewport containerViewport, Color tint)
         {
-            var assetName = GuiTextureRectangles.GetBuiltInGuiTextureAssetName(guiColor);
+            var assetName = GuiTextureRectangles.GetBuiltInColorAssetName(guiColor);
             var sourceAsset = Singleton.Instance.ContentManager.GetGuiTexturesTexture(assetName);
             Rectangle source = GuiTextureRectangles.GetBuiltInColorRectangle(guiColor);
             General.DrawSprite(sourceAsset, transparency, target, source, containerViewport, tint);
