@@ -54,8 +54,8 @@ namespace BrileDex.CodeStructure.SelfParsers
                 if (toAdd != null)
                 {
                   genericDefinitions.Add(toAdd);
-                  cp = codeFlow.Get(position1);
                 }
+                cp = codeFlow.Get(position1);
               }
 
               if (cp.CodePartType != CodePartType.GenericsEnumStop)

@@ -93,8 +93,8 @@ namespace BrileDex.FlowParsers.FlowParserHelpers
                                 if (dimTD != null)
                                 {
                                     genericsdefs.Add(dimTD);
-                                    cur = codeFlow.Get(nextPosition);
                                 }
+                                cur = codeFlow.Get(nextPosition);
                             }
                             if (cur.CodePartType != CodePartType.GenericsEnumStop)
                                 throw new Exception("Generics end block missing!");
