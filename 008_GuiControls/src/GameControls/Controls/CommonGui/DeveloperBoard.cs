@@ -51,6 +51,7 @@ namespace GameControls.Controls.CommonGui
         }
 
         public DeveloperBoard(bool invokedByDeserializer)
+            : this()
         {
             Content = new TextContent();
         }
