@@ -241,6 +241,33 @@ namespace SOLBETIX.Tests
         }
 
         [Fact]
+        public void AScriptsMessageBoxOpensOnADialogsLayerAndClosingItReleasesTheSinksOfAllItHolds()
+        {
+            GameHarness.Home();
+            const string DIALOGS = "system_dialogs";
+            var sinks = (IDictionary)typeof(GuiCommons.Messaging.Pipeline).GetField("_sinks", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(GuiCommons.Messaging.Pipeline.Instance);
+            GameHarness.Run(game =>
+            {
+                Run("modules.message.yesno(\"\", \"\", \"Leave\", \"Leave now?\", \"" + DIALOGS + "\");", "void");
+                var form = Assert.IsType<GameControls.Modules2.Msgbox.YNForm>(GameHarness.Components(DIALOGS).Single());
+                // the sinks of the scroll bars of the window's content area and of the scrollable panel in it
+                var area = form.Dialog.ContentArea;
+                var held = area.ApparentGuestContentDictionary.Values.OfType<GuiControls.Controls.ScrollablePanel>().Append(area)
+                    .SelectMany(panel => new[] { "_vScroll", "_hScroll" }.Select(field => typeof(GuiControls.Controls.ScrollablePanel)
+                        .GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)))
+                    .SelectMany(bar => new[] { "Sink_MouseDown_hnd", "Sink_MouseUp_hnd" }.Select(sink => (string)bar.GetType().GetProperty(sink).GetValue(bar)))
+                    .ToList();
+                Assert.NotEmpty(held);
+                Assert.All(held, sink => Assert.True(sinks.Contains(sink)));
+
+                Run("modules.message.closeTopmost(\"" + DIALOGS + "\");", "void");
+                Assert.Empty(GameHarness.Components(DIALOGS));
+                Assert.All(held, sink => Assert.False(sinks.Contains(sink)));
+            });
+        }
+
+        [Fact]
         public void ASoundOfTheActiveBenchPlaysPausesResumesFollowsTheBenchVolumeAndStops()
         {
             GameHarness.Home();

@@ -76,6 +76,20 @@ namespace GuiControls.Controls
             }
         }
 
+        public override void UnregisterSinks()
+        {
+            base.UnregisterSinks();
+
+            if (Controls != null)
+            {
+                foreach (var key in Controls.Keys.ToArray())
+                {
+                    var temp = Controls[key];
+                    temp.UnregisterSinks();
+                }
+            }
+        }
+
         public override void Init()
         {
             UpdateBeforeInput();
