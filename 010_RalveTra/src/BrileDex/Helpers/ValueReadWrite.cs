@@ -34,18 +34,18 @@ namespace BrileDex.Helpers
             return engInt.CastToInt();
         }
 
-        public static string WriteLong(int valueAsLong)
+        public static string WriteLong(long valueAsLong)
         {
             var engLong = new CCLong(new ValueTypeDef(EEngineDataType.@long.ToString()));
             engLong.FromLong(valueAsLong);
             return engLong.CastToString() + "l";
         }
 
-        public static int ReadLong(string valueAsString)
+        public static long ReadLong(string valueAsString)
         {
             var engLong = new CCLong(new ValueTypeDef(EEngineDataType.@long.ToString()));
             engLong.Read(valueAsString);
-            return engLong.CastToInt();
+            return engLong.CastToLong();
         }
         
         public static string WriteDouble(double valueAsDouble)
