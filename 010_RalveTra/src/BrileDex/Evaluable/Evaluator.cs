@@ -428,7 +428,7 @@ namespace BrileDex.Evaluable
             var tmpEvaluator = CreateLocalEvaluator();
             var replaceStatics = OnlyStatics;
 
-            tmpEvaluator._localFunctionsManager = _localFunctionsManager;
+            tmpEvaluator._localFunctionsManager = new LocalFunctionsManager() { ModuleFunctionDetails = _localFunctionsManager.ModuleFunctionDetails, StaticFunctionDetails = _localFunctionsManager.StaticFunctionDetails };
             tmpEvaluator._localVariablesManager = GetNonFunctionVariables(_localVariablesManager);
             tmpEvaluator._localFunctionsManager.Filter = new MembersFilter() { OnlyPublic = onlyPublic, OnlyStatics = cfd.IsStatic };
             tmpEvaluator._localVariablesManager.Filter = new MembersFilter() { OnlyPublic = onlyPublic, OnlyStatics = cfd.IsStatic };
@@ -455,8 +455,8 @@ namespace BrileDex.Evaluable
             taskWithResult.Start();
 
             OnlyStatics = replaceStatics;//re-put back
-            tmpEvaluator._localFunctionsManager.Filter = new MembersFilter() { OnlyPublic = onlyPublic, OnlyStatics = OnlyStatics };
-            tmpEvaluator._localVariablesManager.Filter = new MembersFilter() { OnlyPublic = onlyPublic, OnlyStatics = OnlyStatics };
+            _localFunctionsManager.Filter = new MembersFilter() { OnlyPublic = onlyPublic, OnlyStatics = OnlyStatics };
+            tmpEvaluator._localVariablesManager.Filter = new MembersFilter() { OnlyPublic = onlyPublic, OnlyStatics = cfd.IsStatic };
 
 
             CallsStack.Instance.LogCompleted(inner, ct, threadId);
